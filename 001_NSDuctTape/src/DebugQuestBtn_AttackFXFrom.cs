@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public enum Q_COLOR_CODE
+{
+	red,		//0,
+	green,		//1,
+	blue,		//2,
+	yellow,		//3,
+	black,		//4,
+	length_of_enum_q_color_code	// 配列数と合わせるため
+};			
+
+[SerializeField]
+public class DebugQuestBtn_AttackFXFrom : MonoBehaviour
+{
+	void Start()
+	{
+		QuestDebug.attackFXFrom = 0;
+	}
+
+	void Update()
+	{
+		string strNew = "From:" + oCommon.Get0PaddingNumber(QuestDebug.attackFXFrom, 2);
+		gameObject.name = strNew;
+	}
+
+	public void Do()
+	{
+		QuestDebug.attackFXFrom++;
+		// Cycles 0, 1, 2, 10, 11, 12. The tens digit is the side and the ones digit is the slot.
+		if (QuestDebug.attackFXFrom == 3) QuestDebug.attackFXFrom = 10;
+		else if (QuestDebug.attackFXFrom == 13) QuestDebug.attackFXFrom = 0;
+	}
+}

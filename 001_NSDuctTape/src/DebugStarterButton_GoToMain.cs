@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Returns to the title scene.
+/// </summary>
+public class DebugStarterButton_GoToMain : MonoBehaviour {
+//////////////////////////////////////////////////////////////////////////////
+//
+//	public メソッド
+//
+//////////////////////////////////////////////////////////////////////////////
+	void Start(){
+		
+	}
+	
+	
+	public void Do(){
+		Application.LoadLevel( "Title" );
+	}
+	
+}

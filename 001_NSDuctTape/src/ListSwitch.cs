@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+/// <summary>
+/// Cycles through keyed entries; when Reversable, each entry is visited ascending then descending
+/// before moving on.
+/// </summary>
+public class ListSwitch : MonoBehaviour
+{
+	public Dictionary<string, string> Entries;
+
+	public int Index;
+
+	public bool Reversable;
+
+	public bool Reverse;
+
+	public event Action<ListSwitch> OnSwitch;
+
+	public string Caption
+	{
+		set
+		{
+			this.transform.Find("Caption").GetComponent<UILabel>().text = value;
+		}
+	}
+
+	public string Current
+	{
+		get
+		{
+			return this.Entries.ElementAt(this.Index).Key;
+		}
+		set
+		{
+			int num = 0;
+			// An unknown key leaves Index and the label unchanged.
+			foreach (string current in this.Entries.Keys)
+			{
+				if (current == value)
+				{
+					this.Index = num;
+					this.RefreshLabel();
+					return;
+				}
+				num++;
+			}
+		}
+	}
+
+	public void Initialize(Dictionary<string, string> entries, string initial = null)
+	{
+		this.Entries = entries;
+		this.Reverse = false;
+		this.Index = 0;
+		if (initial != null)
+		{
+			this.Current = initial;
+		}
+		this.RefreshLabel();
+	}
+
+	public void Switch(string code, bool reverse = false)
+	{
+		this.Current = code;
+		this.Reverse = reverse;
+		this.Refresh();
+	}
+
+	public void Click()
+	{
+		ManagerSFX.Play(DataSFX.content.s01_btn);
+		// The first click on a reversable entry only flips to descending.
+		if (this.Reversable && !this.Reverse)
+		{
+			this.Reverse = true;
+		}
+		else
+		{
+			int num = this.Index + 1;
+			this.Index = num;
+			if (num >= this.Entries.Count)
+			{
+				this.Index = 0;
+			}
+			this.Reverse = false;
+		}
+		this.Refresh();
+	}
+
+	private void Refresh()
+	{
+		this.RefreshLabel();
+		if (this.OnSwitch != null)
+		{
+			this.OnSwitch(this);
+		}
+	}
+
+	private void RefreshLabel()
+	{
+		string value = this.Entries.ElementAt(this.Index).Value;
+		string text = string.Empty;
+		if (this.Reversable)
+		{
+			text = ((!this.Reverse) ? "順" : "逆順");
+		}
+		this.transform.Find("Label").GetComponent<UILabel>().text = value + text;
+	}
+}
