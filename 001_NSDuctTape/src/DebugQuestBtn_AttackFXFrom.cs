@@ -1,15 +1,5 @@
 using UnityEngine;
 
-public enum Q_COLOR_CODE
-{
-	red,		//0,
-	green,		//1,
-	blue,		//2,
-	yellow,		//3,
-	black,		//4,
-	length_of_enum_q_color_code	// 配列数と合わせるため
-};			
-
 [SerializeField]
 public class DebugQuestBtn_AttackFXFrom : MonoBehaviour
 {

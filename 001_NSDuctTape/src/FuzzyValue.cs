@@ -30,6 +30,10 @@ public partial struct FuzzyValue
         get { return this[ i.ToString() ]; }
         set { this[ i.ToString() ] = value; }
     }
+    public FuzzyValue this[ FuzzyValue key ] {
+        get { return this[ key.ToString() ]; }
+        set { this[ key.ToString() ] = value; }
+    }
     public FuzzyValue this[ string key ] {
         // This getter does not throw. Scalars, missing keys, non-numeric list keys and
         // out-of-range indexes all give a null wrapper.
@@ -321,6 +325,10 @@ public partial struct FuzzyValue
             return false;
         }
     }
+    public bool TryGetValue( string key, out FuzzyValue value ) {
+        value = this[key];
+        return this.ContainsKey( key );
+    }
     public bool Contains( KeyValuePair< string, FuzzyValue > item )    {
         if( !this.ContainsKey( item.Key ) ) { return false; }
         FuzzyValue fv = this[item.Key];
@@ -361,6 +369,10 @@ public partial struct FuzzyValue
     public bool Remove( KeyValuePair< string, FuzzyValue > item ) { throw new NotSupportedException(); }
     public bool Remove( string key )                             { throw new NotSupportedException(); }
 
+    /// <summary>
+    /// Lets a string, or null, stand where a FuzzyValue is expected.
+    /// </summary>
+    public static implicit operator FuzzyValue( string r ) { return new FuzzyValue( r ); }
     public static implicit operator int( FuzzyValue r ) { return r.ToInt32( null ); }
     /// <summary>
     /// Unlike ToUInt32, this goes through ToUInt64, so the string "-1" gives 0 here but 4294967295

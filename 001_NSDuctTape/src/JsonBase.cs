@@ -66,6 +66,10 @@ public enum JsonFieldTypeEnum{
 	Other
 }
 
+//Jsonと相互に変換するクラスの印
+public interface JsonBase{
+}
+
 public static class JsonBaseImpl{
 	
 	public static bool JSONBASE_STRICT(){
@@ -587,6 +591,8 @@ public enum Q_CONDITION_TYPE {
 	jeer_attack = 6,
 	jeer_color_attack = 7,
 	jeer_defence = 8,
+	END = 9,
+	none = 10,
 }
 public struct Q_CONDITION_ZENMAROID_FX
 {

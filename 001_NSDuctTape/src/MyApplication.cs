@@ -52,6 +52,10 @@ public static class MyApplication
 		}
 	}
 	public static object[] SceneParams = new object[0];
+	/// <summary>
+	/// Indexes into SceneParams: Level00 is the first parameter the loaded scene gets.
+	/// </summary>
+	public static class SP { public const int Level00 = 0; }
 	#endregion
 	#region static method
 	public static string persistentDataPath

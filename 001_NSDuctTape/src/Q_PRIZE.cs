@@ -9,6 +9,7 @@ public class Q_PRIZE
 	{
 		gold					= 0,
 		unit,
+		coin,
 	}
 
 	public CLASS	_class;

@@ -365,7 +365,7 @@ public class QuestShowArmSkill
 	/// Checks run in order, and the first failing check decides the log line: freeze, no skill,
 	/// limit break, arm already used this turn, charge not full, a weapon button already selected.
 	/// </summary>
-	public static bool IsExecutable(int iSide, int iZenmaroidIdx, int iArmIdx, bool bShowLog)
+	public static bool IsExecutable(int iSide, int iZenmaroidIdx, int iArmIdx, bool bShowLog = true)
 	{
         int iCount;
 

@@ -48,7 +48,7 @@ public class UserList : MonoBehaviour
 	public string CustomButton = string.Empty;
 	
 	public Dictionary<string, string> sortList;
-	public void Initialize(FuzzyValue users, Dictionary<string, string> sortList)
+	public void Initialize(FuzzyValue users, Dictionary<string, string> sortList = null)
 	{
 		// Old rows are destroyed before BuildChilds so ReallocateKaryon's child index maps cleanly
 		// onto the new set.

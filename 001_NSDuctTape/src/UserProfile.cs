@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class UserProfile : OneParamData<int>
 {
-    public UserProfile(int userId = 0, bool download = true) : base(userId, download) { }
+    public UserProfile(int userId = 0, bool syncNow = true) : base(userId, syncNow) { }
 
     /// <summary>
     /// Every user id is cached under its own key, so clearing by prefix drops all profiles.

@@ -83,7 +83,7 @@ public class apitest_lanvobex : MonoBehaviour {
 	{
 		// Every log below assumes these keys came back: supporter must hold "attack_color" or the
 		// indexer throws, and heroes must not be null.
-		convJsonMain ret1 = JsonUtil.Build<convJsonMain>(callback.data);
+		convJsonMain ret1 = JsonUtil.Build<convJsonMain>((System.Collections.IDictionary)callback.data);
 
 		Debug.Log( "start" );
 		Debug.Log( "got : " + ret1.boss_music );

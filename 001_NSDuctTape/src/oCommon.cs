@@ -418,7 +418,7 @@ class oCommon
 	/// <summary>
 	/// 指定秒の全体時間から、現在所の経過した進捗状況を返す
 	/// </summary>
-	public static float GetPercent( float fNowSec , float fStartSec , float fEndSec , ACCEL eAccel , int iAccelValue )
+	public static float GetPercent( float fNowSec , float fStartSec , float fEndSec , ACCEL eAccel , int iAccelValue = 0 )
 	{
 		int i;
 		

@@ -1,0 +1,4 @@
+public class AppBanners : ServerData
+{
+	public AppBanners(bool download = true) : base(download) { }
+}

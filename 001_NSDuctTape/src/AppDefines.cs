@@ -1,0 +1,4 @@
+public class AppDefines : ServerData
+{
+	public AppDefines(bool download = true) : base(download) { }
+}

@@ -1,0 +1,4 @@
+public class AppHelps : ServerData
+{
+	public AppHelps(bool download = true) : base(download) { }
+}

@@ -1,0 +1,4 @@
+public class AppLotteries : ServerData
+{
+	public AppLotteries(bool download = true) : base(download) { }
+}

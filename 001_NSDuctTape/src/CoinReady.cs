@@ -1,0 +1,4 @@
+public class CoinReady : ServerData
+{
+	public CoinReady(bool download = true) : base(download) { }
+}

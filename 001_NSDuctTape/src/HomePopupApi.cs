@@ -1,0 +1,4 @@
+public class HomePopupApi : ServerData
+{
+	public HomePopupApi(bool download = true) : base(download) { }
+}

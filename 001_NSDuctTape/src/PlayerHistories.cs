@@ -1,0 +1,4 @@
+public class PlayerHistories : ServerData
+{
+	public PlayerHistories(bool download = true) : base(download) { }
+}

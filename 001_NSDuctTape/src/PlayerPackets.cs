@@ -1,0 +1,4 @@
+public class PlayerPackets : ServerData
+{
+	public PlayerPackets(bool syncNow = true) : base(syncNow) { }
+}

@@ -1,0 +1,4 @@
+public class PlayerPreference : ServerData
+{
+	public PlayerPreference(bool syncNow = true) : base(syncNow) { }
+}

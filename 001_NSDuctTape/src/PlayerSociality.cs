@@ -1,0 +1,4 @@
+public class PlayerSociality : ServerData
+{
+	public PlayerSociality(bool download = true) : base(download) { }
+}

@@ -1,0 +1,4 @@
+public class PlayerSolids : ServerData
+{
+	public PlayerSolids(bool download = true) : base(download) { }
+}

@@ -1,0 +1,4 @@
+public class PlayerTrophies : ServerData
+{
+	public PlayerTrophies(bool download = true) : base(download) { }
+}

@@ -1,0 +1,4 @@
+public class QuestGroups : ServerData
+{
+	public QuestGroups(bool download = true) : base(download) { }
+}
