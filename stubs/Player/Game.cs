@@ -99,10 +99,49 @@ namespace Player
 						if (t == null) Debug.LogWarning("Scene " + scene + ": component " + c + " of " + m.Key.name + " is not in the build");
 						else PlayerLoop.AddSceneComponent(m.Key, t);
 					}
+				foreach (KeyValuePair<GameObject, SceneObject> m in made)
+					foreach (KeyValuePair<string, SceneObject[]> p in m.Value.Prefabs) SetPrefabs(m.Key, p.Key, p.Value);
 				foreach (KeyValuePair<GameObject, SceneObject> m in made) if (!m.Value.Active) m.Key.SetActive(false);
 				return true;
 			}
 			return false;
+		}
+
+		// A prefab: an asset (not in the scene, its scripts get no messages) that the code instantiates.
+		static GameObject MakeAsset(SceneObject def)
+		{
+			GameObject go = PlayerLoop.AssetPlaceholder(def.Name);
+			if (def.Children != null) foreach (SceneObject c in def.Children) MakeAsset(c).transform.SetParent(go.transform, false);
+			foreach (string c in def.Components)
+			{
+				System.Type t = PlayerLoop.FindType(c);
+				if (t == null) Debug.LogWarning("Prefab " + def.Name + ": component " + c + " is not in the build");
+				else PlayerLoop.AddSceneComponent(go, t);
+			}
+			if (!def.Active) go.SetActive(false);
+			return go;
+		}
+
+		static void SetPrefabs(GameObject owner, string field, SceneObject[] defs)
+		{
+			foreach (Component c in owner.GetComponents(typeof(Component)))
+			{
+				FieldInfo f = null;
+				for (System.Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(field, Any | BindingFlags.DeclaredOnly);
+				if (f == null) continue;
+				System.Type ft = f.FieldType, elem = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : ft;
+				IList list = ft.IsArray ? (IList)Array.CreateInstance(elem, defs.Length) : ft.IsGenericType ? (IList)Activator.CreateInstance(ft) : null;
+				for (int i = 0; i < defs.Length; i++)
+				{
+					GameObject asset = MakeAsset(defs[i]);
+					object v = elem == typeof(GameObject) ? (object)asset : asset.GetComponent(elem);
+					if (list == null) { f.SetValue(c, v); return; }
+					if (ft.IsArray) list[i] = v; else list.Add(v);
+				}
+				f.SetValue(c, list);
+				return;
+			}
+			Debug.LogWarning("Scene object " + owner.name + " has no field " + field);
 		}
 
 		static void Make(SceneObject def, Transform parent, List<KeyValuePair<GameObject, SceneObject>> made)

@@ -10,6 +10,16 @@ namespace Player
 		public string[] Components;
 		public SceneObject[] Children;
 		public bool Active = true;
+		// Serialized fields that the scene sets to prefabs (assets, not in the scene): field name -> prefabs.
+		public List<KeyValuePair<string, SceneObject[]>> Prefabs = new List<KeyValuePair<string, SceneObject[]>>();
+
+		public SceneObject With(string field, params SceneObject[] prefabs)
+		{
+			Prefabs.Add(new KeyValuePair<string, SceneObject[]>(field, prefabs));
+			return this;
+		}
+
+		public SceneObject Inactive() { Active = false; return this; }
 	}
 
 	public static partial class SceneTable
@@ -18,18 +28,22 @@ namespace Player
 		{
 			return new SceneObject { Name = name, Components = components ?? new string[0], Children = children };
 		}
-		static string[] C(params string[] names) { return names; }
+		public static string[] C(params string[] names) { return names; }
 
 		// Scene name -> root objects, in build order (the first one is the scene the player starts with).
 		public static readonly List<KeyValuePair<string, SceneObject[]>> Scenes = new List<KeyValuePair<string, SceneObject[]>>
 		{
-			Scene("DALNORENLogoScene",
-				Obj("DALNORENLogoScene", C("DALNORENLogoScene"),
-					Obj("Logo", C("UI2DSprite")),
-					Obj("LogoBack", C("UI2DSprite"))),
-				Obj("ADSupport", C("ADHandler"))),
-			Scene("Title",
-				Obj("Title", C("GameTitle"))),
+			Scene("DALNORENLogoScene", Logo()),
+			Scene("Title", Title()),
+			Scene("Registration", Registration()),
+			Scene("Prologue", Prologue()),
+			Scene("GameMain", GameMain()),
+			Scene("Loading", Loading()),
+			Scene("Quest", Quest()),
+			Scene("AfterDrama", AfterDrama()),
+			Scene("Epilogue", Epilogue()),
+			Scene("Lottery", Lottery()),
+			Scene("Consolidation", Consolidation()),
 		};
 
 		static KeyValuePair<string, SceneObject[]> Scene(string name, params SceneObject[] roots) { return new KeyValuePair<string, SceneObject[]>(name, roots); }

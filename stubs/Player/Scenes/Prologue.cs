@@ -1,0 +1,13 @@
+// Stand-in for the Prologue scene (scene files are engine assets, not in the repository).
+namespace Player
+{
+	public static partial class SceneTable
+	{
+		static SceneObject[] Prologue()
+		{
+			return new[] {
+				Obj("Prologue", C("PrologueScene")),
+			};
+		}
+	}
+}
