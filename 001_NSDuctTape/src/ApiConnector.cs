@@ -63,7 +63,8 @@ public class ApiConnector
 	}
 
 	/// <summary>
-	/// POST はサーバのデータを変える操作なので、成功したら該当するキャッシュを捨ててからコールバックする。
+	/// POST はサーバのデータを変える操作なので、送る時（すぐ開く画面が取り直すように）と成功した時に
+	/// 該当するキャッシュを捨て、それからコールバックする。
 	/// </summary>
 	public void Post(string api, IDictionary parameters, Callback callback = null)
 	{
@@ -75,6 +76,7 @@ public class ApiConnector
 		var pars = new Dictionary<string, object>();
 		if (parameters != null) foreach (DictionaryEntry pair in parameters) pars[pair.Key.ToString()] = pair.Value;
 		pars["uid"] = uid;
+		if (method == HttpConnector.Method.Post) ServerData.OnDataUpdate(api, parameters);
 
 		HttpConnector.getInstance().Request(method, MyApplication.ApiUrl + "/api/" + api, pars,
 			delegate(HttpConnector.Status status, WWW www) {

@@ -57,7 +57,7 @@ public class LoadingScene : MonoBehaviour {
 				paths.Add((string)result["winning_face"]);
 			}
 
-			foreach (KeyValuePair<string,FuzzyValue> hero in result["heros"]) {
+			foreach (KeyValuePair<string,FuzzyValue> hero in result["heroes"]) {
 				scanZenmaroid(paths, hero.Value);
 			}
 

@@ -120,6 +120,7 @@ public class QuestCommInner : MonoBehaviour
 	//通信エラー
 	private void NetworkError() {
 		Debug.Log("エラーコード: " + connector.getErrorCode());
+		commState = COMM_STATE.ERROR;
 
 		foreach (var errorStack in connector.getErrorStack()) {
 			Debug.Log(errorStack);

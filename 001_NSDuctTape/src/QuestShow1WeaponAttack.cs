@@ -23,12 +23,12 @@ public class QuestShow1WeaponAttack
 		m_fShowLBGaugeStartSec = m_fShowLBGaugeEndSec = QuestCommon.m_fTimerSec;
 		m_bLBGaugeUp = false;
 
-		// 狙っていた相手が倒れていたら狙い直す
+		// 狙っていた相手が倒れていたら狙い直す（誰も残っていなければ、撃破演出のため倒した相手を狙いのままにする）
 		int iTarget = QuestCommon.m_iTargetZenmaroidIdx[iDstSide];
 		if( iTarget == -1 || ! QuestCommon.IsAlive( iDstSide, iTarget ) )
 		{
 			iTarget = QuestSelectArm.DicideTargetZenmaroidIdx( iDstSide );
-			QuestCommon.m_iTargetZenmaroidIdx[iDstSide] = iTarget;
+			if( iTarget != -1 ) QuestCommon.m_iTargetZenmaroidIdx[iDstSide] = iTarget;
 		}
 		QuestCommon.SELECTED_ARM sSelectedArm = QuestCommon.m_sSelectedArm[m_iSide][iTurn];
 		Q_ZENMAROID_ARM sArm = QuestCommon.GetZenmaroidArm( m_iSide, sSelectedArm.iZenmaroidIdx, sSelectedArm.iArmIdx );

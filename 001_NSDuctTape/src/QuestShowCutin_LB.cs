@@ -68,6 +68,7 @@ public class QuestShowCutin_LB {
 				// order, four parts each.
 				if(!QuestDebug.noCutinZenmaroidLoad){
 					int iZenmaroidIdx = QuestCommon.GetZenmaroidIdxFromOrder(0, i);
+					if(iZenmaroidIdx == -1) continue;	// 3機未満で出撃した場合の空き枠
 					UITexture	goDstTex	= QuestObj.goZenmaroidParts[0, iZenmaroidIdx, j].GetComponent<UITexture>();
 
 					if(!QuestDebug.noCutinZenmaroidShow){

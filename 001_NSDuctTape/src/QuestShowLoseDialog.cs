@@ -35,7 +35,7 @@ public class QuestShowLoseDialog
 		QuestObj.goGameOverContinueBase.SetActive( eDialog == DIALOG.CONTINUE );
 		QuestObj.goGameOverGiveUpBase.SetActive( eDialog == DIALOG.GIVEUP );
 		// コンティニューに必要なコインと所持コイン（GET_CONTINUE_COUNTの返答）
-		int iCost = QuestData.cGameOver["continue_cost"];
+		int iCost = QuestData.cGameOver["continue_price"];
 		bool bEnough = (int)QuestData.cGameOver["coin"] >= iCost;
 		QuestObj.goGameOverNotEnoughCubeBase.SetActive( eDialog == DIALOG.CONTINUE && ! bEnough );
 		QuestUISpriteNumber.Set( QuestObj.goGameOverContinueCubeNum, iCost );

@@ -60,6 +60,9 @@ public class World
 			case "ProfileEdit":
 				if (p.ContainsKey("nickname")) P["nickname"] = Str(p, "nickname");
 				if (p.ContainsKey("prof_comment")) P["prof_comment"] = Str(p, "prof_comment");
+				// GeneralProfEdit posts "for" (nickname or comment) and "value".
+				if (Str(p, "for") == "nickname" && Str(p, "value") != "") P["nickname"] = Str(p, "value");
+				if (Str(p, "for") == "comment") P["prof_comment"] = Str(p, "value");
 				return Ok();
 			case "DeckEdit": return DeckEdit(Int(p, "deck"), Int(p, "position"), Str(p, "solid"));
 			case "DeckChange":
@@ -80,7 +83,10 @@ public class World
 				return Ok();
 			case "CoinPurchase":
 				if (!AcceptPurchases) throw new ApiError(402, "purchase refused");
-				P["coin"] = (int)P["coin"] + 1;
+				// The receipt names the product; the coins added are that product's number in the sale list.
+				string product = (string)JsonNode.Parse(Str(p, "receipt"))?["productId"];
+				var sale = Data["CoinReady"]["sale_list"].AsArray().FirstOrDefault(x => (string)x["product_id"] == product) ?? throw new ApiError(400, "unknown product");
+				P["coin"] = (int)P["coin"] + (int)sale["num"];
 				return Ok();
 			case "CoinUse": return CoinUse(Str(p, "use"));
 			case "LotteryDraw": return LotteryDraw(Int(p, "lottery"), Math.Max(1, Int(p, "num")));
@@ -97,7 +103,7 @@ public class World
 				voucher["punched"] = true;
 				AddPacket(voucher["prize"], "シリアルコード");
 				return Ok();
-			case "SnsUnlink": w["sociality"]["link_" + Str(p, "sns")] = false; return Ok();
+			case "SnsUnlink": w["sociality"]["link_" + Str(p, "sns")] = ""; return Ok();
 			case "UnitCarding": return Carding(Str(p, "mode"), Int(p, "eater"), Ids(Str(p, "feeds")));
 			case "UnitEnhance": return UnitEnhance(Int(p, "solid"), Ids(Str(p, "materials")));
 			case "UnitEvolve": return UnitEvolve(Int(p, "solid"));
@@ -130,7 +136,10 @@ public class World
 			return new JsonArray(Decks.Select(d => (JsonNode)new JsonArray(d.AsArray().Select(z => (JsonNode)Zenmaroid(z.AsObject())).ToArray())).ToArray());
 		case "PlayerPreference": return w["preference"].DeepClone();
 		case "PlayerSociality": return w["sociality"].DeepClone();
-		case "PlayerPackets": return w["packets"].DeepClone();
+		case "PlayerPackets":
+			var box = w["packets"].DeepClone();
+			foreach (var x in box.AsArray()) if ((string)x["article"]["class"] == "unit") x["article"]["unit"] = Unit((int)x["article"]["unit_id"]);
+			return box;
 		case "PlayerMissions": return w["missions"].DeepClone();
 		case "AppDefines": return w["defines"].DeepClone();
 		case "FriendUsers": return UserList(w["friends"]);
@@ -145,19 +154,43 @@ public class World
 			var quests = w["quests"].AsObject().Where(kv => (string)kv.Value["group"] == Str(p, "group"));
 			return new JsonObject(quests.Select(kv => KeyValuePair.Create(kv.Key, (JsonNode)new JsonObject {
 				["quest_id"] = int.Parse(kv.Key), ["quest_name"] = kv.Value["quest_name"]?.DeepClone(), ["flavor_text"] = kv.Value["flavor_text"]?.DeepClone(),
-				["consume_stamina"] = kv.Value["consume_stamina"]?.DeepClone(), ["is_new"] = kv.Value["cleared"] == null, ["boss"] = Boss(kv.Value), ["assessments"] = new JsonObject { ["total"] = kv.Value["cleared"]?.DeepClone() ?? "" } })));
+				["consume_stamina"] = kv.Value["consume_stamina"]?.DeepClone(), ["is_new"] = kv.Value["cleared"] == null, ["boss"] = Boss(kv.Value), ["assessments"] = kv.Value["assessments"]?.DeepClone() ?? new JsonObject { ["total"] = kv.Value["cleared"]?.DeepClone() ?? "" } })));
 		case "AlbumPage":
-			var entries = Units.Where(kv => (string)kv.Value["class_code"] == Str(p, "type")).Select(kv => (JsonNode)Unit(int.Parse(kv.Key))).ToList();
-			const int perPage = 15;
+			var entries = Str(p, "type") == "suit" ? w["suits"].AsArray().Select(Suit).ToList()
+				: Units.Where(kv => (string)kv.Value["class_code"] == Str(p, "type")).Select(kv => (JsonNode)Unit(int.Parse(kv.Key))).ToList();
+			const int perPage = 32;
 			return new JsonObject { ["pageNum"] = Math.Max(1, (entries.Count + perPage - 1) / perPage),
 				["entries"] = new JsonArray(entries.Skip(Int(p, "page") * perPage).Take(perPage).ToArray()) };
 		case "RankingInfo":
-			return Data["RankingInfo"]?[Str(p, "genre")]?[Str(p, "range")]?.DeepClone() ?? new JsonArray();
+			// Each row is the user's list entry (as UserEntry shows it) with its rank and score.
+			var ranks = Data["RankingInfo"]?[Str(p, "genre")]?[Str(p, "range")]?.AsArray() ?? new JsonArray();
+			return new JsonArray(ranks.Select(e => {
+				var u = Profile((int)e["user_id"]).AsObject();
+				u["access_at"] ??= Now;
+				u["rank_no"] = e["rank_no"].DeepClone(); u["ranker_score"] = e["ranker_score"].DeepClone();
+				return (JsonNode)u; }).ToArray());
 		case "RankingRewards":
 			return Data["RankingRewards"]?[Str(p, "genre")]?.DeepClone() ?? new JsonObject();
+		case "CoinReady":
+			// Stamina recovery is on sale only while stamina is below its maximum.
+			var ready = Data["CoinReady"].DeepClone();
+			ready["use_recovery"] = (int)P["stamina"] < (int)P["stamina_max"];
+			return ready;
+		case "Drama":
+			return new JsonObject { ["script"] = w["dramas"]?[Str(p, "drama")]?.DeepClone() ?? throw new ApiError(404, "no such drama") };
 		}
 		if (Data[data] == null) throw new ApiError(404, "unknown data " + data);
 		return Data[data].DeepClone();
+	}
+
+	/// <summary>A complete robot of the album: its body's look plus its four parts (given as unit ids) in zenmaroid form.</summary>
+	JsonNode Suit(JsonNode s)
+	{
+		var suit = s.DeepClone().AsObject();
+		var parts = Parts(s["composition"].AsArray());
+		foreach (var k in new[] { "unit_id", "rarity_no", "color_code", "graph_overall", "graph_emphasis" }) suit[k] = parts["body"][k].DeepClone();
+		suit["composition"] = parts;
+		return suit;
 	}
 
 	JsonObject Boss(JsonNode quest) => Parts(quest["stages"].AsArray().Last()["enemies"][0].AsArray());
@@ -199,6 +232,7 @@ public class World
 		u["level"] = new JsonObject { ["level_no"] = level, ["level_limit"] = limit, ["relative_exp"] = (int)own["exp"], ["relative_next"] = level < limit ? 100 : 0 };
 		u["safety_lock"] = (bool)own["safety_lock"];
 		u["has_potential"] = u["evolve_to"] != null;
+		u["create_at"] = own["create_at"]?.DeepClone();
 		return u;
 	}
 
@@ -222,8 +256,9 @@ public class World
 	{
 		if (userId == (int)P["user_id"]) return "own";
 		if (w["friends"].AsArray().Any(i => (int)i == userId)) return "friend";
-		if (w["approach"].AsArray().Any(i => (int)i == userId)) return "approached";
-		if (w["receipt"].AsArray().Any(i => (int)i == userId)) return "favorite";
+		// As GeneralProfile reads them: "favorite" = the player has asked this user, "approached" = this user has asked the player.
+		if (w["approach"].AsArray().Any(i => (int)i == userId)) return "favorite";
+		if (w["receipt"].AsArray().Any(i => (int)i == userId)) return "approached";
 		return "none";
 	}
 
@@ -239,9 +274,10 @@ public class World
 
 	JsonArray UserList(JsonNode ids) => new JsonArray(ids.AsArray().Select(i => (JsonNode)UserEntry((int)i)).ToArray());
 
-	JsonObject Profile(int userId)
+	JsonNode Profile(int userId)
 	{
-		if (userId != 0 && userId != (int)P["user_id"]) return UserEntry(userId);
+		// An unknown id answers false (GeneralUserFind shows "not found").
+		if (userId != 0 && userId != (int)P["user_id"]) return Users[userId.ToString()] == null ? (JsonNode)false : UserEntry(userId);
 		var leader = Zenmaroid(Decks[(int)P["active_deck"]][0].AsObject());
 		return new JsonObject { ["user_id"] = (int)P["user_id"], ["nickname"] = P["nickname"]?.DeepClone(), ["level_no"] = (int)P["level"],
 			["prof_comment"] = P["prof_comment"]?.DeepClone(), ["flagship"] = leader, ["finish_weapon"] = "arm1", ["relationship"] = "own" };
@@ -286,6 +322,9 @@ public class World
 	JsonObject MarchBegin(int marchId)
 	{
 		var m = Marches[marchId.ToString()] ?? throw new ApiError(404, "no such march");
+		// The tutorial marches (-1, -2) send no goal: beginning one moves the player past its tutorial step.
+		if (marchId == -1) AdvanceTutorial("Quest", "Lottery");
+		if (marchId == -2) AdvanceTutorial("Skill", "Fin1");
 		var b = w["quests"][((int)m["quest"]).ToString()].DeepClone().AsObject();
 		b["march_id"] = marchId;
 		b["heroes"] = new JsonArray(Decks[(int)m["deck"]].AsArray().Select(z => Hero(Zenmaroid(z.AsObject()))).ToArray());
@@ -300,8 +339,16 @@ public class World
 		}
 		else b["supporter"] = "";
 		foreach (var stage in b["stages"].AsArray())
-			stage["enemies"] = new JsonArray(stage["enemies"].AsArray().Select(e => Hero(Parts(e.AsArray()))).ToArray());
+			stage["enemies"] = new JsonArray(stage["enemies"].AsArray().Select(e => Hero(Strength(Parts(e.AsArray()), e.AsArray().Count > 4 ? e[4] : null))).ToArray());
 		return b;
+	}
+
+	/// <summary>An enemy's optional fifth entry sets its body's durability and its arms' attack for that quest.</summary>
+	static JsonObject Strength(JsonObject z, JsonNode s)
+	{
+		if (s?["durability"] != null) z["body"]["durability"] = (int)s["durability"];
+		if (s?["attack"] != null) foreach (var k in new[] { "arm1", "arm2", "arm3" }) z[k]["attack"] = (int)s["attack"];
+		return z;
 	}
 
 	JsonNode MarchUpdate(Dictionary<string, string> p)
@@ -340,6 +387,7 @@ public class World
 			}
 		string total = death == 0 && turn <= (int)quest["par_turn"] ? "S" : death == 0 ? "A" : "B";
 		quest["cleared"] = total;
+		quest["assessments"] = new JsonObject { ["total"] = total, ["turn"] = turn, ["death"] = death, ["combo"] = combo };
 		P["gold"] = (int)P["gold"] + gold;
 		var growth = GainExp(exp);
 		AdvanceTutorial("Quest", "Lottery");
@@ -374,7 +422,7 @@ public class World
 	{
 		int id = (int)w["next_solid"];
 		w["next_solid"] = id + 1;
-		Solids[id.ToString()] = new JsonObject { ["unit_id"] = unitId, ["level"] = 1, ["exp"] = 0, ["safety_lock"] = false };
+		Solids[id.ToString()] = new JsonObject { ["unit_id"] = unitId, ["level"] = 1, ["exp"] = 0, ["safety_lock"] = false, ["create_at"] = Now };
 		return id;
 	}
 
@@ -441,19 +489,38 @@ public class World
 		int price = int.Parse((string)lottery["spin_price"]) * num;
 		JsonObject wallet = (bool)(lottery["by_coin"] ?? false) ? P : P["lottery_pts"].AsObject();
 		string key = wallet == P ? "coin" : lotteryId.ToString();
-		if ((int)wallet[key] < price) return Ok("shortage");
+		if ((int)wallet[key] < price) throw new ApiError(400, "lottery shortage");
 		wallet[key] = (int)wallet[key] - price;
 		var pool = lottery["pool"].AsArray();
 		var treasures = new JsonArray();
 		int grade = 0;
+		var owned = Solids.Select(kv => (int)kv.Value["unit_id"]).ToHashSet();
+		JsonObject Shown(JsonObject u) { u["name"] = u["unit_name"].DeepClone(); u["is_new"] = !owned.Contains((int)u["unit_id"]); return u; }
+		JsonObject Won(int unitId) { var s = Shown(Solid(AddSolid(unitId))); owned.Add(unitId); return s; }
 		for (int i = 0; i < num; i++)
 		{
-			// Draws go round the pool in order, so a run is repeatable.
+			// Draws go round the pool in order, so a run is repeatable. An entry is a unit id or a set of
+			// four (body, arm1..3); a unit listed in "retries" shows, breaks and gives the better unit.
 			int n = (int)w["lottery_count"];
 			w["lottery_count"] = n + 1;
-			var solid = Solid(AddSolid((int)pool[n % pool.Count]));
-			grade = Math.Max(grade, (int)solid["rarity_no"]);
-			treasures.Add(solid);
+			var entry = pool[n % pool.Count];
+			JsonObject t, got;
+			if (entry is JsonArray set)
+			{
+				t = new JsonObject(new[] { "body", "arm1", "arm2", "arm3" }.Zip(set, (k, id) => KeyValuePair.Create(k, (JsonNode)Won((int)id))).ToList());
+				t["name"] = t["body"]["name"].DeepClone();
+				t["is_new"] = t["body"]["is_new"].DeepClone();
+				got = t["body"].AsObject();
+			}
+			else if (lottery["retries"]?[((int)entry).ToString()] is JsonNode better)
+			{
+				t = Shown(Unit((int)entry));
+				t["graph_break"] = "img/break/" + (int)entry + ".png";
+				t["retry"] = got = Won((int)better);
+			}
+			else t = got = Won((int)entry);
+			grade = Math.Max(grade, (int)got["rarity_no"]);
+			treasures.Add(t);
 		}
 		AdvanceTutorial("Lottery", "Skill");
 		return new JsonObject { ["result"] = "ok", ["shutter_grade"] = grade, ["treasures"] = treasures };
@@ -493,7 +560,7 @@ public class World
 	JsonNode PacketReceive(string packetId)
 	{
 		var packets = w["packets"].AsArray();
-		var list = packets.Where(x => packetId == "" || packetId == "0" || ((int)x["packet_id"]).ToString() == packetId).ToList();
+		var list = packets.Where(x => packetId == "" || packetId == "0" || packetId == "-1" || ((int)x["packet_id"]).ToString() == packetId).ToList();
 		foreach (var packet in list)
 		{
 			var article = packet["article"];

@@ -30,6 +30,7 @@ namespace Player
 			PlayerLoop.SceneNames.Clear();
 			foreach (KeyValuePair<string, SceneObject[]> s in SceneTable.Scenes) PlayerLoop.SceneNames.Add(s.Key);
 			PlayerLoop.SceneBuilder = Build;
+			PlayerLoop.PrefabBuilder = path => SceneTable.ResourcePrefabs.ContainsKey(path) ? MakeAsset(SceneTable.ResourcePrefabs[path]) : null;
 			PlayerLoop.LoadLevelNow(firstScene);
 		}
 
@@ -101,6 +102,10 @@ namespace Player
 					}
 				foreach (KeyValuePair<GameObject, SceneObject> m in made)
 					foreach (KeyValuePair<string, SceneObject[]> p in m.Value.Prefabs) SetPrefabs(m.Key, p.Key, p.Value);
+				foreach (KeyValuePair<GameObject, SceneObject> m in made) SetValues(m.Key, m.Value);
+				HashSet<object> refLists = new HashSet<object>();
+				foreach (KeyValuePair<GameObject, SceneObject> m in made)
+					foreach (KeyValuePair<string, string> r in m.Value.Refs) SetRef(m.Key, r.Key, Resolve(r.Value), refLists);
 				foreach (KeyValuePair<GameObject, SceneObject> m in made) if (!m.Value.Active) m.Key.SetActive(false);
 				return true;
 			}
@@ -118,8 +123,46 @@ namespace Player
 				if (t == null) Debug.LogWarning("Prefab " + def.Name + ": component " + c + " is not in the build");
 				else PlayerLoop.AddSceneComponent(go, t);
 			}
+			foreach (KeyValuePair<string, SceneObject[]> p in def.Prefabs) SetPrefabs(go, p.Key, p.Value);
+			SetValues(go, def);
 			if (!def.Active) go.SetActive(false);
 			return go;
+		}
+
+		static void SetValues(GameObject go, SceneObject def)
+		{
+			foreach (KeyValuePair<string, object> v in def.Values)
+			{
+				FieldInfo f = null;
+				foreach (Component c in go.GetComponents(typeof(Component)))
+				{
+					for (System.Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(v.Key, Any | BindingFlags.DeclaredOnly);
+					if (f != null) { f.SetValue(c, v.Value); break; }
+				}
+				if (f == null) Debug.LogWarning("Object " + go.name + " has no field " + v.Key);
+			}
+		}
+
+		// A list field gets one element per Ref, in order; an element of a plain [Serializable] class gets each of its
+		// GameObject fields from the target's child of that field's name.
+		static void SetRef(GameObject owner, string field, GameObject target, HashSet<object> refLists)
+		{
+			foreach (Component c in owner.GetComponents(typeof(Component)))
+			{
+				FieldInfo f = null;
+				for (System.Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(field, Any | BindingFlags.DeclaredOnly);
+				if (f == null) continue;
+				System.Type ft = f.FieldType, elem = ft.IsGenericType ? ft.GetGenericArguments()[0] : ft;
+				object v = elem == typeof(GameObject) ? (object)target : typeof(Component).IsAssignableFrom(elem) ? target.GetComponent(elem) : Activator.CreateInstance(elem);
+				if (!typeof(UnityEngine.Object).IsAssignableFrom(elem))
+					foreach (FieldInfo ef in elem.GetFields()) if (ef.FieldType == typeof(GameObject)) ef.SetValue(v, target.transform.Find(ef.Name).gameObject);
+				if (!ft.IsGenericType) { f.SetValue(c, v); return; }
+				IList list = (IList)f.GetValue(c);
+				if (list == null || !refLists.Contains(list)) { f.SetValue(c, list = (IList)Activator.CreateInstance(ft)); refLists.Add(list); }
+				list.Add(v);
+				return;
+			}
+			Debug.LogWarning("Scene object " + owner.name + " has no field " + field);
 		}
 
 		static void SetPrefabs(GameObject owner, string field, SceneObject[] defs)
@@ -134,7 +177,7 @@ namespace Player
 				for (int i = 0; i < defs.Length; i++)
 				{
 					GameObject asset = MakeAsset(defs[i]);
-					object v = elem == typeof(GameObject) ? (object)asset : asset.GetComponent(elem);
+					object v = elem == typeof(GameObject) ? (object)asset : typeof(Component).IsAssignableFrom(elem) ? asset.GetComponent(elem) : PlayerLoop.Blank(elem, asset.name);
 					if (list == null) { f.SetValue(c, v); return; }
 					if (ft.IsArray) list[i] = v; else list.Add(v);
 				}
@@ -158,10 +201,26 @@ namespace Player
 			foreach (GameObject root in PlayerLoop.Roots)
 			{
 				if (root.name != parts[0]) continue;
-				Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+				Transform t = parts.Length > 1 ? FindIndexed(root.transform, parts[1]) : root.transform;
 				if (t != null) return t.gameObject;
 			}
 			throw new ArgumentException("no object at " + path);
+		}
+
+		// A segment "Name#k" is the k-th (from 0) active child called Name, as `tree` lists them (list rows share a name).
+		static Transform FindIndexed(Transform t, string path)
+		{
+			if (path.IndexOf('#') < 0) return t.Find(path);
+			foreach (string seg in path.Split('/'))
+			{
+				int h = seg.LastIndexOf('#'), k;
+				if (t == null) return null;
+				if (h < 0 || !int.TryParse(seg.Substring(h + 1), out k)) { t = t.Find(seg); continue; }
+				Transform found = null;
+				foreach (Transform c in t) if (c.name == seg.Substring(0, h) && c.gameObject.activeSelf && k-- == 0) { found = c; break; }
+				t = found;
+			}
+			return t;
 		}
 
 		static GameObject Lookup(string path)
@@ -222,7 +281,10 @@ namespace Player
 			string typeName = handler.Substring(0, dot), method = handler.Substring(dot + 1);
 			System.Type tt = PlayerLoop.FindType(typeName);
 			MonoBehaviour target = null;
-			if (tt != null)
+			// The clicked object's own component, or its nearest parent's, first (a row's button wires to its row).
+			for (Transform t = go.transform; tt != null && target == null && t != null; t = t.parent)
+				target = t.gameObject.GetComponents(tt).Length > 0 ? t.gameObject.GetComponents(tt)[0] as MonoBehaviour : null;
+			if (tt != null && target == null)
 				foreach (GameObject g in AllObjects())
 				{
 					Component[] cs = g.GetComponents(tt);
@@ -256,13 +318,21 @@ namespace Player
 			if (submit != null) submit.Invoke(input, null);
 		}
 
+		// `add PATH Component [field=value ...]`: the values stand for what the scene's inspector would set.
 		void Add(string arg, TextWriter o)
 		{
-			int sp = arg.LastIndexOf(' ');
+			List<string> sets = new List<string>();
+			int sp;
+			while ((sp = arg.LastIndexOf(' ')) > 0 && arg.IndexOf('=', sp) > sp) { sets.Add(arg.Substring(sp + 1)); arg = arg.Substring(0, sp); }
 			GameObject go = Resolve(arg.Substring(0, sp));
 			System.Type t = PlayerLoop.FindType(arg.Substring(sp + 1));
 			if (t == null) throw new ArgumentException(arg.Substring(sp + 1) + " is not in the build");
-			PlayerLoop.AddSceneComponent(go, t);
+			Component c = PlayerLoop.AddSceneComponent(go, t);
+			foreach (string kv in sets)
+			{
+				FieldInfo f = t.GetField(kv.Substring(0, kv.IndexOf('=')), Any);
+				f.SetValue(c, Convert.ChangeType(kv.Substring(kv.IndexOf('=') + 1), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
 		}
 
 		void Tree(string arg, TextWriter o)
@@ -280,6 +350,12 @@ namespace Player
 				string n = c.GetType().Name;
 				if (n == "UILabel") sb.Append(" [label \"").Append(Get(c, "text")).Append("\"]");
 				else if (n == "UISprite") sb.Append(" [sprite ").Append(Get(c, "spriteName")).Append(']');
+				// A texture shows its name (scene art) or, for a downloaded picture, its size; a sprite renderer its sprite.
+				else if (n == "UITexture" && Get(c, "mainTexture") is Texture tx) sb.Append(" [texture ").Append(string.IsNullOrEmpty(tx.name) ? tx.width + "x" + tx.height : tx.name).Append(']');
+				else if (c is SpriteRenderer && ((SpriteRenderer)c).sprite != null) sb.Append(" [sprite ").Append(((SpriteRenderer)c).sprite.name).Append(']');
+				else if (n == "UISlider") sb.Append(" [slider ").Append(((float)Get(c, "value")).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
+				else if (c is AudioSource) sb.Append(" [audio ").Append(((AudioSource)c).isPlaying ? "playing" : "stopped").Append(" volume ").Append(((AudioSource)c).volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
+				else if (c is Renderer && ((Renderer)c).material.mainTextureOffset != Vector2.zero) sb.Append(" [texture offset ").Append(((Renderer)c).material.mainTextureOffset).Append(']');
 				else if (n == "UIButton" || c.GetType().BaseType != null && c.GetType().BaseType.Name == "UIButton") sb.Append(" [button ").Append(Equals(Get(c, "isEnabled"), true) ? "enabled" : "disabled").Append(']');
 			}
 			o.WriteLine(sb.ToString());

@@ -20,6 +20,14 @@ namespace Player
 		}
 
 		public SceneObject Inactive() { Active = false; return this; }
+
+		// Serialized fields that the scene sets to its own objects: field name -> path of the object (root first).
+		public List<KeyValuePair<string, string>> Refs = new List<KeyValuePair<string, string>>();
+		public SceneObject Ref(string field, string path) { Refs.Add(new KeyValuePair<string, string>(field, path)); return this; }
+
+		// Plain serialized values (strings, numbers...) that the scene or prefab sets: field name -> value.
+		public List<KeyValuePair<string, object>> Values = new List<KeyValuePair<string, object>>();
+		public SceneObject Set(string field, object value) { Values.Add(new KeyValuePair<string, object>(field, value)); return this; }
 	}
 
 	public static partial class SceneTable
@@ -29,6 +37,10 @@ namespace Player
 			return new SceneObject { Name = name, Components = components ?? new string[0], Children = children };
 		}
 		public static string[] C(params string[] names) { return names; }
+
+		// Prefabs that the code loads from Resources (engine assets): path -> prefab; the scene files fill it.
+		static Dictionary<string, SceneObject> s_ResourcePrefabs;
+		public static Dictionary<string, SceneObject> ResourcePrefabs { get { return s_ResourcePrefabs ?? (s_ResourcePrefabs = new Dictionary<string, SceneObject>()); } }
 
 		// Scene name -> root objects, in build order (the first one is the scene the player starts with).
 		public static readonly List<KeyValuePair<string, SceneObject[]>> Scenes = new List<KeyValuePair<string, SceneObject[]>>

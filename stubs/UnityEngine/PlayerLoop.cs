@@ -25,6 +25,8 @@ namespace UnityEngine
 
 		// The player's scene table: builds the named scene's objects and returns false for an unknown name.
 		public static Func<string, bool> SceneBuilder;
+		// The player's prefabs that the code loads from Resources by path (null where the table has none).
+		public static Func<string, GameObject> PrefabBuilder;
 		// Scene names in build order (Application.LoadLevel(int), Application.loadedLevel).
 		public static readonly List<string> SceneNames = new List<string>();
 		public static string LoadedLevelName { get { return s_LoadedLevelName; } }
@@ -37,6 +39,7 @@ namespace UnityEngine
 		{
 			Time.BeginFrame();
 			Input.BeginFrame();
+			WWW.CompletePending(); // requests that commands made between frames complete before the frame runs
 			RunStarts();
 			for (Time.s_FixedAccum += Time.deltaTime; Time.s_FixedAccum >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f; Time.s_FixedAccum -= Time.fixedDeltaTime)
 				Broadcast(t => t.FixedUpdate, true);

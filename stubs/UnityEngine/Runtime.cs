@@ -165,9 +165,10 @@ namespace UnityEngine
 		public static bool GetKey(string name) { return GetKeyDown(name); }
 		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetKeyUp(string name) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		// `key Mouse0` stands for a tap: the button goes down and up in the next frame.
+		public static bool GetMouseButton(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetButtonDown(string name) { return false; }
 		public static float GetAxis(string name) { return 0f; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
@@ -269,7 +270,8 @@ namespace UnityEngine
 			string file = TextFile(path);
 			if (file != null && type.IsAssignableFrom(typeof(TextAsset)) || file != null && type == typeof(GameObject))
 				return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
-			return PlayerLoop.Blank(type, Path.GetFileName(path));
+			GameObject prefab = type == typeof(GameObject) && PlayerLoop.PrefabBuilder != null ? PlayerLoop.PrefabBuilder(path) : null;
+			return prefab ?? PlayerLoop.Blank(type, Path.GetFileName(path));
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object[] LoadAll(string path) { return new Object[0]; }

@@ -14,6 +14,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
 		static readonly List<WWW> s_Pending = new List<WWW>();
+		static Task s_Last = Task.CompletedTask;
 		readonly Task m_Task;
 		bool m_Done;
 		byte[] m_Bytes = new byte[0];
@@ -27,7 +28,8 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			m_Task = Run(url, postData, headers);
+			// Requests reach the server one at a time in the order made, so a post made before a fetch is seen by it.
+			lock (s_Pending) m_Task = s_Last = s_Last.ContinueWith(t => Run(url, postData, headers)).Unwrap();
 			s_Pending.Add(this);
 		}
 		static Dictionary<string, string> ToDict(Hashtable h)

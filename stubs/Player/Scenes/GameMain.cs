@@ -10,54 +10,129 @@ namespace Player
 					Obj("TopVeil", C("VeilDialogue")),
 					Obj("DramaTheater", C("DramaTheater")).Inactive(),
 					Obj("Frame", null,
-						Obj("Menu", null, Obj("BackButton", C("GeneralTopBacker"))),
-						Obj("Navigation", null, Obj("MarqueeText", C("UILabel", "MarqueeText")))),
-					Obj("Tutorial", C("GeneralTopTutorial"), Obj("FX_Thumb", C("ThumbAnimation"))),
+						// The side buttons (found by path by the tutorial cursor) and the status plates (their values are set before any frame of theirs runs).
+						Obj("Menu", null, Obj("BackButton", C("GeneralTopBacker")), Obj("Menus", null, SideButtons())),
+						Obj("Navigation", null, Obj("MarqueeText", C("UILabel", "MarqueeText"))),
+						Obj("Status", null, Obj("Params", null, Obj("FourParams", null,
+							Obj("Gold", C("SymbolizedParam")), Obj("Lot1pt", C("SymbolizedParam")), Obj("Lot4pt", C("SymbolizedParam")), Obj("Coin", C("SymbolizedParam")))))),
+					Obj("Tutorial", C("GeneralTopTutorial"), Obj("FX_Thumb", C("ThumbAnimation"))).Inactive(),
 					Obj("Main", null, Obj("MainFrame", null), Obj("LoadingTopIndicator", C("ActiveCounter"))),
 					Obj("Interceptor", null).Inactive(),
-					Obj("Debug", C("GeneralTopDebug")).Inactive())
+					// The debug panel (a popup template): its buttons are told apart by name.
+					Obj("Debug", C("GeneralTopDebug"), Obj("Message", C("UILabel")), Obj("ResetCache", C("UIButton")), Obj("MemoryCheck", C("UIButton")),
+						Obj("NotifyCheck", C("UIButton")), Obj("Tutorial1", C("UIButton")), Obj("Tutorial2", C("UIButton")), Obj("Prologue", C("UIButton")),
+						Obj("Epilogue", C("UIButton")), Obj("DramaCheck", C("UIButton"), Obj("InputField", C("UIInput"))), Obj("Something", C("UIButton"))).Inactive())
 					// One room prefab per Room value, in its order, each with its room class.
 					.With("Rooms",
-						Obj("Home", C("GeneralHome")),
+						HomeRoom(),
 						Obj("Garage", C("GeneralGarage")),
-						Obj("Zenmaroid", C("GeneralZenmaroid")),
-						Obj("Custom", C("GeneralCustom")),
-						Obj("UnitList", C("GeneralUnitList")),
-						Obj("UnitDetail", C("GeneralUnitDetail")),
-						Obj("Consolidate", C("GeneralConsolidate")),
-						Obj("Discard", C("GeneralDiscard")),
-						Obj("UnitChoice", C("GeneralUnitChoice")),
-						Obj("Quest", C("GeneralQuest")),
-						Obj("QuestSupporter", C("GeneralQuestSupporter")),
-						Obj("QuestReady", C("GeneralQuestReady")),
-						Obj("Shop", C("GeneralShop")),
-						Obj("LotteryTop", C("GeneralLotteryTop")),
-						Obj("LotteryReady", C("GeneralLotteryReady")),
+						// The unit rooms and their prefabs: Scenes/Consolidation.cs.
+						ZenmaroidRoom(), CustomRoom(), UnitListRoom(), UnitDetailRoom(), ConsolidateRoom(), DiscardRoom(), UnitChoiceRoom(),
+						QuestRoom(),
+						QuestSupporterRoom(),
+						QuestReadyRoom(),
+						// The shop and lottery rooms: Scenes/Lottery.cs.
+						ShopRoom(), LotteryTopRoom(), LotteryReadyRoom(),
 						Obj("Profile", C("GeneralProfile")),
-						Obj("ProfEdit", C("GeneralProfEdit")),
-						Obj("Option", C("GeneralOption")),
+						Obj("ProfEdit", C("GeneralProfEdit"), Obj("nickname", C("ImeInput"), Obj("nicknameLabel", C("UILabel"))), Obj("profcomment", C("ImeInput"), Obj("profcommentLabel", C("UILabel")))),
+						Obj("Option", C("GeneralOption"), Obj("Slider_bgm", C("UISlider")), Obj("Slider_se", C("UISlider")), Obj("Slider_voice", C("UISlider")),
+							Obj("stamina_sw", null), Obj("quest_sw", null), Obj("target_sw", null), Obj("friend_sw", null), Obj("drama_sw", null),
+							Obj("comment_stamina", null), Obj("comment_quest", null), Obj("comment_target", null), Obj("comment_friend", null), Obj("comment_drama", null)),
 						Obj("FriendTop", C("GeneralFriendTop")),
-						Obj("FriendList", C("GeneralFriendList")),
-						Obj("UserFind", C("GeneralUserFind")),
-						Obj("UserRandom", C("GeneralUserRandom")),
-						Obj("MessageList", C("GeneralMessageList")),
-						Obj("MessageSend", C("GeneralMessageSend")),
-						Obj("Album", C("GeneralAlbum")),
+						Obj("FriendList", C("GeneralFriendList")).With("FriendListPrefab", UserListPrefab()),
+						Obj("UserFind", C("GeneralUserFind"), Obj("idFind", null, Obj("input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("fBt1", C("UIButton"))), Obj("randomFind", null))
+							.With("idFindPrefab", Obj("Entry", C("UserEntry")).With("UnitPrefab", Thumbnail())),
+						Obj("UserRandom", C("GeneralUserRandom")).With("randomFindPrefab", UserListPrefab()),
+						Obj("MessageList", C("GeneralMessageList")).With("meswindowPrefab", MessageWindow()),
+						Obj("MessageSend", C("GeneralMessageSend")).With("meswindowPrefab", MessageWindow()),
+						Obj("Album", C("GeneralAlbum"), Obj("AlbumPage", null), Obj("AlbumCategory", null)).With("TabsPrefab", TabBar()).With("AlbumPrefab", Thumbnail()),
 						Obj("AlbumSuit", C("GeneralAlbumSuit")),
-						Obj("Mission", C("GeneralMission")),
+						Obj("Mission", C("GeneralMission")).With("TabsPrefab", TabBar()),
 						Obj("Achievement", C("GeneralTrophy")),
-						Obj("Help", C("GeneralHelp")),
+						Obj("Help", C("GeneralHelp"), Obj("ScrollView", null, Obj("HelpformH", null).Inactive(), Obj("HelpformS", null).Inactive())),
 						Obj("Invitation", C("GeneralInvitation")),
 						Obj("Linkage", C("GeneralLinkage")),
-						Obj("Voucher", C("GeneralVoucher")),
+						Obj("Voucher", C("GeneralVoucher"), Obj("Input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("Submit", C("UIButton"))),
 						Obj("Terms", C()),
-						Obj("Packet", C("GeneralPacket")),
-						Obj("Information", C("GeneralInformation")),
+						Obj("Packet", C("GeneralPacket"), Obj("ScrollView", null, Obj("Grid", null, Obj("PacketForm", C("PacketEntry")).With("ThumbnailPrefab", Thumbnail()).Inactive()))),
+						Obj("Information", C("GeneralInformation"), Obj("panelInfoOsirase", C("AnnounceList"), Obj("ScrollView", null, Obj("Grid", null, Obj("announcekoumokuform", null).Inactive()))),
+							Obj("panelInfoPlay", C("HistoryList"), Obj("ScrollView2", null, Obj("Grid", null, Obj("historykoumokuform", null).Inactive())))).With("TabsPrefab", TabBar()),
 						Obj("Review", C("GeneralReview")),
-						Obj("Handover", C("GeneralHandover")),
-						Obj("QuestEvent", C("GeneralQuestEvent")),
-						Obj("Ranking", C("GeneralRanking"))),
+						Obj("Handover", C("GeneralHandover"), Obj("Container", null, Obj("Input", C("UIInput"), Obj("Label", C("UILabel"))))),
+						QuestEventRoom(),
+						Obj("Ranking", C("GeneralRanking"), Obj("Rewards", C("RankingRewardsPopup")).Inactive()).With("TabPrefab", TabBar()).With("ListPrefab", UserListPrefab())),
 			};
+		}
+
+		// ---- the social and information rooms' prefabs ----
+		static SceneObject UserListPrefab()
+		{
+			return Obj("List", C("UserList")).With("EntryPrefab", Obj("Entry", C("UserEntry")).With("UnitPrefab", Thumbnail())).With("SwitchPrefab", Obj("Switch", C("ListSwitch")));
+		}
+		static SceneObject MessageWindow() { return Obj("DelMessageList", C("DelMessageList")).With("mesformPrefab", Obj("Form", C("DelMessageForm"))); }
+
+		static SceneObject[] SideButtons()
+		{
+			SceneObject[] r = new SceneObject[5];
+			for (int i = 0; i < 5; i++) r[i] = Obj("MenuButton" + i, C("UIButton"));
+			return r;
+		}
+
+		// ---- the Home room's prefab ----
+		static SceneObject Label(string text = "") { return Obj("Label", C("UILabel")).Set("mText", text); }
+		static SceneObject HomeRoom()
+		{
+			return Obj("Home", C("GeneralHome"),
+				Obj("LeftMenus", C("GeneralHomeLeft"),
+					Obj("Menu0", C("UI2DSprite", "UIButton"), Label("その他")),
+					Obj("CountBadge", C("UIWidget"), Label()).Inactive(),
+					Obj("MiscMenu", C("GeneralHomeMisc"), Obj("Menu0", C("UIButton"), Label("プロフィール")), Obj("NotifyCount", C("UIWidget"), Label()).Inactive(),
+						Obj("Terms", C("UIButton")), Obj("Privacy", C("UIButton")), Obj("Inquiry", C("UIButton")), Obj("Close", C("UIButton"))).Inactive())
+					.With("MenuGraphics", Blanks("Menu", 4)).With("TermsDisplayer", Obj("TermsDisplayer", C("TermsDisplayer"))),
+				Obj("Roids", C("GeneralHomeRoids"), Obj("ZenmaroidIsland", null).Inactive(), Obj("LeaderMark", C("UIWidget")), Obj("Changer", C("UISprite")))
+					.With("ZenmaroidPrefab", Obj("Zenmaroid", C("UIPanel", "ZenmaroidOverall"))),
+				Obj("Popup", C("UITexture")).Inactive(),
+				Obj("UpdateDialogue", null).Inactive())
+				.Set("roomName", "ホーム").Set("roomExplain", "ようこそ、マスター！ デッキを整えてクエストに出撃しましょう。")
+				.With("BannersPrefab", Obj("Banners", C("UIWidget", "BannerSlider"),
+					Obj("BannerView", C("UIPanel", "UIScrollView"), Obj("Grid", C("UIGrid", "UICenterOnChild"))), Obj("BannerEntry", C("LateTexture")).Inactive()))
+				.With("LoginPrefab", Obj("LoginPopup", C("GeneralLoginPopup"),
+					Obj("sform", null, Obj("item", C("UITexture"), Obj("number", C("UILabel")), Obj("stamp", null).Inactive())).Inactive(),
+					Obj("getBonus", null, Obj("login", C("UILabel")), Obj("message", C("UILabel")), Obj("Close", C("UIButton")).Inactive()).Inactive()));
+		}
+
+		// ---- the quest rooms' prefabs (choosing a quest) ----
+		static SceneObject[] Blanks(string name, int n)
+		{
+			SceneObject[] r = new SceneObject[n];
+			for (int i = 0; i < n; i++) r[i] = Obj(name + i, null);
+			return r;
+		}
+		// A two-tab bar: a normal and a selected texture per tab.
+		static SceneObject TabBar() { return Obj("Tabs", C("TabPanel")).With("NormalTextures", Blanks("Normal", 2)).With("SelectedTextures", Blanks("Selected", 2)); }
+		// A unit thumbnail: back and frame sprites for six colours by six rarities.
+		static SceneObject Thumbnail() { return Obj("Thumbnail", C("UnitThumbnail")).With("FrameSprites", Blanks("Frame", 36)).With("BackSprites", Blanks("Back", 36)); }
+		static SceneObject QuestRoom()
+		{
+			return Obj("Quest", C("GeneralQuest"),
+				Obj("Left", null, Obj("QuestVisual", C("QuestVisual"))),
+				Obj("Right", null, Obj("QuestList", C("QuestList"), Obj("GroupEntry", null).Inactive(), Obj("QuestEntry", null).Inactive())))
+				.With("TabPrefab", TabBar()).With("DetailPrefab", Obj("QuestDetail", C("QuestDetail")));
+		}
+		static SceneObject QuestEventRoom()
+		{
+			return Obj("QuestEvent", C("GeneralQuestEvent"), Obj("Right", null, Obj("Plate", null, Obj("Rewards", null,
+				Obj("Content", C("QuestEventRewards"), Obj("ScrollView", null, Obj("Item0", null).Inactive())).With("ThumbnailPrefab", Thumbnail())))));
+		}
+		static SceneObject QuestSupporterRoom()
+		{
+			return Obj("QuestSupporter", C("GeneralQuestSupporter")).With("TabPrefab", TabBar())
+				.With("ListPrefab", Obj("List", C("UserList")).With("EntryPrefab", Obj("Entry", C("UserEntry")).With("UnitPrefab", Thumbnail())).With("SwitchPrefab", Obj("Switch", C("ListSwitch"))));
+		}
+		static SceneObject QuestReadyRoom()
+		{
+			return Obj("QuestReady", C("GeneralQuestReady"), Obj("Left", null, Obj("Supporter", C("QuestSupporter")).With("ThumbnailPrefab", Thumbnail())))
+				.With("QuestPrefab", Obj("QuestDetail", C("QuestDetail"))).With("DeckPrefab", Obj("Deck", C("DeckDisplayer")));
 		}
 	}
 }

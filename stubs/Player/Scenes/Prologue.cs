@@ -7,6 +7,8 @@ namespace Player
 		{
 			return new[] {
 				Obj("Prologue", C("PrologueScene")),
+				// PrologueScene finds its screen by the root path "/UI Root (2D)".
+				Obj("UI Root (2D)", null),
 			};
 		}
 	}

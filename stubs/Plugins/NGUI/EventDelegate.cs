@@ -38,9 +38,11 @@ public class EventDelegate
 		if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
 		MethodInfo m = null;
 		for (Type t = mTarget.GetType(); m == null && t != null; t = t.BaseType)
-			m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			m = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null)
+				?? t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(GameObject) }, null);
 		if (m == null) { Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType()); return false; }
-		object r = m.Invoke(mTarget, null);
+		// A GameObject parameter gets the pressed button's object, as the scene's delegate parameter names it.
+		object r = m.Invoke(mTarget, m.GetParameters().Length == 0 ? null : new object[] { UIButton.current != null ? UIButton.current.gameObject : null });
 		if (r is IEnumerator) mTarget.StartCoroutine((IEnumerator)r);
 		return true;
 	}

@@ -18,6 +18,9 @@ namespace NoahUnity
 		static Noah instance;
 		public static Noah Instance { get { if (instance == null) instance = new Noah(); return instance; } }
 
+		// Only tests set these: that many next connects or commits fail; rewards waiting for the player.
+		public static int FailConnectsForTest, FailCommitsForTest, RewardsForTest;
+
 		bool connected;
 		string guid;
 		BannerEffect bannerEffect;
@@ -30,19 +33,25 @@ namespace NoahUnity
 
 		public void Connect(string consumerKey, string secretKey)
 		{
-			connected = true;
-			Answer("OnConnect", "1");
+			connected = FailConnectsForTest <= 0;
+			if (!connected) FailConnectsForTest--;
+			Debug.Log("[Noah] connect: " + (connected ? "ok" : "failed"));
+			Answer("OnConnect", connected ? "1" : "0");
 		}
 
-		/// <summary>Answers 1 for a first commit of the action, 2 for a repeated one, -1 when not connected.</summary>
+		/// <summary>Answers 1 for a first commit of the action, 2 for a repeated one, -1 when not connected (or failed by a test).</summary>
 		public void Commit(string actionId)
 		{
-			Answer("OnCommit", !connected ? "-1" : committed.Add(actionId ?? string.Empty) ? "1" : "2");
+			bool failed = !connected || FailCommitsForTest > 0;
+			if (connected && failed) FailCommitsForTest--;
+			string rt = failed ? "-1" : committed.Add(actionId ?? string.Empty) ? "1" : "2";
+			Debug.Log("[Noah] commit: " + rt);
+			Answer("OnCommit", rt);
 		}
 
-		public void SetGUID(string guid) { this.guid = guid; }
+		public void SetGUID(string guid) { this.guid = guid; Debug.Log("[Noah] GUID " + guid); }
 
-		public int GetRewardNum() { return 0; }
+		public int GetRewardNum() { return RewardsForTest; }
 
 		public void SetBannerEffect(BannerEffect effect) { bannerEffect = effect; }
 		public Vector2 GetBannerSize(BannerSize size) { return Vector2.zero; }
@@ -60,7 +69,8 @@ namespace NoahUnity
 			Debug.Log(string.Format("[Noah] reward view ({0}) at {1},{2}: nothing is shown", rewardEffect, x, y));
 		}
 
-		public bool GetOfferFlag() { return false; }
+		// The offer wall is there once the SDK is connected; nothing new is on it.
+		public bool GetOfferFlag() { return connected; }
 		public bool HasNewOffer() { return false; }
 		public void Offer(string guid, Orientation orientation)
 		{

@@ -1,0 +1,188 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+// The quest battle: a march from the Loading scene (as QuestStart leaves it) through the Quest scene to its end.
+public class BattleTests
+{
+	const string A = "UI Root (2D)/HUD_Horizontal/AnchorCenter/HUD_Center/Anchor/";
+	const string Arms = A + "PanelUI/posPanelGame/QuestArmsView/bar0/";
+	const string Start = A + "PanelUI/menubar/btnMenubarStart";
+
+	// A march begun on the server for a quest, loaded as GeneralQuestReady does (Loading with the march id).
+	static Player.Game March(int quest)
+	{
+		var game = Play.Start("DALNORENLogoScene");
+		var r = Play.World.Handle("QuestStart", new Dictionary<string, string> { ["quest"] = quest.ToString(), ["supporter"] = "0", ["deck"] = "0" });
+		MyApplication.QuestReturn = Room.Quest;
+		MyApplication.SceneParams = new object[] { (int)r["march"], "Quest" };
+		game.Start("Loading");
+		return game;
+	}
+
+	static void Until(Player.Game game, Q_GAME_STATE state)
+	{
+		for (int i = 0; i < 3000 && QuestCommon.m_eQuestState != state; i++) game.Frames(1);
+		Assert.Equal(state, QuestCommon.m_eQuestState);
+	}
+
+	// A number drawn by QuestUISpriteNumber: its digit children are named by place (1, 10, ...) with the digit's sprite.
+	static int Number(Player.Game game, string path)
+	{
+		int n = 0;
+		foreach (Match m in Regex.Matches(game.Command("tree " + path), @"^\s+(1|10|100|1000|10000) \[sprite (\d)\]", RegexOptions.Multiline))
+			n += int.Parse(m.Groups[1].Value) * int.Parse(m.Groups[2].Value);
+		return n;
+	}
+
+	static void Attack(Player.Game game, params int[] arms)
+	{
+		foreach (int a in arms) { game.Command("click " + Arms + "arm" + a + "/goBtnArm"); game.Frames(10); }
+		game.Command("click " + Start);
+	}
+
+	[Fact]
+	public void WonMarchBossTalkLimitBreakResultsAndBackToTheQuestRoom()
+	{
+		var game = March(4);
+		Until(game, Q_GAME_STATE.BOSS_TALK);
+		Assert.Contains("Text [label \"ここから先へは通さないわ！\"]", game.Command("tree " + A + "PanelCutin/bossTalk"));
+		game.Command("click " + A + "PanelCutin/bossTalk/DramaTheater");
+		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
+		game.Frames(60);
+		// The enemy struck first: the leader's HP (300 from its body's durability) less the hit, as drawn.
+		Assert.Equal(285, Number(game, A + "PanelUI/zenmaroidStatus/00/posByOrder/hpNum"));
+		Assert.Matches("goBtnArm \\[button enabled\\] \\[sprite btn_weapon_red_gatling\\]\\s+goBulletNum\\s+1 \\[sprite 6\\]", game.Command("tree " + Arms + "arm0"));
+
+		Attack(game, 0, 1);
+		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
+		game.Frames(60);
+		// Two shots of data-given grasp fill the limit-break gauge; the enemy (durability 25 in world.json) is left at 11.
+		Assert.Equal(100, Number(game, A + "PanelUI/menubar/limitBreak/LimitBreakNum"));
+		Assert.Contains("btnMenubarLimitBreak [button enabled]", game.Command("tree " + A + "PanelUI/menubar"));
+		Assert.Equal(11f, QuestData.stages[0].enemies[0].body._durability_now);
+		Assert.Equal(254, Number(game, A + "PanelUI/zenmaroidStatus/00/posByOrder/hpNum"));
+
+		game.Command("click " + A + "PanelUI/menubar/limitBreak/btnMenubarLimitBreak");
+		Attack(game, 0);
+		Until(game, Q_GAME_STATE.SELECT_LIMITBREAK_ARM);
+		game.Frames(60);
+		Assert.True(QuestCommon.m_fLimitBreakGauge < 100f && QuestCommon.m_eLBState == QuestCommon.LB_STATE.now);
+		Attack(game, 0, 1, 2);
+		Until(game, Q_GAME_STATE.SHOW_RESULT_1);
+		game.Frames(400);
+		string result = game.Command("tree " + A + "PanelResult");
+		Assert.Contains("txtQuestName [label \"特訓場\"]", result);
+		Assert.Contains("cardBase01", result);
+		// MarchUpdate goal carried the counts; the server kept them and ended the march.
+		var kept = Play.World.Get("marches")["1"]["result"]["assessments"];
+		Assert.Equal("{\"total\":\"S\",\"turn\":3,\"combo\":6,\"death\":0}", kept.ToJsonString());
+		Assert.Equal(0, (int)Play.World.Get("player")["marching"]);
+
+		game.Command("click " + A + "PanelResult/btnResultNext");
+		Until(game, Q_GAME_STATE.SHOW_RESULT_2);
+		game.Frames(300);
+		result = game.Command("tree " + A + "PanelResult");
+		Assert.Contains("txtTurn [label \"3\"]", result);
+		Assert.Contains("txtCombo [label \"6\"]", result);
+		Assert.Contains("rate [sprite rate_a]", result);
+		Assert.Contains("txtExp [label \"20\"]", result);
+		game.Command("click " + A + "PanelResult/btnResultNext");
+		Assert.True(game.Until("GameMain"));
+		var back = (System.Collections.IDictionary)MyApplication.SceneParams[0];
+		Assert.Equal(Room.Quest, back["room"]);
+		Assert.NotNull(back["quest_result"]);
+	}
+
+	[Fact]
+	public void LostMarchContinuesForACoinThenGivesUp()
+	{
+		var game = March(2);
+		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
+		Attack(game, 0);
+		Until(game, Q_GAME_STATE.SHOW_LOSE_DIALOG);
+		game.Frames(30);
+		// The strong enemy of world.json (attack 6000) breaks the leader in one hit.
+		Assert.Equal(0, Number(game, A + "PanelUI/zenmaroidStatus/00/posByOrder/hpNum"));
+		string dialog = game.Command("tree " + A + "PanelUI/gameover");
+		Assert.Contains("btnGameOverContinueYes [button enabled]", dialog);
+		Assert.Equal(1, Number(game, A + "PanelUI/gameover/continue/btnGameOverContinueYes/cubeNum"));
+
+		game.Command("click " + A + "PanelUI/gameover/continue/btnGameOverContinueYes");
+		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
+		game.Frames(30);
+		Assert.Equal(300, Number(game, A + "PanelUI/zenmaroidStatus/00/posByOrder/hpNum"));
+		Assert.Equal(4, (int)Play.World.Get("player")["coin"]);
+		Assert.Equal(1, (int)Play.World.Get("marches")["1"]["continues"]);
+
+		Attack(game, 0);
+		Until(game, Q_GAME_STATE.SHOW_LOSE_DIALOG);
+		game.Frames(30);
+		game.Command("click " + A + "PanelUI/gameover/continue/btnGameOverContinueNo");
+		game.Frames(5);
+		Assert.Contains("btnGameOverGiveupYes [button enabled]", game.Command("tree " + A + "PanelUI/gameover"));
+		game.Command("click " + A + "PanelUI/gameover/giveup/btnGameOverGiveupYes");
+		Assert.True(game.Until("GameMain"));
+		Assert.Equal(0, (int)Play.World.Get("player")["marching"]);
+		Assert.Equal(4, (int)Play.World.Get("player")["coin"]);
+	}
+
+	[Fact]
+	public void QuestMenuPausesResumesAndGivesUp()
+	{
+		var game = March(2);
+		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
+		game.Command("click " + A + "PanelUI/menubar/btnMenubarMenu");
+		float t = QuestCommon.m_fTimerSec;
+		game.Frames(60);
+		Assert.Equal(t, QuestCommon.m_fTimerSec);
+		Assert.Contains("btnResume", game.Command("tree " + A + "PanelUI/menu"));
+		game.Command("click " + A + "PanelUI/menu/btnResume");
+		game.Frames(10);
+		Assert.True(QuestCommon.m_fTimerSec > t);
+		Assert.DoesNotContain("btnResume", game.Command("tree " + A + "PanelUI"));
+
+		game.Command("click " + A + "PanelUI/menubar/btnMenubarMenu");
+		game.Command("click " + A + "PanelUI/menu/btnGiveup");
+		Assert.Contains("btnYes", game.Command("tree " + A + "PanelUI/menu/giveup"));
+		game.Command("click " + A + "PanelUI/menu/giveup/btnYes");
+		Assert.True(game.Until("GameMain"));
+		Assert.Equal(0, (int)Play.World.Get("player")["marching"]);
+	}
+
+	// The rules the steps rest on, on a march in progress: order/index mapping and alive lists with a short deck,
+	// the gauge's limits, conditions (colour, overwrite, removal) and the coefficients that read them.
+	[Fact]
+	public void BattleRulesOrderAliveGaugeConditionsAndCoefficients()
+	{
+		var game = March(2);
+		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
+		// One hero: order 1 is empty (-1), which the LB cut-in and the menu skip.
+		Assert.Equal(0, QuestCommon.GetZenmaroidIdxFromOrder(0, 0));
+		Assert.Equal(-1, QuestCommon.GetZenmaroidIdxFromOrder(0, 1));
+		Assert.Equal(1, QuestCommon.GetZenmaroidOrderFromIdx(1, 1));
+		QuestCommon.GetZenmaroidBody(1, 0)._durability_now = 0;
+		Assert.Equal(new[] { 1 }, QuestCommon.GetAliveList(1, true, QuestCommon.CHECK_ORDER.ALL));
+		Assert.Equal(new[] { 0 }, QuestCommon.GetAliveList(1, false, QuestCommon.CHECK_ORDER.ALL));
+
+		QuestBattleCommon.AddLimitBreakGauge(250f);
+		Assert.Equal(100f, QuestCommon.m_fLimitBreakGauge);
+		Assert.True(QuestCommon.IsLimitBreakBtnActivatable());
+		QuestBattleCommon.AddLimitBreakGauge(-500f);
+		Assert.Equal(0f, QuestCommon.m_fLimitBreakGauge);
+
+		long plain = QuestCalcCoef.Attack(1, 1, 0, false, 0, 0);
+		QuestSkill.AddCondition(1, 1, Q_CONDITION_TYPE.cheer_attack, Q_COLOR_CODE.none, Q_BODY_TYPE.none, 0.5f, 2);
+		QuestSkill.AddCondition(1, 1, Q_CONDITION_TYPE.cheer_attack, Q_COLOR_CODE.none, Q_BODY_TYPE.none, 1.0f, 2);
+		Assert.Single(QuestSkill.m_sCondition[1, 1]);
+		Assert.InRange(QuestCalcCoef.Attack(1, 1, 0, false, 0, 0), 2 * plain - 1, 2 * plain);
+		QuestSkill.AddCondition(0, 0, Q_CONDITION_TYPE.jeer_color_attack, Q_COLOR_CODE.red, Q_BODY_TYPE.none, 0.4f, 1);
+		Assert.Equal(0.4f, QuestSkill.GetCondition(0, 0, Q_CONDITION_TYPE.jeer_color_attack, Q_COLOR_CODE.red));
+		Assert.Equal(0f, QuestSkill.GetCondition(0, 0, Q_CONDITION_TYPE.jeer_color_attack, Q_COLOR_CODE.blue));
+		QuestSkill.RemoveCondition(1, 1, Q_CONDITION_TYPE.cheer_attack);
+		Assert.Equal(plain, QuestCalcCoef.Attack(1, 1, 0, false, 0, 0));
+
+		// The hero's gatling skill (damage-simple, param1 1.5 in world.json); another type gives the default.
+		Assert.Equal(1.5f, QuestSkill.GetCoef(Q_SKILL.TYPE.damage_simple, 0, 0, 0, false, 1, 1, (int)Q_ZENMAROID_JOB.NUM));
+		Assert.Equal(7f, QuestSkill.GetCoef(Q_SKILL.TYPE.increase_attack, 0, 0, 0, false, 1, 1, (int)Q_ZENMAROID_JOB.NUM, 7f));
+	}
+}
