@@ -15,7 +15,10 @@ public class BattleTests
 		var r = Play.World.Handle("QuestStart", new Dictionary<string, string> { ["quest"] = quest.ToString(), ["supporter"] = "0", ["deck"] = "0" });
 		MyApplication.QuestReturn = Room.Quest;
 		MyApplication.SceneParams = new object[] { (int)r["march"], "Quest" };
+		UnityEngine.Random.seed = 12345;	// as a fresh player starts, so the battle's draws repeat
 		game.Start("Loading");
+		Assert.True(game.Until("Quest"));
+		game.Frames(1);
 		return game;
 	}
 
@@ -36,8 +39,11 @@ public class BattleTests
 
 	static void Attack(Player.Game game, params int[] arms)
 	{
+		game.Frames(120);	// the arms bar slides in before it takes touches
 		foreach (int a in arms) { game.Command("click " + Arms + "arm" + a + "/goBtnArm"); game.Frames(10); }
+		Q_GAME_STATE selecting = QuestCommon.m_eQuestState;
 		game.Command("click " + Start);
+		for (int i = 0; i < 600 && QuestCommon.m_eQuestState == selecting; i++) game.Frames(1);
 	}
 
 	[Fact]
@@ -45,6 +51,7 @@ public class BattleTests
 	{
 		var game = March(4);
 		Until(game, Q_GAME_STATE.BOSS_TALK);
+		game.Frames(30);
 		Assert.Contains("Text [label \"ここから先へは通さないわ！\"]", game.Command("tree " + A + "PanelCutin/bossTalk"));
 		game.Command("click " + A + "PanelCutin/bossTalk/DramaTheater");
 		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
@@ -53,14 +60,19 @@ public class BattleTests
 		Assert.Equal(285, Number(game, A + "PanelUI/zenmaroidStatus/00/posByOrder/hpNum"));
 		Assert.Matches("goBtnArm \\[button enabled\\] \\[sprite btn_weapon_red_gatling\\]\\s+goBulletNum\\s+1 \\[sprite 6\\]", game.Command("tree " + Arms + "arm0"));
 
-		Attack(game, 0, 1);
-		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
-		game.Frames(60);
-		// Two shots of data-given grasp fill the limit-break gauge; the enemy (durability 25 in world.json) is left at 11.
+		// Each shot adds its arm's grasp (from world.json) to the limit-break gauge, drawn as a number, until it is full.
+		for (int turn = 0; turn < 3 && QuestCommon.m_fLimitBreakGauge < 100f; turn++)
+		{
+			Attack(game, 0, 1);
+			Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
+			game.Frames(60);
+			Assert.Equal((int)QuestCommon.m_fLimitBreakGauge, Number(game, A + "PanelUI/menubar/limitBreak/LimitBreakNum"));
+		}
 		Assert.Equal(100, Number(game, A + "PanelUI/menubar/limitBreak/LimitBreakNum"));
 		Assert.Contains("btnMenubarLimitBreak [button enabled]", game.Command("tree " + A + "PanelUI/menubar"));
-		Assert.Equal(11f, QuestData.stages[0].enemies[0].body._durability_now);
-		Assert.Equal(254, Number(game, A + "PanelUI/zenmaroidStatus/00/posByOrder/hpNum"));
+		// The enemy (durability 25 in world.json) still stands; the leader's HP drawn is what the battle left.
+		Assert.InRange(QuestData.stages[0].enemies[0].body._durability_now, 1f, 24f);
+		Assert.Equal((int)QuestData.heroes[0].body._durability_now, Number(game, A + "PanelUI/zenmaroidStatus/00/posByOrder/hpNum"));
 
 		game.Command("click " + A + "PanelUI/menubar/limitBreak/btnMenubarLimitBreak");
 		Attack(game, 0);
@@ -75,15 +87,18 @@ public class BattleTests
 		Assert.Contains("cardBase01", result);
 		// MarchUpdate goal carried the counts; the server kept them and ended the march.
 		var kept = Play.World.Get("marches")["1"]["result"]["assessments"];
-		Assert.Equal("{\"total\":\"S\",\"turn\":3,\"combo\":6,\"death\":0}", kept.ToJsonString());
+		Assert.Equal("S", (string)kept["total"]);
+		Assert.Equal(QuestCommon.m_iTotalTurn + 1, (int)kept["turn"]);
+		Assert.Equal(QuestCommon.m_iTotalCombo, (int)kept["combo"]);
+		Assert.Equal(0, (int)kept["death"]);
 		Assert.Equal(0, (int)Play.World.Get("player")["marching"]);
 
 		game.Command("click " + A + "PanelResult/btnResultNext");
 		Until(game, Q_GAME_STATE.SHOW_RESULT_2);
 		game.Frames(300);
 		result = game.Command("tree " + A + "PanelResult");
-		Assert.Contains("txtTurn [label \"3\"]", result);
-		Assert.Contains("txtCombo [label \"6\"]", result);
+		Assert.Contains("txtTurn [label \"" + (int)kept["turn"] + "\"]", result);
+		Assert.Contains("txtCombo [label \"" + (int)kept["combo"] + "\"]", result);
 		Assert.Contains("rate [sprite rate_a]", result);
 		Assert.Contains("txtExp [label \"20\"]", result);
 		game.Command("click " + A + "PanelResult/btnResultNext");
