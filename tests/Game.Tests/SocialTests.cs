@@ -97,6 +97,15 @@ public class SocialTests
 		Assert.Contains("[FF8000]1[-]位[FF8000]  500[-]pt", r);
 		Do(game, "click " + Frame + "Ranking(Clone)/Call GeneralRanking.CallClicked");
 		Assert.Contains("コイン", Tree(game, Veil));
+		// The top tab plays the note's tween forward: it reaches its end and runs onFinished.
+		var note = UnityEngine.GameObject.Find("Ranking(Clone)").transform.Find("Note").GetComponent<UITweener>();
+		bool finished = false;
+		EventDelegate.Add(note.onFinished, () => finished = true);
+		Do(game, "click " + Frame + "Ranking(Clone)/Lower/Tab1 TabPanel.OnClick", 90);
+		Assert.Contains("dat [label \"ツバキ\"]", Tree(game, Frame + "Ranking(Clone)/List"));
+		Assert.True(finished);
+		Assert.Equal(1f, note.tweenFactor);
+		Assert.False(note.enabled);
 	}
 
 	[Fact]

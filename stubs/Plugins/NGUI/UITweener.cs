@@ -38,6 +38,8 @@ public class UITweener : MonoBehaviour
 		}
 	}
 
+	public float tweenFactor { get { return mFactor; } }
+
 	/// <summary>Plays towards the end value (forward) or back towards the start value.</summary>
 	public void Play(bool forward)
 	{
