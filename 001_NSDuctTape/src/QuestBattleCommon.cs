@@ -88,13 +88,19 @@ public class QuestBattleCommon
 	#endregion
 
 	/// <summary>
-	/// ステージの先攻（0 プレーヤー、1 敵）。デバッグ指定が無ければ、先制スキル（preempt、% 値）で 50% から増減して抽選。
+	/// ステージの先攻（0 プレーヤー、1 敵）。デバッグ指定が無ければ、チュートリアルはプレーヤー、他は先制スキル（preempt、% 値）で 50% から増減して抽選。
 	/// </summary>
 	public static void DicedeFirstAttackSide()
 	{
 		if (QuestDebug.alwaysAttackFirst == 0 || QuestDebug.alwaysAttackFirst == 1)
 		{
 			QuestCommon.m_iFirstAttackSide = QuestDebug.alwaysAttackFirst;
+			return;
+		}
+		// チュートリアルの会話（March1Enemy、March1Leader）はプレーヤー先攻の順
+		if (QuestTutorial.IsAvailable())
+		{
+			QuestCommon.m_iFirstAttackSide = 0;
 			return;
 		}
 		float fPercent = 50.0f

@@ -66,7 +66,8 @@ public class QuestDebug
 	// パラメータボタン（名前 "paramN"）を、親の行に登録する
 	public static void AddSkillParam(GameObject goParam, string strParam)
 	{
-		if (!bSkillArmParamsInitDone)
+		// 前のシーンのボタン（破棄済み）が残っていれば作り直す
+		if (!bSkillArmParamsInitDone || skillArms.Exists(s => s.param.Exists(p => p.goParam == null)))
 		{
 			skillArms.Clear();
 			bSkillArmParamsInitDone = true;

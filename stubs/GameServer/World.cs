@@ -327,7 +327,9 @@ public class World
 		if (marchId == -2) AdvanceTutorial("Skill", "Fin1");
 		var b = w["quests"][((int)m["quest"]).ToString()].DeepClone().AsObject();
 		b["march_id"] = marchId;
-		b["heroes"] = new JsonArray(Decks[(int)m["deck"]].AsArray().Select(z => Hero(Zenmaroid(z.AsObject()))).ToArray());
+		// A quest's own "heroes" (part unit ids, as its enemies) stand for the deck: the tutorial marches' fixed team.
+		b["heroes"] = b["heroes"] is JsonArray team ? new JsonArray(team.Select(e => Hero(Parts(e.AsArray()))).ToArray())
+			: new JsonArray(Decks[(int)m["deck"]].AsArray().Select(z => Hero(Zenmaroid(z.AsObject()))).ToArray());
 		b["initial_target"] = w["preference"]["initial_target"].DeepClone();
 		int sup = (int)m["supporter"];
 		if (Users[sup.ToString()] != null)

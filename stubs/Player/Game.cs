@@ -72,9 +72,15 @@ namespace Player
 					if (!Until(arg)) o.WriteLine("[Player] scene " + arg + " not reached after " + UntilLimit + " frames");
 					break;
 				case "click": Click(arg, o); break;
+				// A touch held over frames (a long tap): press sends OnPress(true); release ends it as NGUI does, OnPress(false) then OnClick.
+				case "press": Resolve(arg).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); break;
+				case "release":
+					Resolve(arg).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					Resolve(arg).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					break;
 				case "type": Type(arg, o); break;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
-				case "gui": GUI.ArmButton(arg); break;
+				case "gui": GUI.ArmButton(arg.Replace("\\n", "\n")); break;	// "\n" types a line break of a two-line button
 				case "add": Add(arg, o); break;
 				case "tree": Tree(arg, o); break;
 				case "scene": o.WriteLine(PlayerLoop.LoadedLevelName); break;
@@ -137,7 +143,8 @@ namespace Player
 				foreach (Component c in go.GetComponents(typeof(Component)))
 				{
 					for (System.Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(v.Key, Any | BindingFlags.DeclaredOnly);
-					if (f != null) { f.SetValue(c, v.Value); break; }
+					// A list value is copied, so each build of the scene gets its own list (as Unity deserializes one).
+					if (f != null) { f.SetValue(c, v.Value != null && v.Value.GetType().IsGenericType && v.Value.GetType().GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(v.Value.GetType(), v.Value) : v.Value); break; }
 				}
 				if (f == null) Debug.LogWarning("Object " + go.name + " has no field " + v.Key);
 			}
@@ -190,6 +197,7 @@ namespace Player
 		static void Make(SceneObject def, Transform parent, List<KeyValuePair<GameObject, SceneObject>> made)
 		{
 			GameObject go = PlayerLoop.CreateSceneObject(def.Name, parent);
+			if (def.Complete || parent != null && !parent.gameObject.isPlaceholder) go.isPlaceholder = false;
 			made.Add(new KeyValuePair<GameObject, SceneObject>(go, def));
 			if (def.Children != null) foreach (SceneObject c in def.Children) Make(c, go.transform, made);
 		}
@@ -356,6 +364,8 @@ namespace Player
 				else if (n == "UISlider") sb.Append(" [slider ").Append(((float)Get(c, "value")).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 				else if (c is AudioSource) sb.Append(" [audio ").Append(((AudioSource)c).isPlaying ? "playing" : "stopped").Append(" volume ").Append(((AudioSource)c).volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 				else if (c is Renderer && ((Renderer)c).material.mainTextureOffset != Vector2.zero) sb.Append(" [texture offset ").Append(((Renderer)c).material.mainTextureOffset).Append(']');
+				else if (c is ParticleSystem) sb.Append(((ParticleSystem)c).isPlaying ? " [particles playing]" : " [particles stopped]");
+				else if (c is GUIText) sb.Append(" [text \"").Append(((GUIText)c).text).Append("\"]");
 				else if (n == "UIButton" || c.GetType().BaseType != null && c.GetType().BaseType.Name == "UIButton") sb.Append(" [button ").Append(Equals(Get(c, "isEnabled"), true) ? "enabled" : "disabled").Append(']');
 			}
 			o.WriteLine(sb.ToString());

@@ -21,6 +21,11 @@ namespace Player
 
 		public SceneObject Inactive() { Active = false; return this; }
 
+		// Written in full with its children: no placeholder, so GetComponent of a missing component is null, as in Unity
+		// (for code that tests which component an object has).
+		public bool Complete;
+		public SceneObject Whole() { Complete = true; return this; }
+
 		// Serialized fields that the scene sets to its own objects: field name -> path of the object (root first).
 		public List<KeyValuePair<string, string>> Refs = new List<KeyValuePair<string, string>>();
 		public SceneObject Ref(string field, string path) { Refs.Add(new KeyValuePair<string, string>(field, path)); return this; }

@@ -54,9 +54,15 @@ namespace UnityEngine
 		// Back to an empty world (a new run in the same process).
 		public static void Reset()
 		{
+			WWW.CompletePending();	// the last run's requests reach the server before anything else
 			foreach (GameObject go in s_Roots.ToArray()) DestroyNow(go);
 			s_DestroyQueue.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Behaviours.Clear(); s_Deferred.Clear();
 			s_PendingLevel = null;
+			// A launch: the clock from zero, the same random draws, the device folder and its settings read anew.
+			Time.Reset();
+			Random.seed = 12345;
+			Application.s_Persistent = null;
+			PlayerPrefs.s_Values = null;
 		}
 
 		public static void LoadLevelNow(string name)

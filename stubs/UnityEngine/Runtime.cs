@@ -53,6 +53,8 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }
 		static Time() { fixedDeltaTime = FrameStep; }
+		// A launch starts the clock at zero.
+		internal static void Reset() { time = deltaTime = unscaledTime = s_FixedAccum = 0f; frameCount = 0; s_TimeScale = 1f; }
 		internal static void BeginFrame()
 		{
 			frameCount++;
@@ -86,7 +88,7 @@ namespace UnityEngine
 
 	public static partial class Application
 	{
-		static string s_Persistent;
+		internal static string s_Persistent;
 		public static int targetFrameRate { get; set; }
 		public static bool runInBackground { get; set; }
 		public static bool isPlaying { get { return true; } }
@@ -147,10 +149,11 @@ namespace UnityEngine
 
 	public static partial class Profiler
 	{
-		public static uint GetMonoHeapSize() { return (uint)GC.GetGCMemoryInfo().HeapSizeBytes; }
+		// Before the first collection the GC reports no heap yet: at least what is in use.
+		public static uint GetMonoHeapSize() { return (uint)Math.Max(GC.GetGCMemoryInfo().HeapSizeBytes, GC.GetTotalMemory(false)); }
 		public static uint GetMonoUsedSize() { return (uint)GC.GetTotalMemory(false); }
 		public static uint GetTotalAllocatedMemory() { return (uint)GC.GetTotalMemory(false); }
-		public static uint GetTotalReservedMemory() { return (uint)GC.GetGCMemoryInfo().TotalCommittedBytes; }
+		public static uint GetTotalReservedMemory() { return (uint)Math.Max(GC.GetGCMemoryInfo().TotalCommittedBytes, GC.GetTotalMemory(false)); }
 	}
 
 	public static partial class Input
@@ -196,7 +199,7 @@ namespace UnityEngine
 
 	public static partial class PlayerPrefs
 	{
-		static Dictionary<string, object> s_Values;
+		internal static Dictionary<string, object> s_Values;
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 		static Dictionary<string, object> Values
 		{

@@ -6,9 +6,6 @@ public class AdTests
 {
 	static void FreshAds(int failConnects = 0, int failCommits = 0, int rewards = 0)
 	{
-		ADHandler.banner_sw = false;
-		NoahHandler.reconnect = NoahHandler.connect_call = NoahHandler.BannerClose = false;
-		NoahHandler.b_view = NoahHandler.commit_rt = 0;
 		Noah.FailConnectsForTest = failConnects;
 		Noah.FailCommitsForTest = failCommits;
 		Noah.RewardsForTest = rewards;
@@ -19,8 +16,7 @@ public class AdTests
 	[Fact]
 	public void BannerShowsOnTitleStopsOnTapAndComesBackAfterRestart()
 	{
-		FreshAds();
-		var game = Play.Start("DALNORENLogoScene");
+		var game = Play.Start("DALNORENLogoScene", () => FreshAds());
 		Play.World.Handle("Registration", new Dictionary<string, string> { { "nickname", "ヒカル" }, { "inviter", "" } });
 		string log = game.Command("until Title") + game.Command("frames 60");
 		Assert.Contains("[Noah] connect: ok", log);
@@ -44,8 +40,7 @@ public class AdTests
 	public void FailedConnectsAndCommitsAreRetried()
 	{
 		// One failed connect is retried; four failed commits give up and go on to the GUID and the banner.
-		FreshAds(1, 4, 1);
-		var game = Play.Start("DALNORENLogoScene");
+		var game = Play.Start("DALNORENLogoScene", () => FreshAds(1, 4, 1));
 		string log = game.Command("until Title") + game.Command("frames 60");
 		Assert.Equal(1, Count(log, "[Noah] connect: failed"));
 		Assert.Equal(1, Count(log, "[Noah] connect: ok"));
@@ -55,8 +50,7 @@ public class AdTests
 		Assert.Contains("[Noah] banner SIZE_FLUCT", log);
 
 		// Five failed connects: the flow gives up, and Title's switch shows no banner.
-		FreshAds(5);
-		game = Play.Start("DALNORENLogoScene");
+		game = Play.Start("DALNORENLogoScene", () => FreshAds(5));
 		log = game.Command("until Title") + game.Command("frames 300");
 		Assert.Equal(5, Count(log, "[Noah] connect: failed"));
 		Assert.Equal(adtask.nop, ADHandler.ad_task_mode);

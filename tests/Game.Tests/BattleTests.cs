@@ -8,17 +8,17 @@ public class BattleTests
 	const string Arms = A + "PanelUI/posPanelGame/QuestArmsView/bar0/";
 	const string Start = A + "PanelUI/menubar/btnMenubarStart";
 
-	// A march begun on the server for a quest, loaded as GeneralQuestReady does (Loading with the march id).
-	static Player.Game March(int quest)
+	// A march begun on the server for a quest, loaded as GeneralQuestReady does (Loading with the march id);
+	// then the Quest scene's first frames.
+	public static Player.Game March(int quest, int frames = 1)
 	{
 		var game = Play.Start("DALNORENLogoScene");
 		var r = Play.World.Handle("QuestStart", new Dictionary<string, string> { ["quest"] = quest.ToString(), ["supporter"] = "0", ["deck"] = "0" });
 		MyApplication.QuestReturn = Room.Quest;
 		MyApplication.SceneParams = new object[] { (int)r["march"], "Quest" };
-		UnityEngine.Random.seed = 12345;	// as a fresh player starts, so the battle's draws repeat
 		game.Start("Loading");
 		Assert.True(game.Until("Quest"));
-		game.Frames(1);
+		game.Frames(frames);
 		return game;
 	}
 

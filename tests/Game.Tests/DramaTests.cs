@@ -85,31 +85,97 @@ public class DramaTests
 		Assert.Equal("スタジオサンプルサウンド", names[12]);                 // page 13, the last
 	}
 
-	const string TutorialPanel = "UI Root (2D)/HUD_Horizontal/AnchorCenter/HUD_Center/Anchor/PanelUI/tutorial/";
+	const string QuestUI = "UI Root (2D)/HUD_Horizontal/AnchorCenter/HUD_Center/Anchor/PanelUI/", TutorialPanel = QuestUI + "tutorial/";
 
-	// Runs frames until the quest screen shows the talk, and returns the screen.
-	static string UntilTalk(Player.Game game, string talk)
+	// Runs frames until the quest screen shows the talk, checks its text, taps it away and returns the tutorial panel after it.
+	static string Talk(Player.Game game, string talk, string text)
 	{
 		string tree = "";
-		for (int i = 0; i < 100 && !tree.Contains("DramaTheater" + talk + "\n"); i++) { game.Frames(30); tree = game.Command("tree"); }
-		return tree;
+		for (int i = 0; i < 100 && !tree.Contains("DramaTheater" + talk + "\n"); i++) { game.Frames(30); tree = game.Command("tree " + TutorialPanel.TrimEnd('/')); }
+		Assert.Contains(text, tree);
+		game.Command("click " + TutorialPanel + "DramaTheater" + talk);
+		game.Frames(30);
+		return game.Command("tree " + TutorialPanel.TrimEnd('/'));
 	}
 
-	[Fact]
-	public void Tutorial1FromTheDebugPanelTalksThenPointsAtTheWeapons()
+	// Taps the arms ("zenmaroid order, arm") and the start button.
+	static void Attack(Player.Game game, params string[] arms)
+	{
+		foreach (string a in arms) { game.Command("click " + QuestUI + "posPanelGame/QuestArmsView/bar" + a[0] + "/arm" + a[2] + "/goBtnArm"); game.Frames(10); }
+		game.Command("click " + QuestUI + "menubar/btnMenubarStart");
+	}
+
+	static Player.Game TutorialFromTheDebugPanel(string button)
 	{
 		var game = Play.Start("GameMain");
 		game.Frames(60);
 		game.Command("click UI Root (2D) GeneralTop.OnDebugClick");
-		game.Command("click UI Root (2D)/TopVeil/Debug/Tutorial1 GeneralTopDebug.OnButtonClick");
+		game.Command("click UI Root (2D)/TopVeil/Debug/" + button + " GeneralTopDebug.OnButtonClick");
 		Assert.True(game.Until("Quest"));
-		Assert.Contains("戦闘開始です！落ち着いていきましょう。", UntilTalk(game, "March1Start"));
-		game.Command("click " + TutorialPanel + "DramaTheaterMarch1Start");
-		Assert.Contains("光っている武器をタップして攻撃しましょう。", UntilTalk(game, "March1Weapon"));
-		game.Command("click " + TutorialPanel + "DramaTheaterMarch1Weapon");
-		game.Frames(30);
-		string tree = game.Command("tree " + TutorialPanel.TrimEnd('/'));
+		return game;
+	}
+
+	[Fact]
+	public void Tutorial1TalksPointsAtTheWeaponsAndEndsAtHome()
+	{
+		var game = TutorialFromTheDebugPanel("Tutorial1");
+		Talk(game, "March1Start", "戦闘開始です！落ち着いていきましょう。");
+		// The player attacks first in the tutorial, so the enemy's talk comes before the first choice.
+		Talk(game, "March1Enemy", "敵のゼンマロイドが現れました！");
+		string tree = Talk(game, "March1Weapon", "光っている武器をタップして攻撃しましょう。");
 		Assert.DoesNotContain("DramaTheater", tree);
 		foreach (string part in new[] { "FX_Thumb0", "FX_Thumb1", "FX_Thumb2", "TutorialSpotLight" }) Assert.Contains(part, tree);
+		Attack(game, "0,0", "0,1", "0,2");
+		Talk(game, "March1Attack", "いい調子です！攻撃すると敵の耐久が減ります。");
+		// Stage 2 (the stage-1 enemy fell to the first volley): the tutorial's team of three, each with its HP drawn.
+		Assert.Contains("TutorialSpotLight_March1NoBullet", Talk(game, "March1NoBullet", "使った武器は弾切れになります。"));
+		string status = game.Command("tree " + QuestUI + "zenmaroidStatus");
+		foreach (string slot in new[] { "00", "01", "02" }) Assert.Matches("  " + slot + "\n    posByOrder\n      hpNum\n        1 \\[sprite \\d\\]", status);
+		Attack(game, "0,2", "1,0", "2,0");
+		Talk(game, "March1Team", "仲間と同じ色の武器を続けて使うと連携攻撃になります。");
+		Talk(game, "March1Leader", "リーダー機がやられると負けです。耐久に気をつけて！");
+		Talk(game, "March1Reload", "全部の武器を使うとリロードされて、また使えるようになります。");
+		Attack(game, "0,0", "0,1", "0,2");
+		Assert.True(game.Until("GameMain"));
+		game.Frames(120);
+		Assert.Contains("Home(Clone)", game.Command("tree UI Root (2D)/Main"));
+		for (int i = 0; i < 600 && LateResource.DownloadingCount > 0; i++) game.Frames(1);	// Home's downloads end before the next test
+	}
+
+	[Fact]
+	public void Tutorial2LongTapShowsTheSkillThenReadiesItAndEndsAtHome()
+	{
+		var game = TutorialFromTheDebugPanel("Tutorial2");
+		string tree = Talk(game, "March2LongTap", "武器を長押しすると、その武器のスキルを確認できます。");
+		Assert.Contains("FX_Thumb0", tree);
+		Assert.Contains("TutorialSpotLight", tree);
+		// A long tap (held half a second) opens the skill notice, one use short of charged.
+		string arm = QuestUI + "posPanelGame/QuestArmsView/bar0/arm0/goBtnArm";
+		game.Command("press " + arm);
+		game.Frames(40);
+		game.Command("release " + arm);
+		Talk(game, "March2Skill", "スキルの準備ができると、武器の上にお知らせが出ます。");
+		Assert.Contains("restReload [label \"[FFFF00]充填までの使用回数　02/03[-]\"]", game.Command("tree " + QuestUI + "skillNameAndDetail"));
+		game.Command("click " + QuestUI + "skillNameAndDetail/dark");
+		game.Frames(30);
+		foreach (string part in new[] { "FX_Thumb0", "FX_Thumb1", "FX_Thumb2", "TutorialSpotLight" }) Assert.Contains(part, game.Command("tree " + TutorialPanel.TrimEnd('/')));
+		Attack(game, "0,0", "0,1", "0,2");
+		Talk(game, "March2Ready", "出てきた「構える」ボタンをタップしてスキルを使いましょう！");
+		game.Command("press " + arm);
+		game.Frames(40);
+		game.Command("release " + arm);
+		game.Frames(30);
+		string notice = game.Command("tree " + QuestUI + "skillNameAndDetail");
+		Assert.Contains("btnExecuteSkill [button enabled]", notice);
+		Assert.Contains("充填完了！", notice);
+		Assert.Contains("FX_Thumb2", game.Command("tree " + TutorialPanel.TrimEnd('/')));
+		game.Command("click " + QuestUI + "skillNameAndDetail/btnExecuteSkill");
+		game.Frames(600);
+		Attack(game, "0,0");
+		Talk(game, "March2Close", "これでチュートリアルは終わりです。");
+		Assert.True(game.Until("GameMain"));
+		game.Frames(120);
+		Assert.Contains("Home(Clone)", game.Command("tree UI Root (2D)/Main"));
+		for (int i = 0; i < 600 && LateResource.DownloadingCount > 0; i++) game.Frames(1);	// Home's downloads end before the next test
 	}
 }

@@ -20,9 +20,6 @@ public class HomeTests
 	/// tutorial takes the player through each step's post, as the game would.</summary>
 	static Player.Game AtTitle(bool tutorialDone)
 	{
-		BgmSup.set_home_bgm_flag = false;
-		typeof(GeneralHome).GetField("nextLoginCheck", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, System.DateTime.MinValue);
-		((System.Collections.IDictionary)typeof(ServerData).GetField("Downloads", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		MyApplication.SceneParams = new object[0];
 		var game = Play.Start("Title");
 		Handle("Registration", "nickname", "Tester");
@@ -177,7 +174,6 @@ public class HomeTests
 			Do(game, "click " + Root + "Frame/DebugButton GeneralTop.OnDebugClick", 2);
 			Do(game, "click " + Debug + b[0] + " GeneralTopDebug.OnButtonClick", 0);
 			Assert.True(game.Until(b[1]));
-			BgmSup.set_home_bgm_flag = false;
 			game = AtGameMain(true);
 		}
 	}

@@ -1,4 +1,8 @@
-// Test helper: one server stand-in for the whole run, a fresh world and a fresh game for each test.
+// Test helper: one server stand-in for the whole run; each test is a fresh launch of the app on a fresh world
+// and a fresh device folder.
+using System.Collections;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -6,22 +10,62 @@ using Xunit;
 public static class Play
 {
 	static readonly GameServerHost Server;
+	// The game's static fields as a launch finds them (collections by their contents).
+	static readonly List<KeyValuePair<FieldInfo, object>> Statics = new List<KeyValuePair<FieldInfo, object>>();
 
 	static Play()
 	{
 		Server = GameServerHost.Start(0);
 		Environment.SetEnvironmentVariable("NO_PROXY", null);
 		Environment.SetEnvironmentVariable("HTTP_PROXY", Server.Url);
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		foreach (Type t in typeof(ServerData).Assembly.GetTypes())
+		{
+			if (t.ContainsGenericParameters) continue;
+			RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral) Statics.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+		}
+	}
+
+	// A collection is kept by its items (its instance may be readonly); anything else by its value.
+	sealed class Items { public MethodInfo Clear, Add; public List<object> List; }
+
+	static object Copy(object v)
+	{
+		if (v == null || v is Array || v is string || v.GetType().IsValueType || !(v is IEnumerable)) return v;
+		Type t = v.GetType(), c = t.GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ICollection<>));
+		MethodInfo clear = c != null ? c.GetMethod("Clear") : t.GetMethod("Clear", Type.EmptyTypes);
+		MethodInfo add = c != null ? c.GetMethod("Add") : t.GetMethod("Enqueue");	// a queue has no Add
+		return add == null || clear == null ? v : new Items { Clear = clear, Add = add, List = ((IEnumerable)v).Cast<object>().ToList() };
+	}
+
+	// Static state outlives scenes as in Unity; a new launch starts from the first values again.
+	static void RestoreStatics()
+	{
+		foreach (var s in Statics)
+		{
+			object now = s.Key.GetValue(null);
+			if (s.Value is Items items && now != null)
+			{
+				items.Clear.Invoke(now, null);
+				foreach (object o in items.List) items.Add.Invoke(now, new[] { o });
+			}
+			else if (!s.Key.IsInitOnly && !(s.Value is Items)) s.Key.SetValue(null, s.Value);
+		}
 	}
 
 	public static World World { get { return Server.World; } }
 
-	/// <summary>Starts the game at a scene of the scene table on a fresh world.</summary>
-	public static Player.Game Start(string scene)
+	/// <summary>Starts the game at a scene of the scene table on a fresh world; before runs ahead of the scene.</summary>
+	public static Player.Game Start(string scene, Action before = null)
 	{
+		UnityEngine.PlayerLoop.Reset();
 		Server.Reset();
-		ServerData.RemoveCacheAll();
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		object[] sceneParams = MyApplication.SceneParams;	// a test may set them for the first scene
+		RestoreStatics();
+		MyApplication.SceneParams = sceneParams;
+		if (before != null) before();
 		var game = new Player.Game();
 		game.Start(scene);
 		return game;

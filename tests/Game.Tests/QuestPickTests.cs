@@ -144,9 +144,8 @@ public class QuestPickTests
 	[Fact]
 	public void LoadingBeginsTheMarchDownloadsItsImagesThenLoadsQuest()
 	{
-		string cache = MyApplication.temporaryCachePath;
-		if (Directory.Exists(cache + "img")) Directory.Delete(cache + "img", true);
 		var game = Open(Room.Quest);
+		string cache = MyApplication.temporaryCachePath;
 		int march = (int)Play.World.Handle("QuestStart", new Dictionary<string, string> { { "quest", "5" }, { "supporter", "200001" }, { "deck", "0" } })["march"];
 		MyApplication.GotoQuest(march);
 		Assert.True(game.Until("Loading"));

@@ -14,8 +14,6 @@ public class RoomTests
 		var state = new Dictionary<string, object> { { "room", room } };
 		for (int i = 0; i + 1 < kv.Length; i += 2) state[(string)kv[i]] = kv[i + 1];
 		MyApplication.SceneParams = new object[] { state };
-		// A fetch that the previous game left waiting would hold every later fetch of its name: a fresh game starts with none.
-		((System.Collections.IDictionary)typeof(ServerData).GetField("Downloads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		var game = Play.Start("GameMain");
 		Play.World.Handle("Registration", new Dictionary<string, string> { { "nickname", "テスト" } });
 		game.Frames(20);

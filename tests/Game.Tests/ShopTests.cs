@@ -12,9 +12,6 @@ public class ShopTests
 	/// <summary>A registered player taps the title screen and reaches Home.</summary>
 	static Player.Game AtHome(Action setup = null)
 	{
-		// Requests that an earlier test left in flight never finish (their connector is gone) and would hold every wait.
-		((System.Collections.IDictionary)typeof(ServerData).GetField("Downloads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-		GeneralHome.LotteryTutorial = false;
 		var game = Play.Start("Title");
 		Play.World.Handle("Registration", new Dictionary<string, string> { { "nickname", "Tester" } });
 		if (setup != null) setup();

@@ -11,10 +11,6 @@ public class StartTests
 	/// <summary>From the logo to Title; a registered player gets a nickname first.</summary>
 	public static Player.Game AtTitle(string nickname = null)
 	{
-		BgmSup.set_home_bgm_flag = false;	// a fresh start: no home sounds yet
-		// Requests that an earlier test left in flight never finish (their connector is gone) and would hold every wait.
-		((System.Collections.IDictionary)typeof(ServerData).GetField("Downloads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-		ADHandler.banner_sw = false;
 		var game = Play.Start("DALNORENLogoScene");
 		if (nickname != null) Play.World.Handle("Registration", new Dictionary<string, string> { { "nickname", nickname }, { "inviter", "" } });
 		Assert.True(game.Until("Title"));

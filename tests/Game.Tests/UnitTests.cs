@@ -10,7 +10,6 @@ public class UnitTests
 	static Player.Game Garage()
 	{
 		var game = Play.Start("Title");
-		SolidList.LastSelectedSort = new FuzzyValue(new Dictionary<string, string>()); // the sort kept for the app's life
 		Play.World.Handle("Registration", new Dictionary<string, string> { { "nickname", "テスト" } });
 		MyApplication.LoadLevel("GameMain", new Dictionary<string, object> { { "room", global::Room.Home } });
 		Assert.True(game.Until("GameMain"));

@@ -1,5 +1,6 @@
 // Stand-in for the Quest scene (scene files are engine assets, not in the repository).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Player
 {
@@ -10,10 +11,13 @@ namespace Player
 
 		// A number drawn with one sprite per digit (QuestUISpriteNumber, its digit count set in the scene).
 		static SceneObject QN(string name, int digits, params SceneObject[] children) { return Obj(name, C("QuestUISpriteNumber"), children).Set("_maxDigit", digits); }
-		// The status of slot 0 of a side (QuestObj clones it for the other slots).
-		static SceneObject QStatus(int side)
+		// The status of each slot of a side. QuestObj clones slot 0 for the others unless it finds them, and below a
+		// placeholder its lookup would find a blank: the scene holds every slot.
+		static SceneObject[] QStatus(int side)
 		{
-			return Obj(side + "0", null, Obj("posByOrder", null, QN("hpNum", 5), Obj("damageNumBase", null, QN("damageNum", 5))));
+			SceneObject[] slots = new SceneObject[6];
+			for (int i = 0; i < 6; i++) slots[i] = Obj(side + "" + i, null, Obj("posByOrder", null, QN("hpNum", 5), Obj("damageNumBase", null, QN("damageNum", 5))));
+			return slots;
 		}
 
 		static SceneObject Arm(int w) { return Obj("arm" + w, null, QB("goBtnArm"), QN("goBulletNum", 2)); }
@@ -49,7 +53,7 @@ namespace Player
 											QB("btnMenubarStart"), QB("btnMenubarMenu"), Obj("limitBreak", null, QB("btnMenubarLimitBreak"), QN("LimitBreakNum", 3)),
 											QN("stageNum", 2), QN("stageMax", 2), QN("turnNum", 3)),
 										Obj("hitCombo", null, QN("hitNum", 3), QN("comboNum", 3)),
-										Obj("zenmaroidStatus", null, QStatus(0), QStatus(1)),
+										Obj("zenmaroidStatus", null, QStatus(0).Concat(QStatus(1)).ToArray()),
 										Obj("posPanelGame", null, arms),
 										Obj("skillNameAndDetail", null, QB("btnExecuteSkill"), QB("dark")),
 										Obj("gameover", null,
@@ -58,6 +62,8 @@ namespace Player
 										Obj("menu", null, QB("btnResume"), QB("btnGiveup"), Obj("giveup", null, QB("btnYes"), QB("btnNo")))),
 									Obj("PanelCutin", null))))),
 					Obj("HUD_Vertical", null)),
+				// The debug menu (Quest.Debug.cs).
+				QuestDebugMenu(),
 			};
 		}
 	}
