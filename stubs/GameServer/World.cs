@@ -70,8 +70,8 @@ public class World
 				P["active_deck"] = Int(p, "active");
 				return Ok();
 			case "QuestStart": return QuestStart(Int(p, "quest"), Int(p, "supporter"), Int(p, "deck"));
-			case "MarchBegin":
-			case "QuestTest": return MarchBegin(Int(p, "march"));
+			case "MarchBegin": return MarchBegin(Int(p, "march"));
+			case "QuestTest": return QuestTest(MarchBegin(Int(p, "march")));
 			case "MarchUpdate": return MarchUpdate(p);
 			case "MarchResult": return Marches[Int(p, "march").ToString()]?["result"]?.DeepClone() ?? throw new ApiError(404, "no such march");
 			case "FriendEdit": return FriendEdit(Str(p, "edit"), Int(p, "peer"));
@@ -342,6 +342,22 @@ public class World
 		else b["supporter"] = "";
 		foreach (var stage in b["stages"].AsArray())
 			stage["enemies"] = new JsonArray(stage["enemies"].AsArray().Select(e => Hero(Strength(Parts(e.AsArray()), e.AsArray().Count > 4 ? e[4] : null))).ToArray());
+		return b;
+	}
+
+	// QuestTest: a march in the form of the client's test classes (apitest_lanvobex): boss music and background under those
+	// names, each arm's colour and weapon as the number of the client's enum (its JsonUtil reads enums only as numbers).
+	static readonly string[] Colors = { "red", "green", "blue", "yellow", "black", "none" };
+	static readonly string[] Weapons = { "gatling", "beam", "slash", "missile", "grenade", "ray", "ultima", "cannon", "flare", "blade", "grapple", "lance", "none" };
+	static JsonObject QuestTest(JsonObject b)
+	{
+		b["boss_music"] = b["music_boss"]?.DeepClone();
+		b["bg_graphic"] = b["image_sky"]?.DeepClone();
+		foreach (var arm in b["heroes"].AsArray().OfType<JsonObject>().SelectMany(h => h["arms"].AsArray()))
+		{
+			arm["color_code"] = Array.IndexOf(Colors, (string)arm["color_code"]);
+			arm["type"] = Array.IndexOf(Weapons, (string)arm["serve_type"]);
+		}
 		return b;
 	}
 

@@ -27,8 +27,6 @@ namespace Player
 		public void Start(string firstScene)
 		{
 			PlayerLoop.Reset();
-			PlayerLoop.SceneNames.Clear();
-			foreach (KeyValuePair<string, SceneObject[]> s in SceneTable.Scenes) PlayerLoop.SceneNames.Add(s.Key);
 			PlayerLoop.SceneBuilder = Build;
 			PlayerLoop.PrefabBuilder = path => SceneTable.ResourcePrefabs.ContainsKey(path) ? MakeAsset(SceneTable.ResourcePrefabs[path]) : null;
 			PlayerLoop.LoadLevelNow(firstScene);

@@ -14,25 +14,19 @@ namespace UnityEngine
 		internal static readonly List<GameObject> s_Roots = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		internal static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly List<Behaviour> s_Deferred = new List<Behaviour>();
 		static int s_Deferring, s_FillDepth;
 		internal static string s_PendingLevel;
 		internal static string s_LoadedLevelName = "";
-		internal static int s_LoadedLevel;
 		const BindingFlags Members = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		// The player's scene table: builds the named scene's objects and returns false for an unknown name.
 		public static Func<string, bool> SceneBuilder;
 		// The player's prefabs that the code loads from Resources by path (null where the table has none).
 		public static Func<string, GameObject> PrefabBuilder;
-		// Scene names in build order (Application.LoadLevel(int), Application.loadedLevel).
-		public static readonly List<string> SceneNames = new List<string>();
 		public static string LoadedLevelName { get { return s_LoadedLevelName; } }
 		public static IList<GameObject> Roots { get { return s_Roots.ToArray(); } }
-
-		internal sealed class InvokeEntry { public MonoBehaviour Target; public string Method; public float Time, Repeat; }
 
 		// ---- the frame ----
 		public static void Frame()
@@ -44,7 +38,6 @@ namespace UnityEngine
 			for (Time.s_FixedAccum += Time.deltaTime; Time.s_FixedAccum >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f; Time.s_FixedAccum -= Time.fixedDeltaTime)
 				Broadcast(t => t.FixedUpdate, true);
 			Broadcast(t => t.Update, true);
-			RunInvokes();
 			RunCoroutines();
 			Broadcast(t => t.LateUpdate, true);
 			Broadcast(t => t.OnGUI, true);
@@ -56,7 +49,7 @@ namespace UnityEngine
 		{
 			WWW.CompletePending();	// the last run's requests reach the server before anything else
 			foreach (GameObject go in s_Roots.ToArray()) DestroyNow(go);
-			s_DestroyQueue.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Behaviours.Clear(); s_Deferred.Clear();
+			s_DestroyQueue.Clear(); s_Coroutines.Clear(); s_Behaviours.Clear(); s_Deferred.Clear();
 			s_PendingLevel = null;
 			// A launch: the clock from zero, the same random draws, the device folder and its settings read anew.
 			Time.Reset();
@@ -69,7 +62,7 @@ namespace UnityEngine
 		{
 			s_PendingLevel = null;
 			foreach (GameObject go in s_Roots.ToArray()) if (!go.m_DontDestroy) DestroyNow(go);
-			s_LoadedLevelName = name; s_LoadedLevel = Math.Max(0, SceneNames.IndexOf(name));
+			s_LoadedLevelName = name;
 			s_Deferring++;
 			bool known = false;
 			try { known = SceneBuilder != null && SceneBuilder(name); }
@@ -77,11 +70,6 @@ namespace UnityEngine
 			if (!known) Debug.LogWarning("Scene '" + name + "' is not in the scene table: an empty scene is loaded.");
 			Behaviour[] wake = s_Deferred.ToArray(); s_Deferred.Clear();
 			foreach (Behaviour b in wake) Wake(b);
-		}
-
-		public static void SendApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live && !b.m_Destroyed) CallMessage(b, MessageTable.Get(b.GetType()).OnApplicationPause, paused);
 		}
 
 		static void RunStarts()
@@ -109,17 +97,6 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunInvokes()
-		{
-			foreach (InvokeEntry e in s_Invokes.ToArray())
-			{
-				if (e.Time > Time.time || !s_Invokes.Contains(e)) continue;
-				if (e.Target == null) { s_Invokes.Remove(e); continue; }
-				if (e.Repeat > 0f) e.Time += e.Repeat; else s_Invokes.Remove(e);
-				if (e.Target.gameObject.activeInHierarchy) CallMessage(e.Target, FindMethod(e.Target.GetType(), e.Method, null), null);
-			}
-		}
-
 		static void EndFrame()
 		{
 			WWW.CompletePending();
@@ -133,7 +110,7 @@ namespace UnityEngine
 		internal sealed class MessageTable
 		{
 			static readonly Dictionary<Type, MessageTable> s_Tables = new Dictionary<Type, MessageTable>();
-			public MethodInfo Awake, OnEnable, OnDisable, Start, Update, LateUpdate, FixedUpdate, OnGUI, OnDestroy, OnApplicationPause;
+			public MethodInfo Awake, OnEnable, OnDisable, Start, Update, LateUpdate, FixedUpdate, OnGUI, OnDestroy;
 			public static MessageTable Get(Type t)
 			{
 				MessageTable m;
@@ -217,8 +194,7 @@ namespace UnityEngine
 				return null;
 			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (req != null && !req.IsAbstract && !go.m_Components.Exists(c => req.IsInstanceOfType(c))) AddComponent(go, req, beforeAwake);
+				if (!r.m_Type0.IsAbstract && !go.m_Components.Exists(c => r.m_Type0.IsInstanceOfType(c))) AddComponent(go, r.m_Type0, beforeAwake);
 			Component comp = (Component)Activator.CreateInstance(type, true);
 			comp.m_GameObject = go;
 			go.m_Components.Add(comp);
@@ -388,11 +364,6 @@ namespace UnityEngine
 					: w is AsyncOperation ? ((AsyncOperation)w).isDone : !(w is Coroutine);
 				if (ready) Step(co);
 			}
-		}
-
-		internal static void Invoke(MonoBehaviour b, string method, float time, float repeat)
-		{
-			s_Invokes.Add(new InvokeEntry { Target = b, Method = method, Time = Time.time + time, Repeat = repeat });
 		}
 
 		// ---- finding ----

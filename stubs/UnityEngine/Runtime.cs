@@ -13,8 +13,6 @@ namespace UnityEngine
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
-	public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-	public sealed partial class WaitForFixedUpdate : YieldInstruction { }
 	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
@@ -31,8 +29,6 @@ namespace UnityEngine
 	public partial class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; }
 	}
 
 	public static partial class Time
@@ -43,12 +39,8 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get { return FrameStep; } }
 		public static float fixedDeltaTime { get; set; }
-		public static float fixedTime { get { return time; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
 		// Simulated too (one frame step per frame), so that runs are repeatable.
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }
@@ -73,30 +65,15 @@ namespace UnityEngine
 			Console.Out.Flush();
 		}
 		public static void Log(object message) { Write("Log", message); }
-		public static void Log(object message, Object context) { Write("Log", message); }
 		public static void LogWarning(object message) { Write("Warning", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning", message); }
 		public static void LogError(object message) { Write("Error", message); }
-		public static void LogError(object message, Object context) { Write("Error", message); }
 		public static void LogException(Exception exception) { Write("Error", exception); }
-		public static void LogException(Exception exception, Object context) { Write("Error", exception); }
-		public static void Break() { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 	}
 
 	public static partial class Application
 	{
 		internal static string s_Persistent;
 		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static string loadedLevelName { get { return PlayerLoop.s_LoadedLevelName; } }
-		public static int loadedLevel { get { return PlayerLoop.s_LoadedLevel; } }
-		public static int levelCount { get { return PlayerLoop.SceneNames.Count; } }
-		public static bool isLoadingLevel { get { return PlayerLoop.s_PendingLevel != null; } }
 		public static string persistentDataPath
 		{
 			get
@@ -110,41 +87,21 @@ namespace UnityEngine
 				return s_Persistent;
 			}
 		}
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static void LoadLevel(string name) { PlayerLoop.s_PendingLevel = name; }
-		public static void LoadLevel(int index)
-		{
-			if (index >= 0 && index < PlayerLoop.SceneNames.Count) LoadLevel(PlayerLoop.SceneNames[index]);
-			else Debug.LogError("Application.LoadLevel: no scene with index " + index);
-		}
-		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation { isDone = true }; }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 
 	public static partial class Screen
 	{
 		public static int width { get; set; }
 		public static int height { get; set; }
-		public static float dpi { get { return 326f; } }
-		public static int sleepTimeout { get; set; }
-		public static ScreenOrientation orientation { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-		static Screen() { width = 640; height = 1136; orientation = ScreenOrientation.Portrait; }
+		static Screen() { width = 640; height = 1136; }
 	}
 
 	public static partial class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in Device"; } }
-		public static string deviceName { get { return "stand-in"; } }
-		public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
 		public static string operatingSystem { get { return "Android OS (stand-in)"; } }
-		public static int systemMemorySize { get { return 2048; } }
 	}
 
 	public static partial class Profiler
@@ -163,38 +120,10 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { s_Pending.Add(key); }
 		internal static void BeginFrame() { s_Down.Clear(); s_Down.UnionWith(s_Pending); s_Pending.Clear(); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKeyDown(string name) { KeyCode k; return Enum.TryParse(name, true, out k) && GetKeyDown(k); }
-		public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKey(string name) { return GetKeyDown(name); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKeyUp(string name) { return false; }
-		// `key Mouse0` stands for a tap: the button goes down and up in the next frame.
-		public static bool GetMouseButton(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetButtonDown(string name) { return false; }
-		public static float GetAxis(string name) { return 0f; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool anyKey { get { return s_Down.Count > 0; } }
-		public static bool anyKeyDown { get { return s_Down.Count > 0; } }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static bool multiTouchEnabled { get; set; }
-		public static string inputString { get { return ""; } }
 		public static string compositionString { get { return ""; } }
-		public static IMECompositionMode imeCompositionMode { get; set; }
-		public static Vector2 compositionCursorPos { get; set; }
-		public static Vector3 acceleration { get { return Vector3.zero; } }
-	}
-
-	public partial struct Touch
-	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static partial class PlayerPrefs
@@ -220,15 +149,9 @@ namespace UnityEngine
 		}
 		static void Set(string key, object v) { Values[key] = v; Save(); }
 		static T Get<T>(string key, T def) { object v; return Values.TryGetValue(key, out v) && v is T ? (T)v : def; }
-		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
 			List<string> lines = new List<string>();
@@ -277,21 +200,14 @@ namespace UnityEngine
 			return prefab ?? PlayerLoop.Blank(type, Path.GetFileName(path));
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object[] LoadAll(string path) { return new Object[0]; }
 		// Editor-only in Unity: a player finds nothing.
 		public static T LoadAssetAtPath<T>(string path) where T : Object { return null; }
-		public static Object LoadAssetAtPath(string path, Type type) { return null; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-		public static void UnloadAsset(Object asset) { }
 	}
 
 	public static partial class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
 	}
 
 	public partial struct LayerMask
@@ -299,7 +215,6 @@ namespace UnityEngine
 		static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		public int value;
 		public static int NameToLayer(string name) { return Array.IndexOf(s_Names, name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : ""; }
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
@@ -310,10 +225,6 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { m_Class = className; Debug.Log("AndroidJavaObject: new " + className); }
 		public T Call<T>(string method, params object[] args) { Debug.Log("AndroidJavaObject " + m_Class + "." + method); return default(T); }
 		public void Call(string method, params object[] args) { Debug.Log("AndroidJavaObject " + m_Class + "." + method); }
-		public T CallStatic<T>(string method, params object[] args) { Debug.Log("AndroidJavaObject " + m_Class + "." + method); return default(T); }
-		public void CallStatic(string method, params object[] args) { Debug.Log("AndroidJavaObject " + m_Class + "." + method); }
-		public T Get<T>(string field) { Debug.Log("AndroidJavaObject " + m_Class + "." + field); return default(T); }
-		public T GetStatic<T>(string field) { Debug.Log("AndroidJavaObject " + m_Class + "." + field); return default(T); }
 		public void Dispose() { }
 	}
 	public sealed partial class AndroidJavaClass : IDisposable
@@ -321,7 +232,6 @@ namespace UnityEngine
 		readonly string m_Class;
 		public AndroidJavaClass(string className) { m_Class = className; Debug.Log("AndroidJavaClass: " + className); }
 		public T CallStatic<T>(string method, params object[] args) { Debug.Log("AndroidJavaClass " + m_Class + "." + method); return default(T); }
-		public void CallStatic(string method, params object[] args) { Debug.Log("AndroidJavaClass " + m_Class + "." + method); }
 		public T GetStatic<T>(string field) { Debug.Log("AndroidJavaClass " + m_Class + "." + field); return default(T); }
 		public void Dispose() { }
 	}
@@ -331,37 +241,14 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed partial class RequireComponent : Attribute
 	{
-		internal Type m_Type0, m_Type1, m_Type2;
+		internal Type m_Type0;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
-		public RequireComponent(Type t0, Type t1, Type t2) { m_Type0 = t0; m_Type1 = t1; m_Type2 = t2; }
 	}
-	[AttributeUsage(AttributeTargets.Class)] public sealed partial class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed partial class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed partial class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed partial class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed partial class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed partial class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed partial class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed partial class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed partial class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+	public enum HideFlags { None = 0 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum IMECompositionMode { Auto, On, Off }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21 }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, RGBA4444 = 13 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
+	public enum CameraClearFlags { Depth = 3 }
+	public enum AudioType { MPEG = 13 }
+	public enum TextureFormat { ARGB4444 = 2, RGBA32 = 4 }
 	public enum ForceMode2D { Force, Impulse }
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 }

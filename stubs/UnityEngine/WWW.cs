@@ -22,21 +22,12 @@ namespace UnityEngine
 		Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
-		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, ToDict(headers)) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
 			// Requests reach the server one at a time in the order made, so a post made before a fetch is seen by it.
 			lock (s_Pending) m_Task = s_Last = s_Last.ContinueWith(t => Run(url, postData, headers)).Unwrap();
 			s_Pending.Add(this);
-		}
-		static Dictionary<string, string> ToDict(Hashtable h)
-		{
-			Dictionary<string, string> d = new Dictionary<string, string>();
-			if (h != null) foreach (DictionaryEntry e in h) d[e.Key.ToString()] = e.Value == null ? "" : e.Value.ToString();
-			return d;
 		}
 
 		async Task Run(string url, byte[] postData, Dictionary<string, string> headers)
@@ -86,21 +77,11 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
-		public float uploadProgress { get { return m_Done ? 1f : 0f; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public byte[] bytes { get { Complete(); return m_Bytes; } }
 		public string text { get { return Decode(bytes); } }
 		public string error { get { Complete(); return m_Error; } }
-		public Dictionary<string, string> responseHeaders { get { Complete(); return m_Headers; } }
-		public Texture2D texture { get { Texture2D t = new Texture2D(1, 1); t.LoadImage(bytes); return t; } }
-		public Texture2D textureNonReadable { get { return texture; } }
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
-		public AudioClip audioClip { get { return GetAudioClip(false); } }
-		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
 		public AudioClip GetAudioClip(bool threeD, bool stream) { Complete(); return new AudioClip { name = Path.GetFileNameWithoutExtension(url) }; }
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) { return GetAudioClip(threeD, stream); }
-		public AssetBundle assetBundle { get { return null; } }
 		public void Dispose() { }
 
 		internal static string Decode(byte[] b)
@@ -110,32 +91,5 @@ namespace UnityEngine
 			return Encoding.UTF8.GetString(b, skip, b.Length - skip);
 		}
 		public static string EscapeURL(string s) { return System.Web.HttpUtility.UrlEncode(s ?? "", Encoding.UTF8); }
-		public static string EscapeURL(string s, Encoding e) { return System.Web.HttpUtility.UrlEncode(s ?? "", e); }
-		public static string UnEscapeURL(string s) { return System.Web.HttpUtility.UrlDecode(s ?? "", Encoding.UTF8); }
-		public static string UnEscapeURL(string s, Encoding e) { return System.Web.HttpUtility.UrlDecode(s ?? "", e); }
-	}
-
-	public partial class AssetBundle : Object
-	{
-		public Object Load(string name) { return null; }
-		public void Unload(bool all) { }
-	}
-
-	public sealed partial class WWWForm
-	{
-		readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
-		public byte[] data
-		{
-			get
-			{
-				StringBuilder sb = new StringBuilder();
-				foreach (KeyValuePair<string, string> f in m_Fields)
-					sb.Append(sb.Length > 0 ? "&" : "").Append(WWW.EscapeURL(f.Key)).Append('=').Append(WWW.EscapeURL(f.Value));
-				return Encoding.UTF8.GetBytes(sb.ToString());
-			}
-		}
 	}
 }

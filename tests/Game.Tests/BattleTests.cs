@@ -10,10 +10,10 @@ public class BattleTests
 
 	// A march begun on the server for a quest, loaded as GeneralQuestReady does (Loading with the march id);
 	// then the Quest scene's first frames.
-	public static Player.Game March(int quest, int frames = 1)
+	public static Player.Game March(int quest, int frames = 1, int supporter = 0)
 	{
 		var game = Play.Start("DALNORENLogoScene");
-		var r = Play.World.Handle("QuestStart", new Dictionary<string, string> { ["quest"] = quest.ToString(), ["supporter"] = "0", ["deck"] = "0" });
+		var r = Play.World.Handle("QuestStart", new Dictionary<string, string> { ["quest"] = quest.ToString(), ["supporter"] = supporter.ToString(), ["deck"] = "0" });
 		MyApplication.QuestReturn = Room.Quest;
 		MyApplication.SceneParams = new object[] { (int)r["march"], "Quest" };
 		game.Start("Loading");
@@ -47,7 +47,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void WonMarchBossTalkLimitBreakResultsAndBackToTheQuestRoom()
+	public void WonMarchBossTalkLimitBreakResultsClosingDramaAndBackToTheQuestRoom()
 	{
 		var game = March(4);
 		Until(game, Q_GAME_STATE.BOSS_TALK);
@@ -101,11 +101,45 @@ public class BattleTests
 		Assert.Contains("txtCombo [label \"" + (int)kept["combo"] + "\"]", result);
 		Assert.Contains("rate [sprite rate_a]", result);
 		Assert.Contains("txtExp [label \"20\"]", result);
+		// The quest's close_drama (1 in world.json) plays before the quest room, which gets the result.
 		game.Command("click " + A + "PanelResult/btnResultNext");
+		Assert.True(game.Until("AfterDrama"));
+		game.Frames(30);
+		Assert.Contains("Text [label \"お疲れさまでした、マスター！\"]", game.Command("tree AfterDrama"));
+		for (int i = 0; i < 3; i++) game.Command("click AfterDrama/DramaTheater");
 		Assert.True(game.Until("GameMain"));
 		var back = (System.Collections.IDictionary)MyApplication.SceneParams[0];
 		Assert.Equal(Room.Quest, back["room"]);
-		Assert.NotNull(back["quest_result"]);
+		Assert.Equal("S", (string)new FuzzyValue(back["quest_result"])["assessments"]["total"]);
+	}
+
+	// The supporter (a user of world.json) joins once, on the third player turn, while the enemy stands: its hit
+	// is drawn on the enemy, ceil(beam arm 60 x 0.06 x 0.8 blue on black) = 3.
+	[Fact]
+	public void SupporterAttacksOnTheThirdPlayerTurn()
+	{
+		var game = March(4, 1, 200001);
+		Until(game, Q_GAME_STATE.BOSS_TALK);
+		game.Frames(30);
+		game.Command("click " + A + "PanelCutin/bossTalk/DramaTheater");
+		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
+		Assert.Contains("UnitVisual [texture", game.Command("tree " + A + "PanelUI/menubar/supporter"));
+		var turns = new List<int>();
+		int shown = 0;
+		for (int turn = 0; turn < 3; turn++)
+		{
+			Attack(game, 0);
+			for (int i = 0; i < 3000 && QuestCommon.m_eQuestState != Q_GAME_STATE.SELECT_ARM_PLAYER && QuestCommon.m_eQuestState != Q_GAME_STATE.SHOW_RESULT_1; i++)
+			{
+				game.Frames(1);
+				if (QuestCommon.m_eQuestState != Q_GAME_STATE.SHOW_BATTLE_PLAYER || QuestShowBattle.m_eState != QuestShowBattle.STATE.SUPPORTER_SHOW_ATTACK) continue;
+				if (!turns.Contains(QuestCommon.m_iTotalTurn)) turns.Add(QuestCommon.m_iTotalTurn);
+				shown = Math.Max(shown, Number(game, A + "PanelUI/zenmaroidStatus/10/posByOrder/damageNumBase/damageNum"));
+			}
+		}
+		Assert.Equal(new[] { 2 }, turns);
+		Assert.Equal(3, shown);
+		Assert.Equal(Q_GAME_STATE.SHOW_RESULT_1, QuestCommon.m_eQuestState);
 	}
 
 	[Fact]

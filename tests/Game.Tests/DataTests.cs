@@ -108,4 +108,23 @@ public class DataTests
 		Assert.Equal(20, (int)Fetch(game, again)["exp"]);
 		Settle(game);
 	}
+
+	// A failed call reaches the error handler's NetworkError with the server's code, and its callback is not run;
+	// a call that succeeds runs the callback.
+	[Fact]
+	public void FailedCallReachesNetworkErrorWithItsCode()
+	{
+		var game = Start();
+		game.Command("add Title/Api ApiTest2");
+		game.Frames(1);
+		bool called = false;
+		ApiConnector.getInstance().Get("Echo", new Dictionary<string, object> { { "mode", "error" } }, r => called = true);
+		string log = game.Command("frames 2");
+		Assert.Contains("エラーコード: 900", log);
+		Assert.Equal(900, ApiConnector.getInstance().getErrorCode());
+		Assert.False(called);
+		ApiConnector.getInstance().Get("Echo", null, r => called = true);
+		game.Frames(2);
+		Assert.True(called);
+	}
 }

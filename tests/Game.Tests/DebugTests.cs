@@ -179,11 +179,9 @@ public class DebugTests
 			Assert.Equal("TestUser改", (string)Play.World.Get("player")["nickname"]);
 
 			game.Command("add Title/Lanvobex apitest_lanvobex");
-			// Its test classes do not match the wire: JsonUtil logs each field it cannot fill, then stops at the
-			// colour given as a name (JsonBase converts only numbers to enums).
+			// JsonUtil builds its test classes from the QuestTest answer (march 0: quest 1, supporter 200001, deck 0 of six places).
 			string log = game.Command("frames 5");
-			Assert.Contains("convJsonMain#boss_music", log);
-			Assert.Contains("Q_ZENMAROID_BODY_test#unit_id", log);
+			Assert.Contains("[Log] got : b03_boss\n[Log] got : blue\n[Log] got : img/sky/s1-L.png\n[Log] got : 0\n[Log] got : False\n[Log] got : 6\n[Log] end", log);
 
 			game.Command("add Title/Memory ShowMemory");
 			game.Frames(1);

@@ -41,6 +41,11 @@ public class SocialTests
 		Do(game, "click " + e + "profcomment/ok GeneralProfEdit.profcomment_OK_Button");
 		Assert.Contains("最大文字数を超えています。(40文字まで)", Tree(game, Veil));
 		Do(game, "click " + Veil + "/Message/OK");
+		Do(game, "type " + e + "nickname");   // blank: refused, nothing posted
+		Do(game, "click " + e + "nickname/ok GeneralProfEdit.nickname_OK_Button", 30);
+		Assert.Contains("1文字以上必要です。", Tree(game, Veil));
+		Assert.Equal("テスト", (string)Play.World.Get("player")["nickname"]);
+		Do(game, "click " + Veil + "/Message/OK");
 		Do(game, "type " + e + "nickname ゼンマ");
 		Do(game, "click " + e + "nickname/ok GeneralProfEdit.nickname_OK_Button", 30);
 		Assert.Equal("ゼンマ", (string)Play.World.Get("player")["nickname"]);

@@ -117,7 +117,9 @@ namespace Player
 			return Obj("Quest", C("GeneralQuest"),
 				Obj("Left", null, Obj("QuestVisual", C("QuestVisual"))),
 				Obj("Right", null, Obj("QuestList", C("QuestList"), Obj("GroupEntry", null).Inactive(), Obj("QuestEntry", null).Inactive())))
-				.With("TabPrefab", TabBar()).With("DetailPrefab", Obj("QuestDetail", C("QuestDetail")));
+				.With("TabPrefab", TabBar()).With("DetailPrefab", Obj("QuestDetail", C("QuestDetail")))
+				// Control is sealed until Start has its data and opens it (the tabs call ShowGroups, which reads it).
+				.Set("CloseControlOnStart", true);
 		}
 		static SceneObject QuestEventRoom()
 		{

@@ -73,15 +73,6 @@ public class EventDelegate
 		}
 	}
 
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return null;
-		list.Clear();
-		EventDelegate del = new EventDelegate(callback);
-		list.Add(del);
-		return del;
-	}
-
 	/// <summary>Adds the callback unless the list already holds it.</summary>
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 // Not abstract here, so that a placeholder object can be given one.
 public class UIBasicSprite : UIWidget
 {
-	public enum Flip { Nothing, Horizontally, Vertically, Both }
+	public enum Flip { Nothing }
 
 	[SerializeField] float mFillAmount = 1f;
 	public Flip flip = Flip.Nothing;

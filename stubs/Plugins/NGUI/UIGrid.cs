@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>Reposition lays the active children out in name order, one cell apart.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
+	public enum Arrangement { Horizontal }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;

@@ -30,7 +30,8 @@ public class UIInput : MonoBehaviour
 		{
 			Init();
 			value = Validate(value);
-			if (mValue == value) return;
+			// The label shows what was typed even when the value stays (the code may have written the label itself).
+			if (mValue == value) { UpdateLabel(); return; }
 			mValue = value;
 			UpdateLabel();
 			if (current == null)

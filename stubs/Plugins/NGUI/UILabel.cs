@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+	public enum Overflow { ShrinkContent, ClampContent }
 
 	[SerializeField] string mText = "";
 	[SerializeField] int mMaxLineCount = 0;
