@@ -22,14 +22,14 @@ public class BattleTests
 		return game;
 	}
 
-	static void Until(Player.Game game, Q_GAME_STATE state)
+	public static void Until(Player.Game game, Q_GAME_STATE state)
 	{
 		for (int i = 0; i < 3000 && QuestCommon.m_eQuestState != state; i++) game.Frames(1);
 		Assert.Equal(state, QuestCommon.m_eQuestState);
 	}
 
 	// A number drawn by QuestUISpriteNumber: its digit children are named by place (1, 10, ...) with the digit's sprite.
-	static int Number(Player.Game game, string path)
+	public static int Number(Player.Game game, string path)
 	{
 		int n = 0;
 		foreach (Match m in Regex.Matches(game.Command("tree " + path), @"^\s+(1|10|100|1000|10000) \[sprite (\d)\]", RegexOptions.Multiline))

@@ -17,19 +17,8 @@ public class DebugTests
 		game.Frames(1);	// the labels follow in the next Update
 	}
 
-	static void Until(Player.Game game, Q_GAME_STATE state)
-	{
-		for (int i = 0; i < 3000 && QuestCommon.m_eQuestState != state; i++) game.Frames(1);
-		Assert.Equal(state, QuestCommon.m_eQuestState);
-	}
-
-	static int Number(Player.Game game, string path)
-	{
-		int n = 0;
-		foreach (Match m in Regex.Matches(game.Command("tree " + path), @"^\s+(1|10|100|1000|10000) \[sprite (\d)\]", RegexOptions.Multiline))
-			n += int.Parse(m.Groups[1].Value) * int.Parse(m.Groups[2].Value);
-		return n;
-	}
+	static void Until(Player.Game game, Q_GAME_STATE state) { BattleTests.Until(game, state); }
+	static int Number(Player.Game game, string path) { return BattleTests.Number(game, path); }
 
 	static void ResetDebug()
 	{
