@@ -39,6 +39,8 @@ namespace Player
 			return new[] {
 				// QuestMain's object, found by root path (QuestConst.QUESTMAIN_OBJECT_PATH) with the coin fall of the result.
 				Obj("_Scripts", null, Obj("_oGameMain", C("QuestMain", "QuestShowResult2IncreaseCoins"))),
+				// The scene's cameras, found by root path (the BG camera by a debug button).
+				Obj("_Assets", null, Obj("Camera", null, Obj("Camera09_BG", null))),
 				// The HUD: QuestObj finds the panels by bare name, QuestMain the root by name; the buttons carry QuestButton.
 				Obj("UI Root (2D)", null,
 					Obj("HUD_Horizontal", null,
