@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW and WWWForm (the real engine is not in the repository): requests go through the BCL's
+// Stand-in for Unity's WWW (the real engine is not in the repository): requests go through the BCL's
 // HttpClient (which honours HTTP_PROXY) and complete at the end of the frame that made them.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Stand-in for the NoahUnity ad SDK plug-in (the ad service is not here): connecting and committing succeed, nothing is shown.
+// Stand-in for the NoahUnity ad SDK plug-in (the ad service is not here): connecting and committing succeed (a test may make them fail), nothing is shown.
 using System.Collections.Generic;
 using UnityEngine;
 
