@@ -78,7 +78,7 @@ public class DramaTests
 		}
 		Assert.Equal("GameMain", game.Command("scene").Trim());
 		Assert.Equal(13, names.Count);
-		Assert.StartsWith("女子メカ！", names[0]);
+		Assert.EndsWith("STAFF", names[0]);
 		Assert.Equal("- サンプルワークス -", names[7]);                       // page 9
 		Assert.Equal("北川 六郎  中村 八郎\nソーダ山田  松本 九郎", names[8]); // page 15 between 9 and 10
 		Assert.Equal("北川 六郎（サンプルワークス）\n南 七郎", names[9]);     // page 10
