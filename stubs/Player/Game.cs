@@ -71,12 +71,15 @@ namespace Player
 					break;
 				case "click": Click(arg, o); break;
 				// A touch held over frames (a long tap): press sends OnPress(true); release ends it as NGUI does, OnPress(false) then OnClick.
-				case "press": Resolve(arg).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); break;
+				case "press": if (Touch(Resolve(arg), o)) Resolve(arg).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver); break;
 				case "release":
+					if (!Touch(Resolve(arg), o)) break;
 					Resolve(arg).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 					Resolve(arg).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					break;
 				case "type": Type(arg, o); break;
+				case "drag": Drag(arg, o); break;
+				case "slide": Slide(arg, o); break;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
 				case "gui": GUI.ArmButton(arg.Replace("\\n", "\n")); break;	// "\n" types a line break of a two-line button
 				case "add": Add(arg, o); break;
@@ -106,7 +109,7 @@ namespace Player
 					}
 				foreach (KeyValuePair<GameObject, SceneObject> m in made)
 					foreach (KeyValuePair<string, SceneObject[]> p in m.Value.Prefabs) SetPrefabs(m.Key, p.Key, p.Value);
-				foreach (KeyValuePair<GameObject, SceneObject> m in made) SetValues(m.Key, m.Value);
+				foreach (KeyValuePair<GameObject, SceneObject> m in made) { SetValues(m.Key, m.Value); SetWires(m.Key, m.Value); }
 				HashSet<object> refLists = new HashSet<object>();
 				foreach (KeyValuePair<GameObject, SceneObject> m in made)
 					foreach (KeyValuePair<string, string> r in m.Value.Refs) SetRef(m.Key, r.Key, Resolve(r.Value), refLists);
@@ -129,8 +132,22 @@ namespace Player
 			}
 			foreach (KeyValuePair<string, SceneObject[]> p in def.Prefabs) SetPrefabs(go, p.Key, p.Value);
 			SetValues(go, def);
+			SetWires(go, def);
+			if (def.Complete) foreach (Component t in go.GetComponentsInChildren(typeof(Transform), true)) t.gameObject.isPlaceholder = false;
 			if (!def.Active) go.SetActive(false);
 			return go;
+		}
+
+		static void SetWires(GameObject go, SceneObject def)
+		{
+			foreach (string[] w in def.Wires)
+			{
+				MonoBehaviour target = null;
+				foreach (Component c in go.GetComponents(typeof(Component))) if (c.GetType().GetMethod(w[2], Any) != null) target = c as MonoBehaviour;
+				GameObject at = w[0].Length > 0 ? go.transform.Find(w[0]).gameObject : go;
+				foreach (Component c in at.GetComponents(typeof(Component)))
+					if (Get(c, w[1]) is IList list) { list.Add(Activator.CreateInstance(PlayerLoop.FindType("EventDelegate"), target, w[2])); break; }
+			}
 		}
 
 		static void SetValues(GameObject go, SceneObject def)
@@ -201,34 +218,15 @@ namespace Player
 		}
 
 		// ---- commands ----
+		// The object at a path; a path that names no object makes nothing (the scripts' own Find keeps the placeholder rules).
 		static GameObject Resolve(string path)
 		{
-			string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
-			foreach (GameObject root in PlayerLoop.Roots)
-			{
-				if (root.name != parts[0]) continue;
-				Transform t = parts.Length > 1 ? FindIndexed(root.transform, parts[1]) : root.transform;
-				if (t != null) return t.gameObject;
-			}
-			throw new ArgumentException("no object at " + path);
+			GameObject go = Lookup(path);
+			if (go == null) throw new ArgumentException("no object at " + path);
+			return go;
 		}
 
 		// A segment "Name#k" is the k-th (from 0) active child called Name, as `tree` lists them (list rows share a name).
-		static Transform FindIndexed(Transform t, string path)
-		{
-			if (path.IndexOf('#') < 0) return t.Find(path);
-			foreach (string seg in path.Split('/'))
-			{
-				int h = seg.LastIndexOf('#'), k;
-				if (t == null) return null;
-				if (h < 0 || !int.TryParse(seg.Substring(h + 1), out k)) { t = t.Find(seg); continue; }
-				Transform found = null;
-				foreach (Transform c in t) if (c.name == seg.Substring(0, h) && c.gameObject.activeSelf && k-- == 0) { found = c; break; }
-				t = found;
-			}
-			return t;
-		}
-
 		static GameObject Lookup(string path)
 		{
 			string[] parts = path.Trim('/').Split('/');
@@ -238,13 +236,26 @@ namespace Player
 				Transform t = root.transform;
 				for (int i = 1; t != null && i < parts.Length; i++)
 				{
+					int h = parts[i].LastIndexOf('#'), k = -1;
+					string name = h >= 0 && int.TryParse(parts[i].Substring(h + 1), out k) ? parts[i].Substring(0, h) : parts[i];
+					if (name == parts[i]) k = -1;
 					Transform next = null;
-					foreach (Transform c in t) if (c.name == parts[i]) { next = c; break; }
+					foreach (Transform c in t) if (c.name == name && (k < 0 || c.gameObject.activeSelf && k-- == 0)) { next = c; break; }
 					t = next;
 				}
 				if (t != null) return t.gameObject;
 			}
 			return null;
+		}
+
+		// A touch reaches only what a finger could: an object active in the hierarchy whose buttons are enabled.
+		static bool Touch(GameObject go, TextWriter o)
+		{
+			bool reached = go.activeInHierarchy;
+			System.Type button = PlayerLoop.FindType("UIButton");
+			foreach (Component b in go.GetComponents(button)) reached &= Equals(Get(b, "isEnabled"), true);
+			if (!reached) o.WriteLine("[Player] the touch found nothing at " + go.name + (go.activeInHierarchy ? " (its button is disabled)" : " (not active)"));
+			return reached;
 		}
 
 		static Component Need(GameObject go, string typeName)
@@ -274,6 +285,7 @@ namespace Player
 			int sp = arg.LastIndexOf(' ');
 			if (sp > 0 && arg.IndexOf('.', sp) > sp) { path = arg.Substring(0, sp); handler = arg.Substring(sp + 1); }
 			GameObject go = Resolve(path);
+			if (!Touch(go, o)) return;
 			if (handler != null) Wire(go, handler);
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -317,11 +329,43 @@ namespace Player
 			for (int sp = arg.LastIndexOf(' '); go == null && sp > 0; sp = arg.LastIndexOf(' ', sp - 1))
 				if ((go = Lookup(arg.Substring(0, sp))) != null) text = arg.Substring(sp + 1);
 			if (go == null) go = Resolve(arg);
+			if (!Touch(go, o)) return;
 			Component input = Need(go, "UIInput");
 			PropertyInfo value = input.GetType().GetProperty("value", BindingFlags.Instance | BindingFlags.Public);
 			value.SetValue(input, text);
 			MethodInfo submit = input.GetType().GetMethod("Submit", BindingFlags.Instance | BindingFlags.Public, null, System.Type.EmptyTypes, null);
 			if (submit != null) submit.Invoke(input, null);
+		}
+
+		// `drag PATH DX [DY]`: as NGUI delivers a touch that moves: OnPress(true), then OnDrag(delta) once a frame while the
+		// touch moves in DragSteps equal steps (the touch is at its new place when OnDrag runs), then OnPress(false); no OnClick.
+		const int DragSteps = 5;
+		void Drag(string arg, TextWriter o)
+		{
+			string[] p = arg.Split(' ');
+			int n = p.Length > 2 && float.TryParse(p[p.Length - 2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _) ? 2 : 1;
+			GameObject go = Resolve(string.Join(" ", p, 0, p.Length - n));
+			if (!Touch(go, o)) return;
+			Vector2 delta = new Vector2(float.Parse(p[p.Length - n], System.Globalization.CultureInfo.InvariantCulture),
+				n == 2 ? float.Parse(p[p.Length - 1], System.Globalization.CultureInfo.InvariantCulture) : 0f) / DragSteps;
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			for (int i = 0; i < DragSteps; i++)
+			{
+				PlayerLoop.Frame();
+				Input.MoveMouse(Input.mousePosition + (Vector3)delta);
+				go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+			}
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		}
+
+		// `slide PATH VALUE`: the UISlider's thumb dragged to VALUE (0..1); the slider runs its onChange.
+		void Slide(string arg, TextWriter o)
+		{
+			int sp = arg.LastIndexOf(' ');
+			GameObject go = Resolve(arg.Substring(0, sp));
+			if (!Touch(go, o)) return;
+			Component slider = Need(go, "UISlider");
+			slider.GetType().GetProperty("value").SetValue(slider, float.Parse(arg.Substring(sp + 1), System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		// `add PATH Component [field=value ...]`: the values stand for what the scene's inspector would set.
@@ -330,7 +374,10 @@ namespace Player
 			List<string> sets = new List<string>();
 			int sp;
 			while ((sp = arg.LastIndexOf(' ')) > 0 && arg.IndexOf('=', sp) > sp) { sets.Add(arg.Substring(sp + 1)); arg = arg.Substring(0, sp); }
-			GameObject go = Resolve(arg.Substring(0, sp));
+			// The test scene holds the object: below a placeholder it is made as the scripts' own Find would.
+			string[] path = arg.Substring(0, sp).Trim('/').Split(new[] { '/' }, 2);
+			GameObject go = Resolve(path[0]);
+			if (path.Length > 1) go = (go.transform.Find(path[1]) ?? Resolve(arg.Substring(0, sp)).transform).gameObject;
 			System.Type t = PlayerLoop.FindType(arg.Substring(sp + 1));
 			if (t == null) throw new ArgumentException(arg.Substring(sp + 1) + " is not in the build");
 			Component c = PlayerLoop.AddSceneComponent(go, t);
@@ -359,6 +406,7 @@ namespace Player
 				// A texture shows its name (scene art) or, for a downloaded picture, its size; a sprite renderer its sprite.
 				else if (n == "UITexture" && Get(c, "mainTexture") is Texture tx) sb.Append(" [texture ").Append(string.IsNullOrEmpty(tx.name) ? tx.width + "x" + tx.height : tx.name).Append(']');
 				else if (c is SpriteRenderer && ((SpriteRenderer)c).sprite != null) sb.Append(" [sprite ").Append(((SpriteRenderer)c).sprite.name).Append(']');
+				else if (n == "UIPanel") sb.Append(" [panel depth ").Append(Get(c, "depth")).Append(']');
 				else if (n == "UISlider") sb.Append(" [slider ").Append(((float)Get(c, "value")).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 				else if (c is AudioSource) sb.Append(" [audio ").Append(((AudioSource)c).isPlaying ? "playing" : "stopped").Append(" volume ").Append(((AudioSource)c).volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 				else if (c is Renderer && ((Renderer)c).material.mainTextureOffset != Vector2.zero) sb.Append(" [texture offset ").Append(((Renderer)c).material.mainTextureOffset).Append(']');

@@ -33,6 +33,11 @@ namespace Player
 		// Plain serialized values (strings, numbers...) that the scene or prefab sets: field name -> value.
 		public List<KeyValuePair<string, object>> Values = new List<KeyValuePair<string, object>>();
 		public SceneObject Set(string field, object value) { Values.Add(new KeyValuePair<string, object>(field, value)); return this; }
+
+		// Handlers that the scene wires to a widget's event list (a slider's onChange...): the widget at a path below
+		// this object (or "" for itself), its list field, and the method of this object's component that it calls.
+		public List<string[]> Wires = new List<string[]>();
+		public SceneObject On(string path, string field, string method) { Wires.Add(new[] { path, field, method }); return this; }
 	}
 
 	public static partial class SceneTable

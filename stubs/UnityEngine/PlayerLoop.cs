@@ -54,6 +54,7 @@ namespace UnityEngine
 			// A launch: the clock from zero, the same random draws, the device folder and its settings read anew.
 			Time.Reset();
 			Random.seed = 12345;
+			Input.MoveMouse(Vector3.zero);
 			Application.s_Persistent = null;
 			PlayerPrefs.s_Values = null;
 		}
@@ -396,6 +397,7 @@ namespace UnityEngine
 			foreach (string seg in path.Split('/'))
 			{
 				if (seg.Length == 0) continue;
+				if (seg == "..") { if ((cur = cur.m_Parent) == null) return null; continue; }
 				Transform next = cur.m_Children.Find(c => c.m_GameObject.name == seg && !c.m_GameObject.m_Destroyed);
 				if (next == null)
 				{

@@ -122,7 +122,10 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		// The player's `drag` moves the touch; it rests where the last drag left it.
+		static Vector3 s_Mouse;
+		public static Vector3 mousePosition { get { return s_Mouse; } }
+		public static void MoveMouse(Vector3 to) { s_Mouse = to; }
 		public static string compositionString { get { return ""; } }
 	}
 

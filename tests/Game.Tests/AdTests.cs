@@ -81,7 +81,7 @@ public class AdTests
 		Assert.True(game.Until("GameMain"));
 		game.Frames(60);
 		// The side menu's handler reads which button UIButton.current is.
-		game.Command("click UI Root (2D)/Frame/Menu/MenuButton3 GeneralTop.OnSideButtonClick");
+		game.Command("click UI Root (2D)/Frame/Menu/Menus/MenuButton3 GeneralTop.OnSideButtonClick");
 		game.Frames(60);
 		Assert.Contains("Label [label \"[000000]￥120[-]\"]", game.Command("tree UI Root (2D)/Main/MainFrame/Shop(Clone)/Topbase/TopRight/item0"));
 		string log = game.Command("click UI Root (2D)/Main/MainFrame/Shop(Clone)/Topbase/TopRight/item0 GeneralShop.OnClickCoin") + game.Command("frames 10");

@@ -75,7 +75,6 @@ public class BattleTests
 		Assert.Equal((int)QuestData.heroes[0].body._durability_now, Number(game, A + "PanelUI/zenmaroidStatus/00/posByOrder/hpNum"));
 
 		game.Command("click " + A + "PanelUI/menubar/limitBreak/btnMenubarLimitBreak");
-		Attack(game, 0);
 		Until(game, Q_GAME_STATE.SELECT_LIMITBREAK_ARM);
 		game.Frames(60);
 		Assert.True(QuestCommon.m_fLimitBreakGauge < 100f && QuestCommon.m_eLBState == QuestCommon.LB_STATE.now);

@@ -68,6 +68,7 @@ public class DramaTests
 		for (int i = 0; i < 200 && game.Command("scene").Trim() == "Epilogue"; i++)
 		{
 			game.Frames(60);
+			if (game.Command("scene").Trim() != "Epilogue") break;
 			string tree = game.Command("tree Epilogue");
 			const string mark = "txtStaffName [label \"";
 			int at = tree.IndexOf(mark);
@@ -91,11 +92,11 @@ public class DramaTests
 	static string Talk(Player.Game game, string talk, string text)
 	{
 		string tree = "";
-		for (int i = 0; i < 100 && !tree.Contains("DramaTheater" + talk + "\n"); i++) { game.Frames(30); tree = game.Command("tree " + TutorialPanel.TrimEnd('/')); }
+		for (int i = 0; i < 100 && !tree.Contains("DramaTheater" + talk + "\n"); i++) { game.Frames(30); tree = game.Command("tree " + QuestUI.TrimEnd('/')); }
 		Assert.Contains(text, tree);
 		game.Command("click " + TutorialPanel + "DramaTheater" + talk);
 		game.Frames(30);
-		return game.Command("tree " + TutorialPanel.TrimEnd('/'));
+		return game.Command("scene").Trim() == "Quest" ? game.Command("tree " + TutorialPanel.TrimEnd('/')) : "";	// the last talk ends the quest
 	}
 
 	// Taps the arms ("zenmaroid order, arm") and the start button.
@@ -109,7 +110,7 @@ public class DramaTests
 	{
 		var game = Play.Start("GameMain");
 		game.Frames(60);
-		game.Command("click UI Root (2D) GeneralTop.OnDebugClick");
+		game.Command("click UI Root (2D)/Frame/DebugButton GeneralTop.OnDebugClick");
 		game.Command("click UI Root (2D)/TopVeil/Debug/" + button + " GeneralTopDebug.OnButtonClick");
 		Assert.True(game.Until("Quest"));
 		return game;

@@ -37,7 +37,7 @@ public class HomeTests
 	static Player.Game AtGameMain(bool tutorialDone)
 	{
 		var game = AtTitle(tutorialDone);
-		Do(game, "click Title/Button GameTitle.OnTitleClick", 0);
+		Do(game, "click Title GameTitle.OnTitleClick", 0);
 		Assert.True(game.Until("GameMain"));
 		game.Frames(120);
 		return game;
@@ -99,6 +99,17 @@ public class HomeTests
 		Assert.Contains("center", tutorial);
 		// The registered player has no login stamp yet: LoginCheck is only asked once the tutorial is over.
 		Assert.Equal(0, (int)Play.World.Get("player")["login_checks"]);
+	}
+
+	// A drag on Home turns the three robots round the ellipse; on release they snap to the nearest place.
+	[Fact]
+	public void DragTurnsTheRobotsAndTheySnapToTheNextPlace()
+	{
+		var game = AtGameMain(true);
+		Assert.Contains("Roid0 [panel depth 5]", Tree(game, Home + "Roids"));
+		Do(game, "drag " + Home + "DragArea -100", 120);
+		Assert.Equal(120f, GeneralHomeDrag.angle_drag_ct, 1);
+		Assert.Contains("Roid1 [panel depth 5]", Tree(game, Home + "Roids"));
 	}
 
 	[Fact]
@@ -185,7 +196,7 @@ public class HomeTests
 		string title = Tree(game, "_ManagerCore");
 		Assert.Contains("BGM_b01_menu [audio playing", title);
 		Assert.Contains("VOICE_v01_titleCall [audio playing", title);
-		Do(game, "click Title/Button GameTitle.OnTitleClick", 0);
+		Do(game, "click Title GameTitle.OnTitleClick", 0);
 		Assert.True(game.Until("GameMain"));
 		game.Frames(120);
 		// GeneralTop's first start loads every listed clip, then plays the menu music.

@@ -56,6 +56,22 @@ public static class Play
 
 	public static World World { get { return Server.World; } }
 
+	// What the player prints of a command it could not carry out (a touch that found nothing, a path that names no
+	// object) fails the test: a test taps only what a user could.
+	sealed class Strict : StringWriter
+	{
+		readonly TextWriter to;
+		public Strict(TextWriter to) { this.to = to; }
+		public override void WriteLine(string s)
+		{
+			if (s != null && s.StartsWith("[Player]") && Lenient == 0) throw new Xunit.Sdk.XunitException(s);
+			to.WriteLine(s);
+		}
+		public override void Write(char c) { to.Write(c); }
+	}
+	/// <summary>Above 0, a command that the player refuses is only printed (a test of the refusal itself).</summary>
+	public static int Lenient;
+
 	/// <summary>Starts the game at a scene of the scene table on a fresh world; before runs ahead of the scene.</summary>
 	public static Player.Game Start(string scene, Action before = null)
 	{
@@ -66,6 +82,8 @@ public static class Play
 		RestoreStatics();
 		MyApplication.SceneParams = sceneParams;
 		if (before != null) before();
+		if (!(Console.Out is Strict)) Console.SetOut(new Strict(Console.Out));
+		Lenient = 0;
 		var game = new Player.Game();
 		game.Start(scene);
 		return game;

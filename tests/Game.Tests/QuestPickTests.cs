@@ -152,8 +152,8 @@ public class QuestPickTests
 		var counts = new List<string>();
 		for (int i = 0; i < 200 && game.Command("scene").Trim() == "Loading"; i++)
 		{
-			counts.Add(System.Text.RegularExpressions.Regex.Match(game.Command("tree Loading/Monitor"), "label \"(.*)\"").Groups[1].Value);
 			game.Frames(1);
+			if (game.Command("scene").Trim() == "Loading") counts.Add(System.Text.RegularExpressions.Regex.Match(game.Command("tree Loading/Monitor"), "label \"(.*)\"").Groups[1].Value);
 		}
 		Assert.Equal("Quest", game.Command("scene").Trim());
 		var numbers = counts.Where(c => c.Length > 0 && char.IsDigit(c[0])).Select(int.Parse).ToList();

@@ -130,11 +130,15 @@ public class RoomTests
 		float bgm = System.Math.Max(0f, ManagerBGM.volume - 0.1f);
 		Do(game, "click " + room + "bgm_sub GeneralOption.bgm_OnClick_sub");
 		Assert.Contains("[slider " + bgm.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]", Tree(game, room + "Slider_bgm"));
+		// Dragging the SE slider's thumb sets the volume of the playing sounds at once.
+		Do(game, "slide " + room + "Slider_se 0.3");
+		Assert.Contains("SFX_s01_btn [audio playing volume 0.3]", Tree(game, "_ManagerCore"));
 		GeneralTop.Instance.ChangeRoom(Room.Help);
 		game.Frames(10);
 		Assert.Equal(0, (int)Play.World.Get("preference")["stamina_notify"]);
 		Assert.Equal(1, (int)Play.World.Get("preference")["initial_target"]);
 		Assert.Equal(bgm, ManagerPlayerPrefs.BgmLevelLoad(), 3);
 		Assert.Equal(bgm, ManagerBGM.volume, 3);
+		Assert.Equal(0.3f, ManagerPlayerPrefs.SfxLevelLoad(), 3);
 	}
 }

@@ -98,7 +98,9 @@ public class StartTests
 		var game = AtRegistration();
 		// An empty name leaves the submit button disabled, and a tap on it does nothing.
 		Assert.Contains("Submit [button disabled]", game.Command("tree Registration"));
-		game.Command(SubmitClick);
+		Play.Lenient++;
+		Assert.Contains("the touch found nothing", game.Command(SubmitClick));
+		Play.Lenient--;
 		game.Frames(10);
 		Assert.DoesNotContain("VeilDialogue", game.Command("tree Registration"));
 		Assert.Null(Nickname);
@@ -119,6 +121,13 @@ public class StartTests
 		Assert.Single(tree.Split('\n'), l => l.Contains("Message"));
 		Assert.Equal("Registration", game.Command("scene").Trim());
 		Assert.Null(Nickname);
+		// OK closes it; a second tap there finds no object and makes none.
+		game.Command("click Registration/VeilDialogue/Message/OK");
+		game.Frames(1);
+		Play.Lenient++;
+		Assert.Contains("no object at", game.Command("click Registration/VeilDialogue/Message/OK"));
+		Play.Lenient--;
+		Assert.DoesNotContain("Message", game.Command("tree Registration"));
 	}
 
 	[Fact]

@@ -22,9 +22,10 @@ namespace Player
 		static SceneObject PartSymbolPrefab(string name) { return Obj(name, C("PartSymbol")).With("symbols", Blanks("Sprite", 4)); }
 		// CardingSlot: five choice sprites, a filled and an unused recipe sprite.
 		// The detail popup's content is a hidden template.
-		static SceneObject SlotsPrefab() { return Obj("Slots", C("CardingSlot"), Obj("Content", null).Inactive()).With("FreeSprites", Blanks("Sprite", 7)).With("ThumbnailPrefab", Thumbnail()); }
+		static SceneObject SlotsPrefab() { return Obj("Slots", C("CardingSlot"), Obj("Content", null).Inactive(), B("Choice")).With("FreeSprites", Blanks("Sprite", 7)).With("ThumbnailPrefab", Thumbnail()); }
 
-		static SceneObject ZenmaroidRoom() { return Obj("Zenmaroid", C("GeneralZenmaroid")).With("PartPrefab", PartPanelPrefab()); }
+		// The robot's side is the area that slides to the next or previous robot when dragged.
+		static SceneObject ZenmaroidRoom() { return Obj("Zenmaroid", C("GeneralZenmaroid"), Obj("LeftContainer", C("GeneralZenmaroidDrag"))).With("PartPrefab", PartPanelPrefab()); }
 		static SceneObject CustomRoom() { return Obj("Custom", C("GeneralCustom")).With("ListPrefab", SolidListPrefab()).With("PartPrefab", PartPanelPrefab()); }
 		static SceneObject UnitListRoom() { return Obj("UnitList", C("GeneralUnitList")).With("ListPrefab", SolidListPrefab()); }
 		static SceneObject UnitDetailRoom()
@@ -40,6 +41,6 @@ namespace Player
 				Obj("Recipe", C("GeneralConsolidateRecipe")).With("SlotsPrefab", SlotsPrefab()));
 		}
 		static SceneObject DiscardRoom() { return Obj("Discard", C("GeneralDiscard")).With("SlotsPrefab", SlotsPrefab()); }
-		static SceneObject UnitChoiceRoom() { return Obj("UnitChoice", C("GeneralUnitChoice")).With("ListPrefab", SolidListPrefab()); }
+		static SceneObject UnitChoiceRoom() { return Obj("UnitChoice", C("GeneralUnitChoice"), Obj("Command", null, B("Decide"))).With("ListPrefab", SolidListPrefab()); }
 	}
 }

@@ -9,7 +9,7 @@ namespace Player
 				Obj("UI Root (2D)", C("GeneralTop"),
 					Obj("TopVeil", C("VeilDialogue")),
 					Obj("DramaTheater", C("DramaTheater")).Inactive(),
-					Obj("Frame", null,
+					Obj("Frame", null, B("DebugButton"),
 						// The side buttons (found by path by the tutorial cursor) and the status plates (their values are set before any frame of theirs runs).
 						Obj("Menu", null, Obj("BackButton", C("GeneralTopBacker")), Obj("Menus", null, SideButtons())),
 						Obj("Navigation", null, Obj("MarqueeText", C("UILabel", "MarqueeText"))),
@@ -25,7 +25,7 @@ namespace Player
 					// One room prefab per Room value, in its order, each with its room class.
 					.With("Rooms",
 						HomeRoom(),
-						Obj("Garage", C("GeneralGarage")),
+						Obj("Garage", C("GeneralGarage"), Obj("Deck", null, B("ChangeSwitch")), B("Menu0"), B("Menu1"), B("Menu2"), B("Menu3"), B("Menu4")).With("DeckPrefab", DeckPrefab("DeckPrefab")),
 						// The unit rooms and their prefabs: Scenes/Consolidation.cs.
 						ZenmaroidRoom(), CustomRoom(), UnitListRoom(), UnitDetailRoom(), ConsolidateRoom(), DiscardRoom(), UnitChoiceRoom(),
 						QuestRoom(),
@@ -33,28 +33,34 @@ namespace Player
 						QuestReadyRoom(),
 						// The shop and lottery rooms: Scenes/Lottery.cs.
 						ShopRoom(), LotteryTopRoom(), LotteryReadyRoom(),
-						Obj("Profile", C("GeneralProfile")),
-						Obj("ProfEdit", C("GeneralProfEdit"), Obj("nickname", C("ImeInput"), Obj("nicknameLabel", C("UILabel"))), Obj("profcomment", C("ImeInput"), Obj("profcommentLabel", C("UILabel")))),
+						// One button set per relationship; the code turns on the one that applies.
+						Obj("Profile", C("GeneralProfile"), Obj("plate", null, Obj("button_sys", null, Obj("type1", null, B("remove")).Inactive(),
+							Obj("type2", null, B("cancel")).Inactive(), Obj("type3", null, B("accept")).Inactive(),
+							Obj("type4", null, B("request")).Inactive(), Obj("type5", null, B("edit")).Inactive()))),
+						Obj("ProfEdit", C("GeneralProfEdit"), Obj("nickname", C("ImeInput"), Obj("nicknameLabel", C("UILabel")), B("ok")),
+							Obj("profcomment", C("ImeInput"), Obj("profcommentLabel", C("UILabel")), B("ok"))),
 						Obj("Option", C("GeneralOption"), Obj("Slider_bgm", C("UISlider")), Obj("Slider_se", C("UISlider")), Obj("Slider_voice", C("UISlider")),
+							Obj("bgm_add", null), Obj("bgm_sub", null), Obj("se_add", null), Obj("se_sub", null), Obj("voice_add", null), Obj("voice_sub", null),
 							Obj("stamina_sw", null), Obj("quest_sw", null), Obj("target_sw", null), Obj("friend_sw", null), Obj("drama_sw", null),
-							Obj("comment_stamina", null), Obj("comment_quest", null), Obj("comment_target", null), Obj("comment_friend", null), Obj("comment_drama", null)),
-						Obj("FriendTop", C("GeneralFriendTop")),
+							Obj("comment_stamina", null), Obj("comment_quest", null), Obj("comment_target", null), Obj("comment_friend", null), Obj("comment_drama", null))
+							.On("Slider_bgm", "onChange", "bgm_OnValueChange").On("Slider_se", "onChange", "se_OnValueChange").On("Slider_voice", "onChange", "voice_OnValueChange"),
+						Obj("FriendTop", C("GeneralFriendTop"), Buttons("menu", 5)),
 						Obj("FriendList", C("GeneralFriendList")).With("FriendListPrefab", UserListPrefab()),
 						Obj("UserFind", C("GeneralUserFind"), Obj("idFind", null, Obj("input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("fBt1", C("UIButton"))), Obj("randomFind", null))
 							.With("idFindPrefab", Obj("Entry", C("UserEntry")).With("UnitPrefab", Thumbnail())),
 						Obj("UserRandom", C("GeneralUserRandom")).With("randomFindPrefab", UserListPrefab()),
 						Obj("MessageList", C("GeneralMessageList")).With("meswindowPrefab", MessageWindow()),
-						Obj("MessageSend", C("GeneralMessageSend")).With("meswindowPrefab", MessageWindow()),
+						Obj("MessageSend", C("GeneralMessageSend"), Obj("sendWindow", null, B("send"))).With("meswindowPrefab", MessageWindow()),
 						Obj("Album", C("GeneralAlbum"), Obj("AlbumPage", null), Obj("AlbumCategory", null)).With("TabsPrefab", TabBar()).With("AlbumPrefab", Thumbnail()),
 						Obj("AlbumSuit", C("GeneralAlbumSuit")),
 						Obj("Mission", C("GeneralMission")).With("TabsPrefab", TabBar()),
 						Obj("Achievement", C("GeneralTrophy")),
 						Obj("Help", C("GeneralHelp"), Obj("ScrollView", null, Obj("HelpformH", null).Inactive(), Obj("HelpformS", null).Inactive())),
-						Obj("Invitation", C("GeneralInvitation")),
+						Obj("Invitation", C("GeneralInvitation"), B("twitter")),
 						Obj("Linkage", C("GeneralLinkage")),
 						Obj("Voucher", C("GeneralVoucher"), Obj("Input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("Submit", C("UIButton"))),
 						Obj("Terms", C()),
-						Obj("Packet", C("GeneralPacket"), Obj("ScrollView", null, Obj("Grid", null, Obj("PacketForm", C("PacketEntry")).With("ThumbnailPrefab", Thumbnail()).Inactive()))),
+						Obj("Packet", C("GeneralPacket"), B("AllGet"), Obj("ScrollView", null, Obj("Grid", null, Obj("PacketForm", C("PacketEntry")).With("ThumbnailPrefab", Thumbnail()).Inactive()))),
 						Obj("Information", C("GeneralInformation"), Obj("panelInfoOsirase", C("AnnounceList"), Obj("ScrollView", null, Obj("Grid", null, Obj("announcekoumokuform", null).Inactive()))),
 							Obj("panelInfoPlay", C("HistoryList"), Obj("ScrollView2", null, Obj("Grid", null, Obj("historykoumokuform", null).Inactive())))).With("TabsPrefab", TabBar()),
 						Obj("Review", C("GeneralReview")),
@@ -69,14 +75,19 @@ namespace Player
 		{
 			return Obj("List", C("UserList")).With("EntryPrefab", Obj("Entry", C("UserEntry")).With("UnitPrefab", Thumbnail())).With("SwitchPrefab", Obj("Switch", C("ListSwitch")));
 		}
-		static SceneObject MessageWindow() { return Obj("DelMessageList", C("DelMessageList")).With("mesformPrefab", Obj("Form", C("DelMessageForm"))); }
+		static SceneObject MessageWindow() { return Obj("DelMessageList", C("DelMessageList")).With("mesformPrefab", Obj("Form", C("DelMessageForm"), B("delete"))); }
 
-		static SceneObject[] SideButtons()
+		static SceneObject[] SideButtons() { return Buttons("MenuButton", 5); }
+		// A button that the scene wires to a handler (the player's `click PATH Component.Method` names it).
+		static SceneObject B(string name, params SceneObject[] children) { return Obj(name, C("UIButton"), children); }
+		static SceneObject[] Buttons(string name, int n)
 		{
-			SceneObject[] r = new SceneObject[5];
-			for (int i = 0; i < 5; i++) r[i] = Obj("MenuButton" + i, C("UIButton"));
+			SceneObject[] r = new SceneObject[n];
+			for (int i = 0; i < n; i++) r[i] = Obj(name + i, C("UIButton"));
 			return r;
 		}
+		// DeckDisplayer's prefab: its Switch buttons step through the decks by name ("Next" or not).
+		static SceneObject DeckPrefab(string name) { return Obj(name, C("DeckDisplayer"), Obj("Switch", null, B("Prev"), B("Next"))); }
 
 		// ---- the Home room's prefab ----
 		static SceneObject Label(string text = "") { return Obj("Label", C("UILabel")).Set("mText", text); }
@@ -89,13 +100,16 @@ namespace Player
 					Obj("MiscMenu", C("GeneralHomeMisc"), Obj("Menu0", C("UIButton"), Label("プロフィール")), Obj("NotifyCount", C("UIWidget"), Label()).Inactive(),
 						Obj("Terms", C("UIButton")), Obj("Privacy", C("UIButton")), Obj("Inquiry", C("UIButton")), Obj("Close", C("UIButton"))).Inactive())
 					.With("MenuGraphics", Blanks("Menu", 4)).With("TermsDisplayer", Obj("TermsDisplayer", C("TermsDisplayer"))),
-				Obj("Roids", C("GeneralHomeRoids"), Obj("ZenmaroidIsland", null).Inactive(), Obj("LeaderMark", C("UIWidget")), Obj("Changer", C("UISprite")))
-					.With("ZenmaroidPrefab", Obj("Zenmaroid", C("UIPanel", "ZenmaroidOverall"))),
+				// Written whole: GeneralHomeDrag looks for Roids/Roid0..2 every step, and they are there only once GeneralHomeRoids made them.
+				Obj("Roids", C("GeneralHomeRoids"), Obj("ZenmaroidIsland", null).Inactive(), Obj("LeaderMark", C("UIWidget")), Obj("Changer", C("UISprite")), Obj("DeckIndex", null, Obj("Label", C("UILabel"))))
+					.With("ZenmaroidPrefab", Obj("Zenmaroid", C("UIPanel", "ZenmaroidOverall"))).Whole(),
+				// The area that turns the robots when dragged.
+				Obj("DragArea", C("GeneralHomeDrag")),
 				Obj("Popup", C("UITexture")).Inactive(),
 				Obj("UpdateDialogue", null).Inactive())
 				.Set("roomName", "ホーム").Set("roomExplain", "ようこそ、マスター！ デッキを整えてクエストに出撃しましょう。")
 				.With("BannersPrefab", Obj("Banners", C("UIWidget", "BannerSlider"),
-					Obj("BannerView", C("UIPanel", "UIScrollView"), Obj("Grid", C("UIGrid", "UICenterOnChild"))), Obj("BannerEntry", C("LateTexture")).Inactive()))
+					Obj("BannerView", C("UIPanel", "UIScrollView"), Obj("Grid", C("UIGrid", "UICenterOnChild"))), Obj("BannerEntry", C("LateTexture")).Inactive(), B("SlideLeft"), B("SlideRight")))
 				.With("LoginPrefab", Obj("LoginPopup", C("GeneralLoginPopup"),
 					Obj("sform", null, Obj("item", C("UITexture"), Obj("number", C("UILabel")), Obj("stamp", null).Inactive())).Inactive(),
 					Obj("getBonus", null, Obj("login", C("UILabel")), Obj("message", C("UILabel")), Obj("Close", C("UIButton")).Inactive()).Inactive()));
@@ -116,14 +130,14 @@ namespace Player
 		{
 			return Obj("Quest", C("GeneralQuest"),
 				Obj("Left", null, Obj("QuestVisual", C("QuestVisual"))),
-				Obj("Right", null, Obj("QuestList", C("QuestList"), Obj("GroupEntry", null).Inactive(), Obj("QuestEntry", null).Inactive())))
+				Obj("Right", null, Obj("QuestList", C("QuestList"), Obj("GroupEntry", null).Inactive(), Obj("QuestEntry", null, B("Detail")).Inactive())))
 				.With("TabPrefab", TabBar()).With("DetailPrefab", Obj("QuestDetail", C("QuestDetail")))
 				// Control is sealed until Start has its data and opens it (the tabs call ShowGroups, which reads it).
 				.Set("CloseControlOnStart", true);
 		}
 		static SceneObject QuestEventRoom()
 		{
-			return Obj("QuestEvent", C("GeneralQuestEvent"), Obj("Right", null, Obj("Plate", null, Obj("Rewards", null,
+			return Obj("QuestEvent", C("GeneralQuestEvent"), Obj("Right", null, Obj("Plate", null, B("GoOff"), Obj("Rewards", null,
 				Obj("Content", C("QuestEventRewards"), Obj("ScrollView", null, Obj("Item0", null).Inactive())).With("ThumbnailPrefab", Thumbnail())))));
 		}
 		static SceneObject QuestSupporterRoom()
@@ -133,8 +147,9 @@ namespace Player
 		}
 		static SceneObject QuestReadyRoom()
 		{
-			return Obj("QuestReady", C("GeneralQuestReady"), Obj("Left", null, Obj("Supporter", C("QuestSupporter")).With("ThumbnailPrefab", Thumbnail())))
-				.With("QuestPrefab", Obj("QuestDetail", C("QuestDetail"))).With("DeckPrefab", Obj("Deck", C("DeckDisplayer")));
+			return Obj("QuestReady", C("GeneralQuestReady"), Obj("Left", null, Obj("Supporter", C("QuestSupporter")).With("ThumbnailPrefab", Thumbnail())),
+					Obj("Right", null, Obj("Buttons", null, B("Submit"), B("Cancel"))))
+				.With("QuestPrefab", Obj("QuestDetail", C("QuestDetail"))).With("DeckPrefab", DeckPrefab("Deck"));
 		}
 	}
 }

@@ -23,7 +23,8 @@ namespace Player
 		{
 			return Obj("Shop", C("GeneralShop"), Obj("Topbase", null,
 				Obj("TopRight", null, Obj("itemchapterbase", C("UIButton")).Inactive()),
-				Obj("offerBt", C("UIButton"), Obj("new", null).Inactive()).Inactive()))
+				B("agreementBt"), Obj("offerBt", C("UIButton"), Obj("new", null).Inactive()).Inactive()),
+				Obj("Syouhibase", null, Obj("koumoku1", null, B("syouhiBt1")), Obj("koumoku2", null, B("syouhiBt2")), Obj("koumoku3", null, B("syouhiBt3"))))
 				.With("TermsDisplayer", Obj("TermsWindow", C("TermsDisplayer")));
 		}
 		static SceneObject LotteryTopRoom()

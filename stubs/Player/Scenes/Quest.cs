@@ -29,7 +29,7 @@ namespace Player
 			SceneObject arms = Obj("QuestArmsView", C("QuestArmsView"));
 			for (int q = 0; q < 3; q++)
 			{
-				bars.Add(Obj("bar" + q, null, Arm(0), Arm(1), Arm(2)));
+				bars.Add(Obj("bar" + q, null, Arm(0), Arm(1), Arm(2), Obj("face", null)));
 				for (int w = 0; w < 3; w++) arms.Ref("armList", anchor + "PanelUI/posPanelGame/QuestArmsView/bar" + q + "/arm" + w);
 			}
 			for (int q = 0; q < 3; q++) arms.Ref("goFace", anchor + "PanelUI/posPanelGame/QuestArmsView/bar" + q + "/face");

@@ -12,7 +12,7 @@ namespace Player
 						Obj("Name", null, Obj("Input", C("ImeInput")).Ref("SubmitButton", "Registration/RegisterNew/Submit")),
 						Obj("Invite", null, Obj("Input", C("UIInput"))),
 						Obj("Submit", C("UIButton"))),
-					Obj("Handover", null, Obj("Passcode", null, Obj("Input", C("UIInput"))))),
+					Obj("Handover", null, Obj("Passcode", null, Obj("Input", C("UIInput"))), B("Submit"))),
 			};
 		}
 	}
