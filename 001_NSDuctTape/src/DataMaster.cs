@@ -8,7 +8,7 @@ public static class DataMaster
 		// Q_PRIZE.CLASS と同じ値 (QuestMenu が数値で比べる)
 		public enum _CLASS
 		{
-			coin = (int)Q_PRIZE.CLASS.coin,
+			coin = (int)Q_PRIZE.CLASS.gold,
 		}
 	}
 }

@@ -9,7 +9,6 @@ public class Q_PRIZE
 	{
 		gold					= 0,
 		unit,
-		coin,
 	}
 
 	public CLASS	_class;

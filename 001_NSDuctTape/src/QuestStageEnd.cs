@@ -53,7 +53,7 @@ public class QuestStageEnd
             m_iCoinNum = 0; m_iCardNum = 0;
             for (int i = 0; i < QuestData.stages[QuestCommon.m_iStage].prizes.Count; i++)
             {
-                if (QuestData.stages[QuestCommon.m_iStage].prizes[i]._class == Q_PRIZE.CLASS.coin)
+                if (QuestData.stages[QuestCommon.m_iStage].prizes[i]._class == Q_PRIZE.CLASS.gold)
                 {
                     // For coin prizes the rarity field holds the coin amount, so the amounts are
                     // added up. Every prize that is not a coin adds one card.
@@ -166,15 +166,11 @@ public class QuestStageEnd
                     m_bCoinParticleDone = true;
                     QuestFX.Activate(QuestFX.goIntervalPrizeCoinParticle, true);
 
-                    if(m_iCardNum > 0)
+                    // The coin sound plays once, from whichever particle fires first. Since both
+                    // disappear start times are equal, the second one stays silent.
+                    if(m_fDisappearCoinStartSec != m_fDisappearCardStartSec || !m_bCardParticleDone)
                     {
-                        // With both prize kinds shown, the coin sound plays from whichever
-                        // particle fires first. Since both disappear start times are equal, the
-                        // second one stays silent. A coin-only stage plays no sound.
-                        if(m_fDisappearCoinStartSec != m_fDisappearCardStartSec || !m_bCardParticleDone)
-                        {
-                            ManagerSFX.Play(DataSFX.content.s03_coin);
-                        } 
+                        ManagerSFX.Play(DataSFX.content.s03_coin);
                     }
                 }
 

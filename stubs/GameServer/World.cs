@@ -397,10 +397,11 @@ public class World
 		var quest = w["quests"][((int)m["quest"]).ToString()];
 		int gold = 0, exp = (int)quest["exp"];
 		var units = new JsonArray();
+		// A gold prize carries its amount in "rarity", where the client's QuestStageEnd and QuestMenu read it.
 		foreach (var stage in quest["stages"].AsArray())
 			foreach (var prize in stage["prizes"].AsArray())
 			{
-				if ((string)prize["class"] == "gold") gold += (int)prize["num"];
+				if ((string)prize["class"] == "gold") gold += (int)prize["rarity"];
 				else units.Add(Solid(AddSolid((int)prize["unit_id"])));
 			}
 		string total = death == 0 && turn <= (int)quest["par_turn"] ? "S" : death == 0 ? "A" : "B";
