@@ -504,11 +504,11 @@ public class QuestCalcCoef
         // Teaming only applies when exactly three units on the side are alive, in the order given
         // by CHECK_ORDER.REGULAR. Otherwise iMatchCnt stays 0 and the coefficient is 1.
         if(3 == liAlive.Count) {
-            // This checks slots 0, 1 and 2 directly, not the indices in liAlive. Any two of those
-            // slots sharing both zenmaroid_name and body colour stop teaming.
-            if(!(IsSameZenmaroidNameAndBodyColor(iSide, 0, 1)
-             ||  IsSameZenmaroidNameAndBodyColor(iSide, 0, 2)
-             ||  IsSameZenmaroidNameAndBodyColor(iSide, 1, 2)
+            // Any two of the alive regulars sharing both zenmaroid_name and body colour stop
+            // teaming.
+            if(!(IsSameZenmaroidNameAndBodyColor(iSide, liAlive[0], liAlive[1])
+             ||  IsSameZenmaroidNameAndBodyColor(iSide, liAlive[0], liAlive[2])
+             ||  IsSameZenmaroidNameAndBodyColor(iSide, liAlive[1], liAlive[2])
              )) {
                 // 先頭のぜんまろいどのスキルを確認
                 body1 = QuestCommon.GetZenmaroid(  iSide

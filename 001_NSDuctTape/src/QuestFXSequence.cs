@@ -598,12 +598,10 @@ public class QuestFXSequence
             _goClone.transform.position = oCommon.GetPos(_goClone.transform.position, (float)(Mathf.Deg2Rad * fAngle) + fRandomAngle, fRamdomDistance);
         }
 
+        _goClone.SetActive(true);
+
         // 属性色、角度、鏡像が徹底できないので、手動で策定。
         SetParticleDetail(_sequencer, go, _goClone, fAngle + fRandomRotation);
-
-        // Activation comes after SetParticleDetail, but that call may deactivate again when a
-        // color or launch rule hides it; this line turns it back on regardless.
-        _goClone.SetActive(true);
 
         if (ps)
         {

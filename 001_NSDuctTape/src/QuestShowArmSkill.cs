@@ -123,9 +123,7 @@ public class QuestShowArmSkill
 		return eRet;
 	}
 	/// <summary>
-	/// Starts the first enemy arm that can fire. The inner break leaves only the arm loop, so a
-	/// later unit that can also fire calls SetArm/Init again and wins; the last executable unit is
-	/// the one shown.
+	/// Starts the first enemy arm that can fire.
 	/// </summary>
 	public static Q_GAME_STATE_RET InitEnemy()
 	{
@@ -149,7 +147,7 @@ public class QuestShowArmSkill
 				SetArm(1,iZenmaroidIdx,i2);
 				Init();
 				eRet = Q_GAME_STATE_RET.CONTINUE;
-				break;
+				return eRet;
 			}
 		}
 

@@ -379,7 +379,7 @@ public class QuestShowBattle
 								// can be shown.
 								if (QuestCommon.IsAlive(1, QuestCommon.m_iTargetZenmaroidIdx[1]) == false) {
 
-									QuestCommon.m_iTargetZenmaroidIdx[1] = QuestCommon.GetZenmaroidOrderFromIdx(1, iAliveList[0]);
+									QuestCommon.m_iTargetZenmaroidIdx[1] = iAliveList[0];
 
 									m_bShowDieDone = false;
 								}

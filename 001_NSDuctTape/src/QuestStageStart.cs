@@ -27,6 +27,7 @@ public class QuestStageStart
             // in the previous stage starts clean.
             QuestObj.posZenmaroidBase[1, order] = QuestObj.posZenmaroidBaseInit[1, order];
         }
+        QuestCommon.m_bEnemyCornered = false;
         // Order list is rebuilt as identity, so enemy index N stands at slot N at stage start.
         QuestCommon.m_iZenmaroidOrderList[1].Clear();
         for (int zenmaroidIdx = 0; zenmaroidIdx < QuestData.stages[QuestCommon.m_iStage].enemies.Count; zenmaroidIdx++)
@@ -35,8 +36,6 @@ public class QuestStageStart
             QuestCommon.DrawHP(1, zenmaroidIdx, 1.0f);
 			for (int armIdx = 0; armIdx < 3; armIdx++)
             {
-                // Runs before m_bEnemyCornered is cleared below, so this first prepare count still
-                // sees the cornered flag left from the previous stage.
                 QuestSkill.AddArmPrepareCount(1, zenmaroidIdx, armIdx, QuestCommon.m_bEnemyCornered);
             }
         }
@@ -45,7 +44,6 @@ public class QuestStageStart
 			// -1 means no target chosen on that side.
 			QuestCommon.m_iTargetZenmaroidIdx[side] = -1;
 		}
-        QuestCommon.m_bEnemyCornered = false;
         QuestSkill.BulletsExtend(1, 0);
 		QuestObj.goZenmaroidSide[1].SetActive(true);
         oCommon.HideObject(QuestObj.goZenmaroidSide[1]);

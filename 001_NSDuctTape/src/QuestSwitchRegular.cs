@@ -234,7 +234,7 @@ public class QuestSwitchRegular
 					oCommon.SetObjectPos(QuestObj.goZenmaroidBase[m_sMoveList[i].iSide, m_sMoveList[i].iZenmaroidIdx],
 											QuestObj.posZenmaroidBase[m_sMoveList[i].iSide, m_sMoveList[i].iZenmaroidIdx].x,
 											QuestObj.posZenmaroidBase[m_sMoveList[i].iSide, m_sMoveList[i].iZenmaroidIdx].y);
-					QuestCommon.SetZenmaroidStatusPos(m_sMoveList[i].iSide, m_sMoveList[i].iZenmaroidOrderTo);
+					QuestCommon.SetZenmaroidStatusPos(m_sMoveList[i].iSide, m_sMoveList[i].iZenmaroidIdx);
 				}
 			}
 			result = Q_GAME_STATE_RET.NEXT;

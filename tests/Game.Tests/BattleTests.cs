@@ -37,6 +37,17 @@ public class BattleTests
 		return n;
 	}
 
+	// Attacks with the first arm each turn until the enemy breaks the leader.
+	static void AttackUntilLost(Player.Game game)
+	{
+		for (int turn = 0; turn < 5 && QuestCommon.m_eQuestState == Q_GAME_STATE.SELECT_ARM_PLAYER; turn++)
+		{
+			Attack(game, 0);
+			for (int i = 0; i < 3000 && QuestCommon.m_eQuestState != Q_GAME_STATE.SELECT_ARM_PLAYER && QuestCommon.m_eQuestState != Q_GAME_STATE.SHOW_LOSE_DIALOG; i++) game.Frames(1);
+		}
+		Assert.Equal(Q_GAME_STATE.SHOW_LOSE_DIALOG, QuestCommon.m_eQuestState);
+	}
+
 	static void Attack(Player.Game game, params int[] arms)
 	{
 		game.Frames(120);	// the arms bar slides in before it takes touches
@@ -142,13 +153,52 @@ public class BattleTests
 		Assert.Equal(Q_GAME_STATE.SHOW_RESULT_1, QuestCommon.m_eQuestState);
 	}
 
+	// はじまりの街 (world.json), won with the starting deck: its first stage's gold prize (100, in the prize's rarity)
+	// shows between the stages (with the coin sound) and in the menu's count, the result counts it, and the status
+	// bar's gold rises by it.
+	[Fact]
+	public void WonStoryQuestShowsTheStageGoldAndRaisesTheStatusBarGold()
+	{
+		var game = March(1);
+		string prize = "", menu = "", sounds = "";
+		for (int turn = 0; turn < 20 && QuestCommon.m_eQuestState != Q_GAME_STATE.SHOW_RESULT_1; turn++)
+		{
+			for (int i = 0; i < 3000 && QuestCommon.m_eQuestState != Q_GAME_STATE.SELECT_ARM_PLAYER && QuestCommon.m_eQuestState != Q_GAME_STATE.SHOW_RESULT_1; i++)
+			{
+				game.Frames(1);
+				if (QuestCommon.m_eQuestState == Q_GAME_STATE.STAGE_END && !prize.Contains("num")) prize = game.Command("tree " + A + "PanelUI/intervalPrize");
+				if (QuestCommon.m_eQuestState == Q_GAME_STATE.STAGE_END) sounds = game.Command("tree _ManagerCore/_ManagerSFX");
+			}
+			if (QuestCommon.m_eQuestState == Q_GAME_STATE.SELECT_ARM_PLAYER && QuestCommon.m_iStage == 1 && menu == "")
+			{
+				game.Command("click " + A + "PanelUI/menubar/btnMenubarMenu");
+				menu = game.Command("tree " + A + "PanelUI/menu/prize");
+				game.Command("click " + A + "PanelUI/menu/btnResume");
+			}
+			if (QuestCommon.m_eQuestState == Q_GAME_STATE.SELECT_ARM_PLAYER) Attack(game, 0, 1, 2);
+		}
+		Assert.Equal(Q_GAME_STATE.SHOW_RESULT_1, QuestCommon.m_eQuestState);
+		Assert.Contains("num [label \"x100\"]", prize);
+		Assert.DoesNotContain("card", prize);
+		Assert.Contains("SFX_s03_coin", sounds);
+		Assert.Contains("txtCoin [label \"100\"]", menu);
+		game.Frames(400);
+		game.Command("click " + A + "PanelResult/btnResultNext");
+		Until(game, Q_GAME_STATE.SHOW_RESULT_2);
+		game.Frames(300);
+		Assert.Contains("txtCoin [label \"100\"]", game.Command("tree " + A + "PanelResult"));
+		game.Command("click " + A + "PanelResult/btnResultNext");
+		Assert.True(game.Until("GameMain"));
+		game.Frames(60);
+		Assert.Contains("Gold [label \"1,100\"]", game.Command("tree UI Root (2D)/Frame/Status"));
+	}
+
 	[Fact]
 	public void LostMarchContinuesForACoinThenGivesUp()
 	{
 		var game = March(2);
 		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
-		Attack(game, 0);
-		Until(game, Q_GAME_STATE.SHOW_LOSE_DIALOG);
+		AttackUntilLost(game);
 		game.Frames(30);
 		// The strong enemy of world.json (attack 6000) breaks the leader in one hit.
 		Assert.Equal(0, Number(game, A + "PanelUI/zenmaroidStatus/00/posByOrder/hpNum"));
@@ -163,8 +213,7 @@ public class BattleTests
 		Assert.Equal(4, (int)Play.World.Get("player")["coin"]);
 		Assert.Equal(1, (int)Play.World.Get("marches")["1"]["continues"]);
 
-		Attack(game, 0);
-		Until(game, Q_GAME_STATE.SHOW_LOSE_DIALOG);
+		AttackUntilLost(game);
 		game.Frames(30);
 		game.Command("click " + A + "PanelUI/gameover/continue/btnGameOverContinueNo");
 		game.Frames(5);
@@ -198,13 +247,28 @@ public class BattleTests
 		Assert.Equal(0, (int)Play.World.Get("player")["marching"]);
 	}
 
-	// The rules the steps rest on, on a march in progress: order/index mapping and alive lists with a short deck,
-	// the gauge's limits, conditions (colour, overwrite, removal) and the coefficients that read them.
+	// The rules the steps rest on, on a march in progress: the enemy skill that starts, a new stage's first charge,
+	// order/index mapping and alive lists with a short deck, the gauge's limits, conditions (colour, overwrite,
+	// removal) and the coefficients that read them; teaming and the supporter's target after a reserve came in.
 	[Fact]
-	public void BattleRulesOrderAliveGaugeConditionsAndCoefficients()
+	public void BattleRulesSkillChargeOrderAliveGaugeConditionsCoefficientsAndReserves()
 	{
 		var game = March(2);
 		Until(game, Q_GAME_STATE.SELECT_ARM_PLAYER);
+		// Both front enemies fully charged: the first one's skill starts, the second keeps its charge.
+		foreach (int e in new[] { 0, 1 }) QuestSkill.Get(1, e, 0).prepare_count_now = QuestSkill.Get(1, e, 0).prepare_count_max;
+		Assert.Equal(Q_GAME_STATE_RET.CONTINUE, QuestShowArmSkill.InitEnemy());
+		Assert.Equal(0, QuestShowArmSkill.m_iSrcZenmaroidIdx);
+		Assert.Equal(QuestSkill.Get(1, 1, 0).prepare_count_max, QuestSkill.Get(1, 1, 0).prepare_count_now);
+		// A stage that starts after one left the enemy cornered charges the normal skill, not the cornered one.
+		Q_ZENMAROID_ARM arm = QuestData.stages[0].enemies[0].arms[0];
+		arm.cornered_skill = new Q_SKILL { skill_type = Q_SKILL.TYPE.damage_simple, prepare_count_max = 3 };
+		arm.skill.prepare_count_now = 0;
+		QuestCommon.m_bEnemyCornered = true;
+		QuestStageStart.Init();
+		Assert.Equal(1, arm.skill.prepare_count_now);
+		Assert.Equal(0, arm.cornered_skill.prepare_count_now);
+
 		// One hero: order 1 is empty (-1), which the LB cut-in and the menu skip.
 		Assert.Equal(0, QuestCommon.GetZenmaroidIdxFromOrder(0, 0));
 		Assert.Equal(-1, QuestCommon.GetZenmaroidIdxFromOrder(0, 1));
@@ -233,5 +297,22 @@ public class BattleTests
 		// The hero's gatling skill (damage-simple, param1 1.5 in world.json); another type gives the default.
 		Assert.Equal(1.5f, QuestSkill.GetCoef(Q_SKILL.TYPE.damage_simple, 0, 0, 0, false, 1, 1, (int)Q_ZENMAROID_JOB.NUM));
 		Assert.Equal(7f, QuestSkill.GetCoef(Q_SKILL.TYPE.increase_attack, 0, 0, 0, false, 1, 1, (int)Q_ZENMAROID_JOB.NUM, 7f));
+
+		// A reserve came in: enemies junk, guard, junk again and a school body stand in the order 0, 1, 3, 2.
+		var enemies = QuestData.stages[0].enemies;
+		enemies.Add(enemies[0]);
+		enemies.Add(QuestData.heroes[0]);
+		enemies[0].body._durability_now = 1;
+		QuestCommon.m_iZenmaroidOrderList[1] = new List<int> { 0, 1, 3, 2 };
+		// The alive regulars (0, 1, 3) are three names that share a feature: teaming holds.
+		Assert.Equal(1.1f, QuestCalcCoef.Teaming(1));
+		// With the target fallen, the supporter aims at the first alive regular: index 3 (in slot 2).
+		enemies[0].body._durability_now = enemies[1].body._durability_now = 0;
+		QuestCommon.m_iTargetZenmaroidIdx[1] = 0;
+		QuestCommon.m_iAttackSide = 0; QuestCommon.m_iTotalTurn = 2;
+		QuestData.supporter = new Q_SUPPORTER();
+		QuestShowBattle.m_eState = QuestShowBattle.STATE.SUPPORTER_GO_FORWARD_ZENMAROID_INIT;
+		QuestShowBattle.Do();
+		Assert.Equal(3, QuestCommon.m_iTargetZenmaroidIdx[1]);
 	}
 }
