@@ -30,10 +30,8 @@ public class GeneralConsolidateRecipe : MonoBehaviour
 			executable = !!choices;
 		}
 		Cost = (int)info["cost"];
-		// Gold must be strictly greater than the cost, while the red warning appears only when
-		// gold is below it, so gold exactly equal to the cost shows no warning yet leaves Submit
-		// disabled.
-		return executable && (int)info["cost"] < (int)GeneralTop.Instance.Status["gold"];
+		// Gold equal to the cost is enough, as for the red warning.
+		return executable && (int)info["cost"] <= (int)GeneralTop.Instance.Status["gold"];
 	}
 	public FuzzyValue GetMaterials()
 	{

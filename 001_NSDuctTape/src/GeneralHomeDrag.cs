@@ -139,15 +139,14 @@ public class GeneralHomeDrag : MonoBehaviour
         else
         {
             mouseSw = 0;
+            // Exactly 120 or 240 is already a place, so it matches no branch and needs no snap.
             if (angle_drag_mode)
             {
-                // Exact values 20, 120, 140, 240 and 260 match no branch, so spring_no stays 0 and
-                // no snap happens.
                 if (angle_drag_ct < 20)
                 {
                     spring_no = 1;
                 }
-                if (angle_drag_ct > 20 && angle_drag_ct < 120)
+                if (angle_drag_ct >= 20 && angle_drag_ct < 120)
                 {
                     spring_no = 2;
                 }
@@ -155,7 +154,7 @@ public class GeneralHomeDrag : MonoBehaviour
                 {
                     spring_no = 3;
                 }
-                if (angle_drag_ct > 140 && angle_drag_ct < 240)
+                if (angle_drag_ct >= 140 && angle_drag_ct < 240)
                 {
                     spring_no = 4;
                 }
@@ -163,7 +162,7 @@ public class GeneralHomeDrag : MonoBehaviour
                 {
                     spring_no = 5;
                 }
-                if (angle_drag_ct > 260)
+                if (angle_drag_ct >= 260)
                 {
                     spring_no = 6;
                 }
@@ -174,7 +173,7 @@ public class GeneralHomeDrag : MonoBehaviour
                 {
                     spring_no = 1;
                 }
-                if (angle_drag_ct > 100 && angle_drag_ct < 120)
+                if (angle_drag_ct >= 100 && angle_drag_ct < 120)
                 {
                     spring_no = 2;
                 }
@@ -182,7 +181,7 @@ public class GeneralHomeDrag : MonoBehaviour
                 {
                     spring_no = 3;
                 }
-                if (angle_drag_ct > 220 && angle_drag_ct < 240)
+                if (angle_drag_ct >= 220 && angle_drag_ct < 240)
                 {
                     spring_no = 4;
                 }
@@ -190,7 +189,7 @@ public class GeneralHomeDrag : MonoBehaviour
                 {
                     spring_no = 5;
                 }
-                if (angle_drag_ct > 340)
+                if (angle_drag_ct >= 340)
                 {
                     spring_no = 6;
                 }
@@ -213,8 +212,8 @@ public class GeneralHomeDrag : MonoBehaviour
             mouseY = Input.mousePosition.y;
             if (old_x != mouseX) {
                 if (old_x < mouseX) {
-                    // Both branches subtract the absolute x movement, so the angle decreases with
-                    // any horizontal drag; only angle_drag_mode records the direction.
+                    // A right drag lowers the angle by the x movement; a left drag (below) raises it
+                    // by as much.
                     angle_drag_ct += (old_x - mouseX);
                     angle_drag_mode = false;
                     Debug.Log("左回り処理");

@@ -18,11 +18,11 @@ public class GeneralTopDebug : MonoBehaviour {
         switch (UIButton.current.name) {
             case "ResetCache":
                 OutputResult ("削除中...");
-                // Deleted one tick later so the "deleting" text can render first. Directory.Delete
-                // throws if img or sound is missing, and then the done message is not shown.
+                // Deleted one tick later so the "deleting" text can render first. A missing folder
+                // is skipped.
                 this.CallDelayed (() => {
-                    System.IO.Directory.Delete (MyApplication.temporaryCachePath + "img", true);
-                    System.IO.Directory.Delete (MyApplication.temporaryCachePath + "sound", true);
+                    foreach (string dir in new[] { "img", "sound" })
+                        if (System.IO.Directory.Exists (MyApplication.temporaryCachePath + dir)) System.IO.Directory.Delete (MyApplication.temporaryCachePath + dir, true);
                     OutputResult ("削除しました");
                 }, 1);
                 break;
@@ -72,12 +72,13 @@ public class GeneralTopDebug : MonoBehaviour {
     void DramaCheck(){
         string dramaIdStr = UIButton.current.transform.Find ("InputField").GetComponent<UIInput> ().value.Trim();
 
-        // Blank input is ignored; non-numeric input makes int.Parse throw.
-        if (dramaIdStr.Length > 0) {
+        // Blank or non-numeric input is ignored.
+        int dramaId;
+        if (int.TryParse (dramaIdStr, out dramaId)) {
             Destroy(GameObject.Find("_ManagerCore"));
             BgmSup.set_home_bgm_flag = false;
             MyApplication.LoadLevel("AfterDrama",
-                int.Parse(dramaIdStr),
+                dramaId,
                 "img/land/test_land_1-L.png",
                 "img/sky/test_sky_1-L.png",
                 null

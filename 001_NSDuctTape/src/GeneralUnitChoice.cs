@@ -121,8 +121,8 @@ public class GeneralUnitChoice : GeneralRoom
             GeneralTop.Backer.ExecuteBack();
             return;
         }
-        // Clear All makes a new list, so the one stored in state keeps the old picks.
-        choices = new List<int>();
+        // Clear All empties the list that state holds too.
+        choices.Clear();
         ClearMark();
         RefreshCancel();
     }

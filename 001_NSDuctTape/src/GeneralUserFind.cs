@@ -28,11 +28,12 @@ public class GeneralUserFind : GeneralRoom
 			Debug.Log("おるらしい");
 
 			// Hides the random-search panel so the result window takes its place. Searching again
-			// creates another window and leaves the earlier one in place.
+			// replaces the earlier window.
 			GameObject randomFi = transform.Find( "randomFind" ).gameObject;
 			randomFi.SetActive(false);
 
 			//検索したIDウィンドーを追加表示
+			if (idFindWindow != null) Destroy(idFindWindow);
 			idFindWindow = (Instantiate(idFindPrefab) as GameObject);
 			idFindWindow.transform.name = "idFwindow";
 			idFindWindow.SetParentEx(gameObject, false);

@@ -34,8 +34,7 @@ public class PacketEntry : MonoBehaviour {
         TimeSpan diff = expire - now;   // 差分を取る
 
         // The bands are checked from largest to smallest and use whole units, truncated: 30.5 h
-        // shows 1 day and 5.9 h shows 5 hours. Between 0 and 1 minute no branch matches, and the
-        // label keeps the text from the prefab.
+        // shows 1 day and 5.9 h shows 5 hours. Under 1 minute shows 0 minutes.
         if (diff.TotalHours > 23.9999)
         {  // 24hより大きい場合
             label_RemainingTime.text = "[ffffff]あと\n" + (int)diff.TotalDays + "日[-]";
@@ -45,7 +44,7 @@ public class PacketEntry : MonoBehaviour {
         } else if ((diff.TotalMinutes < 60) && (diff.TotalMinutes > 0.9999))
         { // 1h～1min未満の場合
             label_RemainingTime.text = "[ffffff]あと\n" + (int)diff.TotalMinutes + "分[-]";
-        } else if (diff.TotalMinutes < 0)
+        } else if (diff.TotalMinutes < 1)
         {
             label_RemainingTime.text = "[ffffff]あと\n" + "0分[-]";
         }

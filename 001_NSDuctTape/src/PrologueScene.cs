@@ -185,7 +185,7 @@ public class PrologueScene : MonoBehaviour
 				switch (m_eState) {
 				case STATE.INIT:
 					// The window slide starts one second after this step and lasts 0.25 seconds,
-					// from y -433 to -213, while the backdrop dims to half brightness.
+					// from y -433 to -213, while the backdrop dims from full to half brightness.
 					m_fStartSec = m_fTimerSec + 1.0f;
 					m_fEndSec = m_fTimerSec + 1.25f;
 					changeState(3, STATE.DO, true);
@@ -197,7 +197,7 @@ public class PrologueScene : MonoBehaviour
 						m_goWindow.SetActive(true);
 						fPercent = oCommon.GetPercent(m_fTimerSec, m_fStartSec, m_fEndSec, oCommon.ACCEL.REDUCE, 2);
 						oCommon.MoveObject(m_goWindow, fPercent, 0.0f, -433.0f, 0.0f, -213.0f);
-						oCommon.SetUI2DSpriteColor(m_goBG, fPercent * 0.5f, fPercent * 0.5f, fPercent * 0.5f, 1.0f);
+						oCommon.SetUI2DSpriteColor(m_goBG, 1.0f - fPercent * 0.5f, 1.0f - fPercent * 0.5f, 1.0f - fPercent * 0.5f, 1.0f);
 					} else if (oCommon.IsTimerBetween(m_fTimerSec, m_fStartSec)) {
 						oCommon.SetObjectPos(m_goWindow, 0.0f, -213.0f);
 						oCommon.SetUI2DSpriteColor(m_goBG, 0.5f, 0.5f, 0.5f, 1.0f);

@@ -35,15 +35,14 @@ public class RoidDrag : MonoBehaviour
 
 			// The direction of the last drag moves the bucket edges: 20/120/140/240/260 when
 			// dragging left, 100/120/220/240/340 when dragging right.
+			// Exactly 120 or 240 is already a place, so it matches no bucket and needs no snap.
 			if( GeneralHomeDrag.angle_drag_mode )
 			{
-				// Every check uses strict comparisons, so an angle exactly on an edge (for example
-				// 120) matches no bucket, and spring_no keeps its value of 0.
 				if( GeneralHomeDrag.angle_drag_ct < 20.0f)
 				{
 					GeneralHomeDrag.spring_no = 1;
 				}
-				if( GeneralHomeDrag.angle_drag_ct > 20.0f && GeneralHomeDrag.angle_drag_ct < 120.0f)
+				if( GeneralHomeDrag.angle_drag_ct >= 20.0f && GeneralHomeDrag.angle_drag_ct < 120.0f)
 				{
 					GeneralHomeDrag.spring_no = 2;
 				}
@@ -52,7 +51,7 @@ public class RoidDrag : MonoBehaviour
 					GeneralHomeDrag.spring_no = 3;
 				}
 
-				if( GeneralHomeDrag.angle_drag_ct > 140.0f && GeneralHomeDrag.angle_drag_ct < 240.0f)
+				if( GeneralHomeDrag.angle_drag_ct >= 140.0f && GeneralHomeDrag.angle_drag_ct < 240.0f)
 				{
 					GeneralHomeDrag.spring_no = 4;
 				}
@@ -60,7 +59,7 @@ public class RoidDrag : MonoBehaviour
 				{
 					GeneralHomeDrag.spring_no = 5;
 				}
-				if( GeneralHomeDrag.angle_drag_ct > 260.0f)
+				if( GeneralHomeDrag.angle_drag_ct >= 260.0f)
 		        {
 					GeneralHomeDrag.spring_no = 6;
 				}
@@ -71,7 +70,7 @@ public class RoidDrag : MonoBehaviour
 				{
 					GeneralHomeDrag.spring_no = 1;
 				}
-				if( GeneralHomeDrag.angle_drag_ct > 100.0f && GeneralHomeDrag.angle_drag_ct < 120.0f)
+				if( GeneralHomeDrag.angle_drag_ct >= 100.0f && GeneralHomeDrag.angle_drag_ct < 120.0f)
 				{
 					GeneralHomeDrag.spring_no = 2;
 				}
@@ -80,7 +79,7 @@ public class RoidDrag : MonoBehaviour
 					GeneralHomeDrag.spring_no = 3;
 				}
 
-				if( GeneralHomeDrag.angle_drag_ct > 220.0f && GeneralHomeDrag.angle_drag_ct < 240.0f)
+				if( GeneralHomeDrag.angle_drag_ct >= 220.0f && GeneralHomeDrag.angle_drag_ct < 240.0f)
 				{
 					GeneralHomeDrag.spring_no = 4;
 				}
@@ -88,7 +87,7 @@ public class RoidDrag : MonoBehaviour
 				{
 					GeneralHomeDrag.spring_no = 5;
 				}
-				if( GeneralHomeDrag.angle_drag_ct > 340.0f)
+				if( GeneralHomeDrag.angle_drag_ct >= 340.0f)
 		        {
 					GeneralHomeDrag.spring_no = 6;
 				}
@@ -122,15 +121,13 @@ public class RoidDrag : MonoBehaviour
 			{
 				if( old_x < mouseX )
 				{
-					// Both branches lower the angle by how far the pointer moved. Dragging right
-					// by 30 px changes angle_drag_ct by -30.
+					// Dragging right by 30 px changes angle_drag_ct by -30.
 					GeneralHomeDrag.angle_drag_ct += ( old_x - mouseX);
 					GeneralHomeDrag.angle_drag_mode = false;
 				}
 				if( old_x > mouseX )
 				{
-					// Dragging left by 30 px also changes the angle by -30; the two branches
-					// differ only in the mode flag they set.
+					// Dragging left by 30 px changes the angle by +30.
 					GeneralHomeDrag.angle_drag_ct -= ( mouseX - old_x);
 					GeneralHomeDrag.angle_drag_mode = true;
 				}

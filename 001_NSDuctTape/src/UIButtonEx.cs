@@ -21,6 +21,7 @@ public class UIButtonEx : UIButton
             // Real time is used, so the hold still counts while timeScale is 0.
             pressedTime = Time.realtimeSinceStartup;
             moved = Vector2.zero;
+            longPress = false;
         }
         else
         {
@@ -40,8 +41,7 @@ public class UIButtonEx : UIButton
         {
             pressedTime = 0;
             longPress = true;
-            // Total drag of 5 or more cancels the long tap. longPress is still set, so the release
-            // click is swallowed anyway.
+            // Total drag of 5 or more cancels the long tap; the release click is still swallowed.
             if (Mathf.Abs(moved.x) + Mathf.Abs(moved.y) < 5f) OnLongTap();
         }
     }

@@ -142,7 +142,7 @@ public class HomeTests
 		Do(game, "click " + Root + "TopVeil/LoginPopup/getBonus/Close GeneralLoginPopup.CloseClick", 60);
 		Do(game, "click " + Root + "Frame/DebugButton GeneralTop.OnDebugClick", 5);
 		Assert.Contains("persPath=", Tree(game, Debug + "Message"));
-		System.IO.Directory.CreateDirectory(MyApplication.temporaryCachePath + "sound/android/bgm");
+		// No sound folder yet: the img folder goes and the done message shows.
 		Assert.True(System.IO.Directory.Exists(MyApplication.temporaryCachePath + "img"));
 		Do(game, "click " + Debug + "ResetCache GeneralTopDebug.OnButtonClick", 0);
 		Assert.Contains("削除中...", Tree(game, Debug + "Message"));
@@ -157,9 +157,12 @@ public class HomeTests
 		Do(game, "click " + Debug + "NotifyCheck GeneralTopDebug.OnButtonClick", 0);
 		Assert.Matches(@"スタミナ:\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d, ランダム:" + System.DateTime.Today.AddDays(1).ToString("yyyy-MM-dd") + "T12:00:00", Tree(game, Debug + "Message"));
 		Assert.Contains("Echo failed: 900", game.Command("click " + Debug + "Something GeneralTopDebug.OnButtonClick") + game.Command("frames 3"));
-		// DramaCheck: a blank number does nothing; a number plays that drama from the server.
+		// DramaCheck: a blank or non-numeric number does nothing (the sound managers stay); a number plays that drama.
+		Do(game, "click " + Debug + "DramaCheck GeneralTopDebug.OnButtonClick", 5);
+		game.Command("type " + Debug + "DramaCheck/InputField abc");
 		Do(game, "click " + Debug + "DramaCheck GeneralTopDebug.OnButtonClick", 5);
 		Assert.Equal("GameMain", game.Command("scene").Trim());
+		Assert.Contains("_ManagerBGM", Tree(game, "_ManagerCore"));
 		game.Command("type " + Debug + "DramaCheck/InputField 1");
 		Do(game, "click " + Debug + "DramaCheck GeneralTopDebug.OnButtonClick", 0);
 		Assert.True(game.Until("AfterDrama"));

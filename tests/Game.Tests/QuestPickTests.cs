@@ -82,6 +82,17 @@ public class QuestPickTests
 		Assert.Matches("Assessment0\\s+Value\\s+Label \\[label \"12\"\\]", tree);
 		Assert.Matches("Assessment1\\s+Label \\[label \"被撃墜数\"\\]\\s+Value\\s+Label \\[label \"1\"\\]", tree);
 		Assert.Matches("Assessment2\\s+Label \\[label \"コンボ数\"\\]\\s+Value\\s+Label \\[label \"7\"\\]", tree);
+
+		// A won quest (the goal posted as the battle posts it) drops the cached lists: the room shows its stamp and counts.
+		int march = (int)Play.World.Handle("QuestStart", new Dictionary<string, string> { { "quest", "2" } })["march"];
+		ApiConnector.getInstance().Post("MarchUpdate", new Dictionary<string, object> { { "march", march }, { "update", "goal" }, { "turn", 5 }, { "combo", 3 }, { "death", 0 }, { "lb", 0 } });
+		Do(game, "click " + q + "Lower/Tab0 TabPanel.OnClick");
+		Do(game, "click " + q + Rows + "Entry0 QuestList.EntryClick");
+		Do(game, "click " + q + Rows + "Entry1/Detail QuestList.DetailClick");
+		tree = game.Command("tree " + q);
+		Assert.Matches("Name \\[label \"工場地帯\"\\]\\s+Stamina", tree);
+		Assert.Contains("Stamp [texture StampS]", tree);
+		Assert.Matches("Assessment0\\s+Value\\s+Label \\[label \"5\"\\]", tree);
 	}
 
 	static object QuestBag(string group, string id)

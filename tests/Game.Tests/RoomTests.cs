@@ -107,6 +107,11 @@ public class RoomTests
 	{
 		var game = Open(Room.Packet);
 		int coin = (int)Play.World.Get("player")["coin"], solids = Play.World.Get("solids").AsObject().Count;
+		// A present with under a minute left shows 0 minutes.
+		var soon = (System.Collections.IDictionary)MiniJSON.Json.Deserialize(Play.World.Get("packets")[0].ToJsonString());
+		soon["expire_at"] = System.DateTime.Now.AddSeconds(30).ToString("yyyy-MM-dd HH:mm:ss");
+		UnityEngine.GameObject.Find(Frame + "Packet(Clone)/ScrollView/Grid/packet0").GetComponent<PacketEntry>().Show(new FuzzyValue(soon));
+		Assert.Contains("RLabel [label \"[ffffff]あと\n0分[-]\"]", Tree(game, Frame + "Packet(Clone)/ScrollView/Grid/packet0"));
 		Do(game, "click " + Frame + "Packet(Clone)/ScrollView/Grid/packet0 PacketEntry.PacketGetButton");
 		Assert.Equal(coin + 3, (int)Play.World.Get("player")["coin"]);
 		GeneralTop.Instance.ChangeRoom(Room.Packet);   // the box reloads with the post (a race the code tells of); entering again shows it

@@ -68,6 +68,11 @@ public class SocialTests
 		Do(game, "type " + Frame + "UserFind(Clone)/idFind/input 200.002");
 		Do(game, "click " + Frame + "UserFind(Clone)/idFind/fBt1 GeneralUserFind.onClickfBt1");
 		Assert.Contains("dat [label \"カエデ\"]", Tree(game, Frame + "UserFind(Clone)/idFwindow"));
+		Do(game, "type " + Frame + "UserFind(Clone)/idFind/input 200003");   // a new search replaces the window
+		Do(game, "click " + Frame + "UserFind(Clone)/idFind/fBt1 GeneralUserFind.onClickfBt1");
+		string found = Tree(game, Frame + "UserFind(Clone)");
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(found, "idFwindow"));
+		Assert.Contains("dat [label \"ツバキ\"]", found);
 		Do(game, "type " + Frame + "UserFind(Clone)/idFind/input 999");
 		Do(game, "click " + Frame + "UserFind(Clone)/idFind/fBt1 GeneralUserFind.onClickfBt1");
 		Assert.Contains("入力されたIDは見つかりませんでした。", Tree(game, Veil));

@@ -149,13 +149,18 @@ public class StartTests
 	{
 		var game = Play.Start("Prologue");
 		var seen = new List<string>();
+		var dim = new List<float>();   // the backdrop's brightness while the text window slides in
 		for (int i = 0; i < 60 && game.Command("scene").Trim() == "Prologue"; i++)
 		{
-			game.Frames(60);
+			for (int f = 0; f < 60; f++, game.Frames(1))
+				if (PrologueScene.m_goWindow != null && PrologueScene.m_goWindow.activeSelf && PrologueScene.m_goWindow.transform.localPosition.y < -213f)
+					dim.Add(PrologueScene.m_goBG.GetComponent<UI2DSprite>().color.r);
 			seen.Add(game.Command("tree UI Root (2D)"));
 			game.Command("key Mouse0");
 		}
 		Assert.True(game.Until("GameMain"));
+		Assert.NotEmpty(dim);
+		Assert.All(dim, r => Assert.InRange(r, 0.5f, 1f));
 		Assert.Contains(seen, t => t.Contains("それは、機械仕掛けの操り人形。"));
 		Assert.Contains(seen, t => t.Contains("Executives"));
 		Assert.Contains(seen, t => t.Contains("留年回避の大チャンス！"));

@@ -94,7 +94,14 @@ public class UnitTests
 	{
 		var game = Garage();
 		Run(game, "click " + Deck + "Roid1/Container", 60);
-		Run(game, "click " + Room + "Zenmaroid(Clone)/RightContainer/BodyPanel", 60);
+		// A hold that slid off the panel (released with no click) leaves the next tap working.
+		string panel = Room + "Zenmaroid(Clone)/RightContainer/BodyPanel";
+		var held = UnityEngine.GameObject.Find(panel);
+		Run(game, "press " + panel, 0);
+		held.SendMessage("OnDrag", new UnityEngine.Vector2(10, 0));
+		game.Frames(70);
+		held.SendMessage("OnPress", false);
+		Run(game, "click " + panel, 60);
 		string list = Room + "Custom(Clone)/RightContainer/SolidList";
 		Switch(game, list, "SortSwitch", "レベル");
 		var cells = Cells(game, list);
@@ -168,7 +175,13 @@ public class UnitTests
 		Assert.Equal(3, cells.Count);
 		Cell(game, list, locked);
 		Ok(game, "お気に入り登録されています。");
+		// 全解除 empties the picks that the room keeps through the detail (a long tap) and back.
+		Cell(game, list, locked == 0 ? 1 : 0);
+		Run(game, "click " + Room + "UnitChoice(Clone)/Command/Cancel GeneralUnitChoice.CancelClicked");
 		for (int i = 0; i < 3; i++) if (i != locked) Cell(game, list, i);
+		Run(game, "click " + list + "/ScrollView/ContentFrame/Karyons/Thumbnail(Clone)#" + locked + " UnitThumbnail.ContainerLongTap", 30);
+		Assert.Contains("UnitDetail(Clone)", Tree(game, Room));
+		Run(game, "click UI Root (2D)/Frame/Menu/BackButton GeneralTopBacker.OnBackButtonClick", 60);
 		Run(game, "click " + Room + "UnitChoice(Clone)/Command/Decide GeneralUnitChoice.DecideClicked", 60);
 
 		string discard = Tree(game, Room + "Discard(Clone)");
@@ -188,6 +201,9 @@ public class UnitTests
 	public void ConsolidateEvolvesBuildsAndEnhancesThroughTheConsolidationScene()
 	{
 		var game = Garage();
+		// A set draw (a coin) and an enhance of the Lv10 body with three of its parts spend 300: the last enhance has exactly its cost.
+		Play.World.Handle("LotteryDraw", new Dictionary<string, string> { { "lottery", "5" } });
+		Play.World.Handle("UnitEnhance", new Dictionary<string, string> { { "solid", "12" }, { "materials", "13,14,15" } });
 		string list = Room + "UnitList(Clone)/SolidList";
 		Run(game, "click " + Room + "Garage(Clone)/Menu2 GeneralGarage.OnMenuClick", 60);
 		Switch(game, list, "FilterSwitch", "ボディ");
@@ -228,10 +244,11 @@ public class UnitTests
 		string info = Tree(game, Room + "Consolidate(Clone)/Recipe/Info");
 		Assert.Contains("Value [label \"80\"]", info);
 		Assert.Contains("Value [label \"200\"]", info);
+		Assert.Contains("Submit [button enabled]", Tree(game, Room + "Consolidate(Clone)/Command"));
 		Consolidate(game, "成功！\nLv3 → Lv4", "ヘビーボディ");
 		Assert.Contains("Value [label \"4/10\"]", Tree(game, Room + "Consolidate(Clone)/Eater"));
 		Assert.Equal(4, (int)Solid(11)["level"]);
-		Assert.Equal(300, (int)Play.World.Get("player")["gold"]);
+		Assert.Equal(0, (int)Play.World.Get("player")["gold"]);
 	}
 
 	// Submits the Consolidate room, plays the consolidation scene to its end and taps back to GameMain.
