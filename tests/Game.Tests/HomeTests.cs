@@ -101,13 +101,13 @@ public class HomeTests
 		Assert.Equal(0, (int)Play.World.Get("player")["login_checks"]);
 	}
 
-	// A drag on Home turns the three robots round the ellipse; on release they snap to the nearest place.
+	// A drag on Home turns the three robots round the ellipse; on release they snap to a place.
 	[Fact]
 	public void DragTurnsTheRobotsAndTheySnapToTheNextPlace()
 	{
 		var game = AtGameMain(true);
 		Assert.Contains("Roid0 [panel depth 5]", Tree(game, Home + "Roids"));
-		Do(game, "drag " + Home + "DragArea -100", 120);
+		Do(game, "drag " + Home + "DragArea -25", 120);	// 20 at release: the edge snaps forward
 		Assert.Equal(120f, GeneralHomeDrag.angle_drag_ct, 1);
 		Assert.Contains("Roid1 [panel depth 5]", Tree(game, Home + "Roids"));
 	}
