@@ -161,10 +161,24 @@ public class ShopTests
 		ready = game.Command("tree " + Ready);
 		Assert.Contains("myGoldLabel [label \"0\"]", ready);
 		Assert.Equal(0, (int)Saved["lottery_pts"]["1"]);
+
+		// A material prize is shown on the treasure's thumbnail and kept.
+		Side(game, 4);
+		game.Command("click " + Main + "/LotteryTop(Clone)/lot4 GeneralLotteryTop.OnclickLot4");
+		game.Frames(60);
+		game.Command("click " + Ready + "/formRight/NormalOneBuy GeneralLotteryReady.ClickNormalOneBuy");
+		Assert.True(game.Until("Lottery"));
+		game.Frames(5);
+		string material = Tap(game, 400);
+		Assert.Contains("Label [label \"ネジ\"]", material);
+		Assert.Contains("UnitThumbnail\n", material);
+		game.Command("key Mouse0");
+		Assert.True(game.Until("GameMain"));
+		game.Frames(120);
 		Side(game, 1);
 		game.Command("click " + Main + "/Garage(Clone)/Menu0 GeneralGarage.OnMenuClick");
 		game.Frames(60);
-		Assert.Contains("Label [label \"14/50\"]", game.Command("tree " + Main));
+		Assert.Contains("Label [label \"15/50\"]", game.Command("tree " + Main));
 	}
 
 	[Fact]

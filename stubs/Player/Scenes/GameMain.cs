@@ -111,7 +111,7 @@ namespace Player
 		// A two-tab bar: a normal and a selected texture per tab.
 		static SceneObject TabBar() { return Obj("Tabs", C("TabPanel")).With("NormalTextures", Blanks("Normal", 2)).With("SelectedTextures", Blanks("Selected", 2)); }
 		// A unit thumbnail: back and frame sprites for six colours by six rarities.
-		static SceneObject Thumbnail() { return Obj("Thumbnail", C("UnitThumbnail")).With("FrameSprites", Blanks("Frame", 36)).With("BackSprites", Blanks("Back", 36)); }
+		static SceneObject Thumbnail(string name = "Thumbnail") { return Obj(name, C("UnitThumbnail")).With("FrameSprites", Blanks("Frame", 36)).With("BackSprites", Blanks("Back", 36)); }
 		static SceneObject QuestRoom()
 		{
 			return Obj("Quest", C("GeneralQuest"),

@@ -6,8 +6,9 @@ namespace Player
 		static SceneObject[] Lottery()
 		{
 			return new[] {
-				// LotteryFX finds itself and LotteryScene on "/UI Root (2D)"; LotteryScene finds "Background" by name.
-				Obj("UI Root (2D)", C("LotteryScene", "LotteryFX"), Obj("Background", null)),
+				// LotteryFX finds itself and LotteryScene on "/UI Root (2D)"; LotteryScene finds "Background" by name
+				// and shows a material prize on the treasure's thumbnail.
+				Obj("UI Root (2D)", C("LotteryScene", "LotteryFX"), Obj("Background", null), Obj("Treasure", null, Obj("Graphic", null, Thumbnail("UnitThumbnail")))),
 				// The effects are found by root path ("FX_Gacha_Door" also by name).
 				Obj("FX_Gacha_Opening", C("ParticleSystem")),
 				Obj("FX_Gacha_TouchBtn", C("Animation")),
