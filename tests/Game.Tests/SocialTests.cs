@@ -62,10 +62,9 @@ public class SocialTests
 		Assert.Contains("dat [label \"ツバキ\"]", list);
 		Assert.Contains("[ff5000]2[-][000000](申請[-][ff5000]1[-]", list);
 		game = Open(Room.UserFind);
-		var find = GeneralTop.Instance.CurrentRoom as GeneralUserFind;
-		var input = find.transform.Find("idFind/input").GetComponent<UIInput>();
-		EventDelegate.Add(input.onChange, find.idInputChk);   // as the scene wires the field
+		Assert.Contains("fBt1 [button disabled]", Tree(game, Frame + "UserFind(Clone)/idFind"));
 		Do(game, "type " + Frame + "UserFind(Clone)/idFind/input 200.002");
+		Assert.Contains("fBt1 [button enabled]", Tree(game, Frame + "UserFind(Clone)/idFind"));   // the input's onChange
 		Do(game, "click " + Frame + "UserFind(Clone)/idFind/fBt1 GeneralUserFind.onClickfBt1");
 		Assert.Contains("dat [label \"カエデ\"]", Tree(game, Frame + "UserFind(Clone)/idFwindow"));
 		Do(game, "type " + Frame + "UserFind(Clone)/idFind/input 999");

@@ -1,4 +1,6 @@
 // Stand-in for the GameMain scene (scene files are engine assets, not in the repository).
+using System.Collections.Generic;
+
 namespace Player
 {
 	public static partial class SceneTable
@@ -40,7 +42,10 @@ namespace Player
 							Obj("comment_stamina", null), Obj("comment_quest", null), Obj("comment_target", null), Obj("comment_friend", null), Obj("comment_drama", null)),
 						Obj("FriendTop", C("GeneralFriendTop")),
 						Obj("FriendList", C("GeneralFriendList")).With("FriendListPrefab", UserListPrefab()),
-						Obj("UserFind", C("GeneralUserFind"), Obj("idFind", null, Obj("input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("fBt1", C("UIButton"))), Obj("randomFind", null))
+						// The ID input's onChange runs the room's idInputChk (the prefab's delegate targets the room's root, which this
+						// table makes after the input: the callback finds it from the input).
+						Obj("UserFind", C("GeneralUserFind"), Obj("idFind", null, Obj("input", C("UIInput"), Obj("Label", C("UILabel")))
+							.Set("onChange", new List<EventDelegate> { new EventDelegate(() => UIInput.current.GetComponentInParent<GeneralUserFind>().idInputChk()) }), Obj("fBt1", C("UIButton"))), Obj("randomFind", null))
 							.With("idFindPrefab", Obj("Entry", C("UserEntry")).With("UnitPrefab", Thumbnail())),
 						Obj("UserRandom", C("GeneralUserRandom")).With("randomFindPrefab", UserListPrefab()),
 						Obj("MessageList", C("GeneralMessageList")).With("meswindowPrefab", MessageWindow()),
