@@ -223,16 +223,21 @@ namespace UnityEngine
 	{
 		readonly string m_Class;
 		public AndroidJavaObject(string className, params object[] args) { m_Class = className; Debug.Log("AndroidJavaObject: new " + className); }
-		public T Call<T>(string method, params object[] args) { Debug.Log("AndroidJavaObject " + m_Class + "." + method); return default(T); }
+		AndroidJavaObject(string name, bool result) { m_Class = name; }
+		public T Call<T>(string method, params object[] args) { Debug.Log("AndroidJavaObject " + m_Class + "." + method); return Result<T>(m_Class + "." + method); }
 		public void Call(string method, params object[] args) { Debug.Log("AndroidJavaObject " + m_Class + "." + method); }
 		public void Dispose() { }
+
+		// An object that a call gives (an activity, a package manager, an intent) is one more object that logs its calls,
+		// named by the call that gave it; other results are their type's default.
+		internal static T Result<T>(string name) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name, true) : default(T); }
 	}
 	public sealed partial class AndroidJavaClass : IDisposable
 	{
 		readonly string m_Class;
 		public AndroidJavaClass(string className) { m_Class = className; Debug.Log("AndroidJavaClass: " + className); }
-		public T CallStatic<T>(string method, params object[] args) { Debug.Log("AndroidJavaClass " + m_Class + "." + method); return default(T); }
-		public T GetStatic<T>(string field) { Debug.Log("AndroidJavaClass " + m_Class + "." + field); return default(T); }
+		public T CallStatic<T>(string method, params object[] args) { Debug.Log("AndroidJavaClass " + m_Class + "." + method); return AndroidJavaObject.Result<T>(m_Class + "." + method); }
+		public T GetStatic<T>(string field) { Debug.Log("AndroidJavaClass " + m_Class + "." + field); return AndroidJavaObject.Result<T>(m_Class + "." + field); }
 		public void Dispose() { }
 	}
 

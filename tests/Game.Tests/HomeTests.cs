@@ -124,7 +124,9 @@ public class HomeTests
 		// Banners: the first opens the Lobi community (the Android stand-in logs it), the next the lottery room.
 		string banners = Home + "Banners(Clone)/";
 		for (int i = 0; i < 3; i++) Do(game, "click " + banners + "SlideLeft BannerSlider.OnSliderClick", 1);
-		Assert.Contains("AndroidJavaClass com.unity3d.player.UnityPlayer.currentActivity", game.Command("click " + banners + "BannerView BannerSlider.OnContentClick"));
+		string lobi = game.Command("click " + banners + "BannerView BannerSlider.OnContentClick");
+		Assert.Contains("UnityPlayer.currentActivity.startActivity", lobi);
+		Assert.Contains("Lobiに遷移します。", lobi);
 		Do(game, "click " + banners + "SlideRight BannerSlider.OnSliderClick");
 		Do(game, "click " + banners + "BannerView BannerSlider.OnContentClick", 30);
 		Assert.Contains("LotteryTop(Clone)", Tree(game, Root + "Main/MainFrame"));
