@@ -35,6 +35,7 @@ public class StartTests
 		string tree = game.Command("tree");
 		Assert.Contains("  Logo", tree);
 		Assert.Contains("  LogoBack", tree);
+		Assert.Equal(60, UnityEngine.Application.targetFrameRate);	// AppStart's, after ADHandler's 30
 		game.Frames(200);
 		Assert.Equal("Title", game.Command("scene").Trim());
 	}

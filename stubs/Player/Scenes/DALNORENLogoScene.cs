@@ -10,6 +10,8 @@ namespace Player
 					Obj("Logo", C("UI2DSprite")),
 					Obj("LogoBack", C("UI2DSprite"))),
 				Obj("ADSupport", C("ADHandler")),
+				// The game's first scene sets the frame rate (after the ad handler's own 30).
+				Obj("AppStart", C("AppStart")),
 			};
 		}
 	}
