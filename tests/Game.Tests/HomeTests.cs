@@ -135,6 +135,14 @@ public class HomeTests
 		Do(game, "click " + Home + "Roids/Roid1/Container", 30);
 		Assert.Contains("Zenmaroid(Clone)", Tree(game, Root + "Main/MainFrame"));
 		Assert.Equal(1, (int)GeneralTop.Instance.CurrentRoom.StateParams["position"]);
+		// An announcement row pops up its title and body; the popup's own script shows it.
+		Do(game, "click " + Root + "Frame/Menu/Menus/MenuButton0 GeneralTop.OnSideButtonClick", 60);
+		Do(game, "click " + Home + "LeftMenus/Menu2 GeneralHomeLeft.OnMenuButtonClick", 60);
+		game.Command("click " + Root + "Main/MainFrame/Information(Clone)/panelInfoOsirase/ScrollView/Grid/announce1 AnnounceList.announceskoumoku_OnClick");
+		Assert.Contains("ぽっぷあっぷした！！", game.Command("frames 10"));
+		string popup = Tree(game, Root + "TopVeil/AnnounceBody");
+		Assert.Contains("LabelTitle [label \"[000000]メンテナンスのお知らせ[-]\"]", popup);
+		Assert.Contains("LabelAnnounce [label \"[000000]メンテナンスを行います。[-]\"]", popup);
 	}
 
 	[Fact]

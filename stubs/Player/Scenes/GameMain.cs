@@ -60,7 +60,9 @@ namespace Player
 						Obj("Voucher", C("GeneralVoucher"), Obj("Input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("Submit", C("UIButton"))),
 						Obj("Terms", C()),
 						Obj("Packet", C("GeneralPacket"), Obj("ScrollView", null, Obj("Grid", null, Obj("PacketForm", C("PacketEntry")).With("ThumbnailPrefab", Thumbnail()).Inactive()))),
-						Obj("Information", C("GeneralInformation"), Obj("panelInfoOsirase", C("AnnounceList"), Obj("ScrollView", null, Obj("Grid", null, Obj("announcekoumokuform", null).Inactive()))),
+						// A row's tap fills the hidden AnnounceBody and pops up a copy of it (its announcepopup reads the body's label by path).
+						Obj("Information", C("GeneralInformation"), Obj("panelInfoOsirase", C("AnnounceList"), Obj("ScrollView", null, Obj("Grid", null, Obj("announcekoumokuform", null).Inactive(),
+								Obj("AnnounceBody", C("announcepopup"), Obj("LabelTitle", C("UILabel")), Obj("Scroll View", null, Obj("LabelAnnounce", C("UILabel")))).Inactive()))),
 							Obj("panelInfoPlay", C("HistoryList"), Obj("ScrollView2", null, Obj("Grid", null, Obj("historykoumokuform", null).Inactive())))).With("TabsPrefab", TabBar()),
 						Obj("Review", C("GeneralReview")),
 						Obj("Handover", C("GeneralHandover"), Obj("Container", null, Obj("Input", C("UIInput"), Obj("Label", C("UILabel"))))),
