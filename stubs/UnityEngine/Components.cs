@@ -68,14 +68,19 @@ namespace UnityEngine
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		public bool loop { get; set; }
 		public float time { get; set; }
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = m_Clip != null; time = 0f; }
-		public void Stop() { isPlaying = false; time = 0f; }
+		bool m_Playing;
+		float m_Started;
+		// A source that does not loop stops once its clip has played (on the unscaled clock, as sound is).
+		public bool isPlaying { get { return m_Playing && m_Clip != null && (loop || Time.unscaledTime - m_Started < m_Clip.length); } }
+		public void Play() { m_Playing = m_Clip != null; m_Started = Time.unscaledTime; time = 0f; }
+		public void Stop() { m_Playing = false; time = 0f; }
 	}
 
 	public partial class AudioClip : Object
 	{
 		public bool isReadyToPlay { get { return true; } }
+		// Every clip here is a blank one (no sound file is decoded): it lasts one second.
+		public float length { get { return 1f; } }
 	}
 
 	public partial class AnimationState

@@ -210,6 +210,13 @@ public class HomeTests
 		Do(game, "click " + Root + "Frame/Menu/Menus/MenuButton0 GeneralTop.OnSideButtonClick", 30);
 		Assert.Contains("BGM_b01_menu [audio playing volume 0.9]", Tree(game, "_ManagerCore"));
 		Assert.Equal(0.9f, UnityEngine.PlayerPrefs.GetFloat("bgmLevel"), 3);
+		// A button sound stops when its clip has played, and its source is used again for the next tap.
+		int Sources() { return Tree(game, "_ManagerCore").Split("SFX_s01_btn [audio").Length - 1; }
+		game.Frames(70);
+		int sources = Sources();
+		for (int i = 0; i < 3; i++) Do(game, "click " + Root + "Frame/Menu/Menus/MenuButton0 GeneralTop.OnSideButtonClick", 70);
+		Assert.Equal(sources, Sources());
+		Assert.DoesNotContain("SFX_s01_btn [audio playing", Tree(game, "_ManagerCore"));
 		// ManagerBGM.Stop at the prologue's end stops its music.
 		Do(game, "click " + Root + "Frame/DebugButton GeneralTop.OnDebugClick", 2);
 		Do(game, "click " + Debug + "Prologue GeneralTopDebug.OnButtonClick", 0);
