@@ -31,6 +31,8 @@ public class World
 	static string Now => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 	static int Int(Dictionary<string, string> p, string k) => p.TryGetValue(k, out var v) && int.TryParse(v, out var i) ? i : 0;
 	static string Str(Dictionary<string, string> p, string k) => p.TryGetValue(k, out var v) ? v : "";
+	// An ID or passcode as the screens show it ("100.001", "1234-5678-9012"): only its digits count.
+	static string Digits(Dictionary<string, string> p, string k) => new string(Str(p, k).Where(char.IsDigit).ToArray());
 	static JsonObject Ok(string result = "ok") => new JsonObject { ["result"] = result };
 
 	public JsonNode Handle(string name, Dictionary<string, string> p)
@@ -45,12 +47,12 @@ public class World
 			case "UserPing":
 				return new JsonObject { ["user_id"] = (int)P["user_id"], ["nickname"] = P["nickname"]?.DeepClone(), ["marching"] = (int)P["marching"] };
 			case "Registration":
-				if (Str(p, "inviter") != "" && Users[Str(p, "inviter")] == null) return Ok("wrong_id");
+				if (Str(p, "inviter") != "" && Users[Digits(p, "inviter")] == null) return Ok("wrong_id");
 				if (Str(p, "nickname") == "") return Ok("empty");
 				P["nickname"] = Str(p, "nickname");
 				return Ok();
 			case "UserHandover":
-				return Ok(Str(p, "passcode") != "" && Str(p, "passcode") == (string)w["preference"]["handover_passcode"] ? "ok" : "ng");
+				return Ok(Digits(p, "passcode") != "" && Digits(p, "passcode") == (string)w["preference"]["handover_passcode"] ? "ok" : "ng");
 			case "DataFetch": return Fetch(Str(p, "data"), p);
 			case "UserProfile": return Profile(Int(p, "id"));
 			case "FriendSearch":

@@ -87,7 +87,7 @@ public class StartTests
 		var game = AtRegistration();
 		Assert.Contains("Remark [label \"(8文字まで)\"]", game.Command("tree Registration"));
 		game.Command("type " + Name + " ななしろヒカルです１２");
-		game.Command("type " + Invite + " 200001");
+		game.Command("type " + Invite + " 200.001");   // as Invitation shows it
 		game.Command(SubmitClick);
 		Assert.True(game.Until("Prologue"));
 		Assert.Equal("ななしろヒカルで", Nickname);
@@ -136,7 +136,7 @@ public class StartTests
 
 		// The right passcode drops the cached data of the old account (AppDefines, read by this screen).
 		Assert.True(new AppDefines(false).Complete);
-		game.Command("type " + Passcode + " 123456789012");
+		game.Command("type " + Passcode + " 1234-5678-9012");   // as the handover screen shows it
 		game.Command(HandoverClick);
 		game.Frames(10);
 		Assert.Contains("データ引き継ぎ処理を行いました。", game.Command("tree Registration"));
