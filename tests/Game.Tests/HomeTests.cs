@@ -135,7 +135,9 @@ public class HomeTests
 		// Banners: the first opens the Lobi community (the Android stand-in logs it), the next the lottery room.
 		string banners = Home + "Banners(Clone)/";
 		for (int i = 0; i < 3; i++) Do(game, "click " + banners + "SlideLeft BannerSlider.OnSliderClick", 1);
-		Assert.Contains("AndroidJavaClass com.unity3d.player.UnityPlayer.currentActivity", game.Command("click " + banners + "BannerView BannerSlider.OnContentClick"));
+		string lobi = game.Command("click " + banners + "BannerView BannerSlider.OnContentClick");
+		Assert.Contains("UnityPlayer.currentActivity.startActivity", lobi);
+		Assert.Contains("Lobiに遷移します。", lobi);
 		Do(game, "click " + banners + "SlideRight BannerSlider.OnSliderClick");
 		Do(game, "click " + banners + "BannerView BannerSlider.OnContentClick", 30);
 		Assert.Contains("LotteryTop(Clone)", Tree(game, Root + "Main/MainFrame"));
@@ -144,6 +146,14 @@ public class HomeTests
 		Do(game, "click " + Home + "Roids/Roid1/Container", 30);
 		Assert.Contains("Zenmaroid(Clone)", Tree(game, Root + "Main/MainFrame"));
 		Assert.Equal(1, (int)GeneralTop.Instance.CurrentRoom.StateParams["position"]);
+		// An announcement row pops up its title and body; the popup's own script shows it.
+		Do(game, "click " + Root + "Frame/Menu/Menus/MenuButton0 GeneralTop.OnSideButtonClick", 60);
+		Do(game, "click " + Home + "LeftMenus/Menu2 GeneralHomeLeft.OnMenuButtonClick", 60);
+		game.Command("click " + Root + "Main/MainFrame/Information(Clone)/panelInfoOsirase/ScrollView/Grid/announce1 AnnounceList.announceskoumoku_OnClick");
+		Assert.Contains("ぽっぷあっぷした！！", game.Command("frames 10"));
+		string popup = Tree(game, Root + "TopVeil/AnnounceBody");
+		Assert.Contains("LabelTitle [label \"[000000]メンテナンスのお知らせ[-]\"]", popup);
+		Assert.Contains("LabelAnnounce [label \"[000000]メンテナンスを行います。[-]\"]", popup);
 	}
 
 	[Fact]
@@ -214,6 +224,13 @@ public class HomeTests
 		Do(game, "click " + Root + "Frame/Menu/Menus/MenuButton0 GeneralTop.OnSideButtonClick", 30);
 		Assert.Contains("BGM_b01_menu [audio playing volume 0.9]", Tree(game, "_ManagerCore"));
 		Assert.Equal(0.9f, UnityEngine.PlayerPrefs.GetFloat("bgmLevel"), 3);
+		// A button sound stops when its clip has played, and its source is used again for the next tap.
+		int Sources() { return Tree(game, "_ManagerCore").Split("SFX_s01_btn [audio").Length - 1; }
+		game.Frames(70);
+		int sources = Sources();
+		for (int i = 0; i < 3; i++) Do(game, "click " + Root + "Frame/Menu/Menus/MenuButton0 GeneralTop.OnSideButtonClick", 70);
+		Assert.Equal(sources, Sources());
+		Assert.DoesNotContain("SFX_s01_btn [audio playing", Tree(game, "_ManagerCore"));
 		// ManagerBGM.Stop at the prologue's end stops its music.
 		Do(game, "click " + Root + "Frame/DebugButton GeneralTop.OnDebugClick", 2);
 		Do(game, "click " + Debug + "Prologue GeneralTopDebug.OnButtonClick", 0);

@@ -46,7 +46,9 @@ namespace Player
 							.On("Slider_bgm", "onChange", "bgm_OnValueChange").On("Slider_se", "onChange", "se_OnValueChange").On("Slider_voice", "onChange", "voice_OnValueChange"),
 						Obj("FriendTop", C("GeneralFriendTop"), Buttons("menu", 5)),
 						Obj("FriendList", C("GeneralFriendList")).With("FriendListPrefab", UserListPrefab()),
+						// The ID input's onChange checks what was typed.
 						Obj("UserFind", C("GeneralUserFind"), Obj("idFind", null, Obj("input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("fBt1", C("UIButton"))), Obj("randomFind", null))
+							.On("idFind/input", "onChange", "idInputChk")
 							.With("idFindPrefab", Obj("Entry", C("UserEntry")).With("UnitPrefab", Thumbnail())),
 						Obj("UserRandom", C("GeneralUserRandom")).With("randomFindPrefab", UserListPrefab()),
 						Obj("MessageList", C("GeneralMessageList")).With("meswindowPrefab", MessageWindow()),
@@ -61,7 +63,9 @@ namespace Player
 						Obj("Voucher", C("GeneralVoucher"), Obj("Input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("Submit", C("UIButton"))),
 						Obj("Terms", C()),
 						Obj("Packet", C("GeneralPacket"), B("AllGet"), Obj("ScrollView", null, Obj("Grid", null, Obj("PacketForm", C("PacketEntry")).With("ThumbnailPrefab", Thumbnail()).Inactive()))),
-						Obj("Information", C("GeneralInformation"), Obj("panelInfoOsirase", C("AnnounceList"), Obj("ScrollView", null, Obj("Grid", null, Obj("announcekoumokuform", null).Inactive()))),
+						// A row's tap fills the hidden AnnounceBody and pops up a copy of it (its announcepopup reads the body's label by path).
+						Obj("Information", C("GeneralInformation"), Obj("panelInfoOsirase", C("AnnounceList"), Obj("ScrollView", null, Obj("Grid", null, Obj("announcekoumokuform", null).Inactive(),
+								Obj("AnnounceBody", C("announcepopup"), Obj("LabelTitle", C("UILabel")), Obj("Scroll View", null, Obj("LabelAnnounce", C("UILabel")))).Inactive()))),
 							Obj("panelInfoPlay", C("HistoryList"), Obj("ScrollView2", null, Obj("Grid", null, Obj("historykoumokuform", null).Inactive())))).With("TabsPrefab", TabBar()),
 						Obj("Review", C("GeneralReview")),
 						Obj("Handover", C("GeneralHandover"), Obj("Container", null, Obj("Input", C("UIInput"), Obj("Label", C("UILabel"))))),
@@ -125,7 +129,7 @@ namespace Player
 		// A two-tab bar: a normal and a selected texture per tab.
 		static SceneObject TabBar() { return Obj("Tabs", C("TabPanel")).With("NormalTextures", Blanks("Normal", 2)).With("SelectedTextures", Blanks("Selected", 2)); }
 		// A unit thumbnail: back and frame sprites for six colours by six rarities.
-		static SceneObject Thumbnail() { return Obj("Thumbnail", C("UnitThumbnail")).With("FrameSprites", Blanks("Frame", 36)).With("BackSprites", Blanks("Back", 36)); }
+		static SceneObject Thumbnail(string name = "Thumbnail") { return Obj(name, C("UnitThumbnail")).With("FrameSprites", Blanks("Frame", 36)).With("BackSprites", Blanks("Back", 36)); }
 		static SceneObject QuestRoom()
 		{
 			return Obj("Quest", C("GeneralQuest"),
