@@ -133,6 +133,9 @@ namespace Player
 			foreach (KeyValuePair<string, SceneObject[]> p in def.Prefabs) SetPrefabs(go, p.Key, p.Value);
 			SetValues(go, def);
 			SetWires(go, def);
+			// A prefab's references to its own objects: paths below it.
+			HashSet<object> refLists = new HashSet<object>();
+			foreach (KeyValuePair<string, string> r in def.Refs) SetRef(go, r.Key, go.transform.Find(r.Value).gameObject, refLists);
 			if (def.Complete) foreach (Component t in go.GetComponentsInChildren(typeof(Transform), true)) t.gameObject.isPlaceholder = false;
 			if (!def.Active) go.SetActive(false);
 			return go;

@@ -26,7 +26,7 @@ namespace Player
 		public bool Complete;
 		public SceneObject Whole() { Complete = true; return this; }
 
-		// Serialized fields that the scene sets to its own objects: field name -> path of the object (root first).
+		// Serialized fields that the scene sets to its own objects: field name -> path of the object (root first; in a prefab, below it).
 		public List<KeyValuePair<string, string>> Refs = new List<KeyValuePair<string, string>>();
 		public SceneObject Ref(string field, string path) { Refs.Add(new KeyValuePair<string, string>(field, path)); return this; }
 

@@ -25,8 +25,8 @@ namespace Player
 		static SceneObject SlotsPrefab() { return Obj("Slots", C("CardingSlot"), Obj("Content", null).Inactive(), B("Choice")).With("FreeSprites", Blanks("Sprite", 7)).With("ThumbnailPrefab", Thumbnail()); }
 
 		// The robot's side is the area that slides to the next or previous robot when dragged.
-		static SceneObject ZenmaroidRoom() { return Obj("Zenmaroid", C("GeneralZenmaroid"), Obj("LeftContainer", C("GeneralZenmaroidDrag"))).With("PartPrefab", PartPanelPrefab()); }
-		static SceneObject CustomRoom() { return Obj("Custom", C("GeneralCustom")).With("ListPrefab", SolidListPrefab()).With("PartPrefab", PartPanelPrefab()); }
+		static SceneObject ZenmaroidRoom() { return Obj("Zenmaroid", C("GeneralZenmaroid"), Obj("LeftContainer", C("GeneralZenmaroidDrag"), Obj("Information", null, Obj("Switcher", null, B("Prev"), B("Next"))))).With("PartPrefab", PartPanelPrefab()); }
+		static SceneObject CustomRoom() { return Obj("Custom", C("GeneralCustom"), Obj("BottomContainer", null, B("ButtonCancel"))).With("ListPrefab", SolidListPrefab()).With("PartPrefab", PartPanelPrefab()); }
 		static SceneObject UnitListRoom() { return Obj("UnitList", C("GeneralUnitList")).With("ListPrefab", SolidListPrefab()); }
 		static SceneObject UnitDetailRoom()
 		{
@@ -38,9 +38,9 @@ namespace Player
 		{
 			return Obj("Consolidate", C("GeneralConsolidate"),
 				Obj("Eater", C("GeneralConsolidateEater")).With("ThumbnailPrefab", Thumbnail()).With("PartPrefab", PartSymbolPrefab("Type")),
-				Obj("Recipe", C("GeneralConsolidateRecipe")).With("SlotsPrefab", SlotsPrefab()));
+				Obj("Recipe", C("GeneralConsolidateRecipe")).With("SlotsPrefab", SlotsPrefab()), Obj("Command", null, B("Cancel")));
 		}
-		static SceneObject DiscardRoom() { return Obj("Discard", C("GeneralDiscard")).With("SlotsPrefab", SlotsPrefab()); }
+		static SceneObject DiscardRoom() { return Obj("Discard", C("GeneralDiscard"), Obj("Command", null, B("Cancel"))).With("SlotsPrefab", SlotsPrefab()); }
 		static SceneObject UnitChoiceRoom() { return Obj("UnitChoice", C("GeneralUnitChoice"), Obj("Command", null, B("Decide"))).With("ListPrefab", SolidListPrefab()); }
 	}
 }

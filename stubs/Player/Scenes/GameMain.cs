@@ -34,9 +34,11 @@ namespace Player
 						// The shop and lottery rooms: Scenes/Lottery.cs.
 						ShopRoom(), LotteryTopRoom(), LotteryReadyRoom(),
 						// One button set per relationship; the code turns on the one that applies.
-						Obj("Profile", C("GeneralProfile"), Obj("plate", null, Obj("button_sys", null, Obj("type1", null, B("remove")).Inactive(),
-							Obj("type2", null, B("cancel")).Inactive(), Obj("type3", null, B("accept")).Inactive(),
-							Obj("type4", null, B("request")).Inactive(), Obj("type5", null, B("edit")).Inactive()))),
+						Obj("Profile", C("GeneralProfile"), Obj("plate", null, Obj("button_sys", null, Obj("type1", null, B("send"), B("remove")).Inactive(),
+							Obj("type2", null, B("send"), B("cancel")).Inactive(), Obj("type3", null, B("send"), B("accept"), B("reject")).Inactive(),
+							Obj("type4", null, B("send"), B("request")).Inactive(), Obj("type5", null, B("edit")).Inactive())),
+							// The popup when the friend list is full (a template), and the button that shows it in place.
+							Obj("no_space", null, B("bt1"), B("bt2")).Inactive(), B("no_space_open")),
 						Obj("ProfEdit", C("GeneralProfEdit"), Obj("nickname", C("ImeInput"), Obj("nicknameLabel", C("UILabel")), B("ok")),
 							Obj("profcomment", C("ImeInput"), Obj("profcommentLabel", C("UILabel")), B("ok"))),
 						Obj("Option", C("GeneralOption"), Obj("Slider_bgm", C("UISlider")), Obj("Slider_se", C("UISlider")), Obj("Slider_voice", C("UISlider")),
@@ -46,22 +48,22 @@ namespace Player
 							.On("Slider_bgm", "onChange", "bgm_OnValueChange").On("Slider_se", "onChange", "se_OnValueChange").On("Slider_voice", "onChange", "voice_OnValueChange"),
 						Obj("FriendTop", C("GeneralFriendTop"), Buttons("menu", 5)),
 						Obj("FriendList", C("GeneralFriendList")).With("FriendListPrefab", UserListPrefab()),
-						Obj("UserFind", C("GeneralUserFind"), Obj("idFind", null, Obj("input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("fBt1", C("UIButton"))), Obj("randomFind", null))
+						Obj("UserFind", C("GeneralUserFind"), Obj("idFind", null, Obj("input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("fBt1", C("UIButton"))), Obj("randomFind", null, B("fBt2")))
 							.With("idFindPrefab", Obj("Entry", C("UserEntry")).With("UnitPrefab", Thumbnail())),
-						Obj("UserRandom", C("GeneralUserRandom")).With("randomFindPrefab", UserListPrefab()),
+						Obj("UserRandom", C("GeneralUserRandom"), B("ReFind")).With("randomFindPrefab", UserListPrefab()),
 						Obj("MessageList", C("GeneralMessageList")).With("meswindowPrefab", MessageWindow()),
 						Obj("MessageSend", C("GeneralMessageSend"), Obj("sendWindow", null, B("send"))).With("meswindowPrefab", MessageWindow()),
-						Obj("Album", C("GeneralAlbum"), Obj("AlbumPage", null), Obj("AlbumCategory", null)).With("TabsPrefab", TabBar()).With("AlbumPrefab", Thumbnail()),
-						Obj("AlbumSuit", C("GeneralAlbumSuit")),
+						Obj("Album", C("GeneralAlbum"), Obj("AlbumPage", null, B("BtFront"), B("BtLeft"), B("BtRight"), B("BtEnd")), Obj("AlbumCategory", null)).With("TabsPrefab", TabBar()).With("AlbumPrefab", Thumbnail()),
+						Obj("AlbumSuit", C("GeneralAlbumSuit"), B("unit_popup"), B("Skill")),
 						Obj("Mission", C("GeneralMission")).With("TabsPrefab", TabBar()),
 						Obj("Achievement", C("GeneralTrophy")),
 						Obj("Help", C("GeneralHelp"), Obj("ScrollView", null, Obj("HelpformH", null).Inactive(), Obj("HelpformS", null).Inactive())),
-						Obj("Invitation", C("GeneralInvitation"), B("twitter")),
+						Obj("Invitation", C("GeneralInvitation"), B("twitter"), B("line"), B("facebook"), B("mail")),
 						Obj("Linkage", C("GeneralLinkage")),
 						Obj("Voucher", C("GeneralVoucher"), Obj("Input", C("UIInput"), Obj("Label", C("UILabel"))), Obj("Submit", C("UIButton"))),
 						Obj("Terms", C()),
 						Obj("Packet", C("GeneralPacket"), B("AllGet"), Obj("ScrollView", null, Obj("Grid", null, Obj("PacketForm", C("PacketEntry")).With("ThumbnailPrefab", Thumbnail()).Inactive()))),
-						Obj("Information", C("GeneralInformation"), Obj("panelInfoOsirase", C("AnnounceList"), Obj("ScrollView", null, Obj("Grid", null, Obj("announcekoumokuform", null).Inactive()))),
+						Obj("Information", C("GeneralInformation"), Obj("panelInfoOsirase", C("AnnounceList"), Obj("ScrollView", null, Obj("Grid", null, B("announcekoumokuform").Inactive()))), B("osirase_koumoku"),
 							Obj("panelInfoPlay", C("HistoryList"), Obj("ScrollView2", null, Obj("Grid", null, Obj("historykoumokuform", null).Inactive())))).With("TabsPrefab", TabBar()),
 						Obj("Review", C("GeneralReview")),
 						Obj("Handover", C("GeneralHandover"), Obj("Container", null, Obj("Input", C("UIInput"), Obj("Label", C("UILabel"))))),
@@ -73,9 +75,9 @@ namespace Player
 		// ---- the social and information rooms' prefabs ----
 		static SceneObject UserListPrefab()
 		{
-			return Obj("List", C("UserList")).With("EntryPrefab", Obj("Entry", C("UserEntry")).With("UnitPrefab", Thumbnail())).With("SwitchPrefab", Obj("Switch", C("ListSwitch")));
+			return Obj("List", C("UserList")).With("EntryPrefab", Obj("Entry", C("UserEntry"), B("Info")).With("UnitPrefab", Thumbnail())).With("SwitchPrefab", Obj("Switch", C("ListSwitch")));
 		}
-		static SceneObject MessageWindow() { return Obj("DelMessageList", C("DelMessageList")).With("mesformPrefab", Obj("Form", C("DelMessageForm"), B("delete"))); }
+		static SceneObject MessageWindow() { return Obj("DelMessageList", C("DelMessageList")).With("mesformPrefab", Obj("Form", C("DelMessageForm"), B("delete"), B("messageBt"))); }
 
 		static SceneObject[] SideButtons() { return Buttons("MenuButton", 5); }
 		// A button that the scene wires to a handler (the player's `click PATH Component.Method` names it).
@@ -87,7 +89,17 @@ namespace Player
 			return r;
 		}
 		// DeckDisplayer's prefab: its Switch buttons step through the decks by name ("Next" or not).
-		static SceneObject DeckPrefab(string name) { return Obj(name, C("DeckDisplayer"), Obj("Switch", null, B("Prev"), B("Next"))); }
+		static SceneObject DeckPrefab(string name) { return Obj(name, C("DeckDisplayer"), Obj("Switch", null, B("Prev"), B("Next")), B("Skill"), B("Arms")).With("ArmsPrefab", ArmsView()); }
+		// The arms popup: three bars of three arm slots and a face each (QuestArmsView's lists are its own objects).
+		static SceneObject ArmsView()
+		{
+			SceneObject v = Obj("ArmsView", C("QuestArmsView"));
+			SceneObject[] bars = new SceneObject[3];
+			for (int i = 0; i < 9; i++) v.Ref("armList", "bar" + i / 3 + "/arm" + i % 3);
+			for (int q = 0; q < 3; q++) { bars[q] = Obj("bar" + q, null, Obj("arm0", null, QN("goBulletNum", 2)), Obj("arm1", null, QN("goBulletNum", 2)), Obj("arm2", null, QN("goBulletNum", 2))); v.Ref("goFace", "bar" + q + "/face"); }
+			v.Children = bars;
+			return v;
+		}
 
 		// ---- the Home room's prefab ----
 		static SceneObject Label(string text = "") { return Obj("Label", C("UILabel")).Set("mText", text); }
@@ -101,12 +113,12 @@ namespace Player
 						Obj("Terms", C("UIButton")), Obj("Privacy", C("UIButton")), Obj("Inquiry", C("UIButton")), Obj("Close", C("UIButton"))).Inactive())
 					.With("MenuGraphics", Blanks("Menu", 4)).With("TermsDisplayer", Obj("TermsDisplayer", C("TermsDisplayer"))),
 				// Written whole: GeneralHomeDrag looks for Roids/Roid0..2 every step, and they are there only once GeneralHomeRoids made them.
-				Obj("Roids", C("GeneralHomeRoids"), Obj("ZenmaroidIsland", null).Inactive(), Obj("LeaderMark", C("UIWidget")), Obj("Changer", C("UISprite")), Obj("DeckIndex", null, Obj("Label", C("UILabel"))))
+				Obj("Roids", C("GeneralHomeRoids"), Obj("ZenmaroidIsland", null).Inactive(), Obj("LeaderMark", C("UIWidget")), Obj("Changer", C("UISprite", "UIButton")), B("NavigationArrowLeft"), B("NavigationArrowRight"), Obj("DeckIndex", null, Obj("Label", C("UILabel"))))
 					.With("ZenmaroidPrefab", Obj("Zenmaroid", C("UIPanel", "ZenmaroidOverall"))).Whole(),
 				// The area that turns the robots when dragged.
 				Obj("DragArea", C("GeneralHomeDrag")),
 				Obj("Popup", C("UITexture")).Inactive(),
-				Obj("UpdateDialogue", null).Inactive())
+				Obj("UpdateDialogue", null, B("Update")).Inactive())
 				.Set("roomName", "ホーム").Set("roomExplain", "ようこそ、マスター！ デッキを整えてクエストに出撃しましょう。")
 				.With("BannersPrefab", Obj("Banners", C("UIWidget", "BannerSlider"),
 					Obj("BannerView", C("UIPanel", "UIScrollView"), Obj("Grid", C("UIGrid", "UICenterOnChild"))), Obj("BannerEntry", C("LateTexture")).Inactive(), B("SlideLeft"), B("SlideRight")))
@@ -129,7 +141,7 @@ namespace Player
 		static SceneObject QuestRoom()
 		{
 			return Obj("Quest", C("GeneralQuest"),
-				Obj("Left", null, Obj("QuestVisual", C("QuestVisual"))),
+				Obj("Left", null, Obj("QuestVisual", C("QuestVisual"), Obj("EventData", null, B("Ranking"), B("Check")).Inactive())),
 				Obj("Right", null, Obj("QuestList", C("QuestList"), Obj("GroupEntry", null).Inactive(), Obj("QuestEntry", null, B("Detail")).Inactive())))
 				.With("TabPrefab", TabBar()).With("DetailPrefab", Obj("QuestDetail", C("QuestDetail")))
 				// Control is sealed until Start has its data and opens it (the tabs call ShowGroups, which reads it).
