@@ -96,7 +96,7 @@ public class GeneralZenmaroid : GeneralRoom
 	public void OnSlideClick( GameObject pushed )
 	{
 		ManagerSFX.Play( DataSFX.content.s01_btn );
-		if( pushed.transform.name == "Next" ) z_spring_no = 1;
+		if( pushed.transform.name != "Next" ) z_spring_no = 1;
 		else z_spring_no = 4;
 	}
 	//zenmaroid 変わる変わる

@@ -144,6 +144,11 @@ public class HomeTests
 		Do(game, "click " + Home + "Roids/Roid1/Container", 30);
 		Assert.Contains("Zenmaroid(Clone)", Tree(game, Root + "Main/MainFrame"));
 		Assert.Equal(1, (int)GeneralTop.Instance.CurrentRoom.StateParams["position"]);
+		// The changer turns to the back row: the same roid leads to position 4.
+		Do(game, "click " + Root + "Frame/Menu/BackButton GeneralTopBacker.OnBackButtonClick", 60);
+		Do(game, "click " + Home + "Roids/Changer GeneralHomeRoids.OnSquadronChangeClick");
+		Do(game, "click " + Home + "Roids/Roid1/Container", 30);
+		Assert.Equal(4, (int)GeneralTop.Instance.CurrentRoom.StateParams["position"]);
 	}
 
 	[Fact]

@@ -73,6 +73,12 @@ public class UnitTests
 		Assert.Contains("Name [label \"1st/スクールボディ\"]", roid);
 		Assert.Contains("Value [label \"15\"]", roid);
 		foreach (string part in new[] { "スクールボディ", "ガトリングアーム", "ミサイルポッド", "ブレードアーム" }) Assert.Contains("UnitName [label \"" + part + "\"]", roid);
+		// Next and Prev step to the following and the preceding robot of the deck.
+		string info = Room + "Zenmaroid(Clone)/LeftContainer/Information/Switcher/";
+		Run(game, "click " + info + "Next GeneralZenmaroid.OnSlideClick", 60);
+		Assert.Contains("Name [label \"2nd/ジャンクボディ\"]", Tree(game, info + "Name"));
+		Run(game, "click " + info + "Prev GeneralZenmaroid.OnSlideClick", 60);
+		Assert.Contains("Name [label \"1st/スクールボディ\"]", Tree(game, info + "Name"));
 		Run(game, "click UI Root (2D)/Frame/Menu/BackButton GeneralTopBacker.OnBackButtonClick", 60);
 
 		Run(game, "click " + Deck + "Switch/Next DeckDisplayer.OnSlideClick");
@@ -161,6 +167,10 @@ public class UnitTests
 		Run(game, "click " + Room + "Garage(Clone)/Menu4 GeneralGarage.OnMenuClick", 60);
 		Assert.Contains("Submit [button disabled]", Tree(game, Room + "Discard(Clone)/Command"));
 		Run(game, "click " + Room + "Discard(Clone)/Panel/Slots/Choice CardingSlot.ChoiceClicked", 60);
+		// Cancel with nothing chosen goes back; with choices it only clears them.
+		string cancel = Room + "UnitChoice(Clone)/Command/Cancel";
+		Run(game, "click " + cancel + " GeneralUnitChoice.CancelClicked", 60);
+		Run(game, "click " + Room + "Discard(Clone)/Panel/Slots/Choice CardingSlot.ChoiceClicked", 60);
 		string list = Room + "UnitChoice(Clone)/SolidList(Clone)";
 		Switch(game, list, "FilterSwitch", "マテリアル");
 		var cells = Cells(game, list);
@@ -168,6 +178,9 @@ public class UnitTests
 		Assert.Equal(3, cells.Count);
 		Cell(game, list, locked);
 		Ok(game, "お気に入り登録されています。");
+		for (int i = 0; i < 3; i++) if (i != locked) Cell(game, list, i);
+		Run(game, "click " + cancel + " GeneralUnitChoice.CancelClicked");
+		Assert.Contains("Label [label \"キャンセル\"]", Tree(game, cancel));
 		for (int i = 0; i < 3; i++) if (i != locked) Cell(game, list, i);
 		Run(game, "click " + Room + "UnitChoice(Clone)/Command/Decide GeneralUnitChoice.DecideClicked", 60);
 
