@@ -26,7 +26,7 @@ namespace Player
 
 		// The robot's side is the area that slides to the next or previous robot when dragged.
 		static SceneObject ZenmaroidRoom() { return Obj("Zenmaroid", C("GeneralZenmaroid"), Obj("LeftContainer", C("GeneralZenmaroidDrag"), Obj("Information", null, Obj("Switcher", null, B("Prev"), B("Next"))))).With("PartPrefab", PartPanelPrefab()); }
-		static SceneObject CustomRoom() { return Obj("Custom", C("GeneralCustom"), Obj("BottomContainer", null, B("ButtonCancel"))).With("ListPrefab", SolidListPrefab()).With("PartPrefab", PartPanelPrefab()); }
+		static SceneObject CustomRoom() { return Obj("Custom", C("GeneralCustom"), Obj("BottomContainer", null, B("ButtonSubmit"), B("ButtonCancel"))).With("ListPrefab", SolidListPrefab()).With("PartPrefab", PartPanelPrefab()); }
 		static SceneObject UnitListRoom() { return Obj("UnitList", C("GeneralUnitList")).With("ListPrefab", SolidListPrefab()); }
 		static SceneObject UnitDetailRoom()
 		{
