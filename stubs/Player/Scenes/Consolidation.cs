@@ -17,7 +17,13 @@ namespace Player
 		}
 
 		// Sprite lists that the code indexes get one blank per index (Blanks and Thumbnail: GameMain.cs).
-		static SceneObject SolidListPrefab() { return Obj("SolidList", C("SolidList")).With("ThumbnailPrefab", Thumbnail()); }
+		// A list cell is a button: a long tap on it runs ContainerLongTap.
+		static SceneObject SolidListPrefab()
+		{
+			SceneObject cell = Thumbnail();
+			cell.Components = C("UnitThumbnail", "UIButtonEx");
+			return Obj("SolidList", C("SolidList")).With("ThumbnailPrefab", cell.On("", "onLongTap", "ContainerLongTap"));
+		}
 		static SceneObject PartPanelPrefab() { return Obj("PartPanel", C("PartPanel")).With("FrameSprites", Blanks("Sprite", 4)).With("ThumbnailPrefab", Thumbnail()); }
 		static SceneObject PartSymbolPrefab(string name) { return Obj(name, C("PartSymbol")).With("symbols", Blanks("Sprite", 4)); }
 		// CardingSlot: five choice sprites, a filled and an unused recipe sprite.
@@ -25,8 +31,8 @@ namespace Player
 		static SceneObject SlotsPrefab() { return Obj("Slots", C("CardingSlot"), Obj("Content", null).Inactive(), B("Choice")).With("FreeSprites", Blanks("Sprite", 7)).With("ThumbnailPrefab", Thumbnail()); }
 
 		// The robot's side is the area that slides to the next or previous robot when dragged.
-		static SceneObject ZenmaroidRoom() { return Obj("Zenmaroid", C("GeneralZenmaroid"), Obj("LeftContainer", C("GeneralZenmaroidDrag"))).With("PartPrefab", PartPanelPrefab()); }
-		static SceneObject CustomRoom() { return Obj("Custom", C("GeneralCustom")).With("ListPrefab", SolidListPrefab()).With("PartPrefab", PartPanelPrefab()); }
+		static SceneObject ZenmaroidRoom() { return Obj("Zenmaroid", C("GeneralZenmaroid"), Obj("LeftContainer", C("GeneralZenmaroidDrag"), Obj("Information", null, Obj("Switcher", null, B("Prev"), B("Next"))))).With("PartPrefab", PartPanelPrefab()); }
+		static SceneObject CustomRoom() { return Obj("Custom", C("GeneralCustom"), Obj("BottomContainer", null, B("ButtonSubmit"), B("ButtonCancel"))).With("ListPrefab", SolidListPrefab()).With("PartPrefab", PartPanelPrefab()); }
 		static SceneObject UnitListRoom() { return Obj("UnitList", C("GeneralUnitList")).With("ListPrefab", SolidListPrefab()); }
 		static SceneObject UnitDetailRoom()
 		{
@@ -38,9 +44,9 @@ namespace Player
 		{
 			return Obj("Consolidate", C("GeneralConsolidate"),
 				Obj("Eater", C("GeneralConsolidateEater")).With("ThumbnailPrefab", Thumbnail()).With("PartPrefab", PartSymbolPrefab("Type")),
-				Obj("Recipe", C("GeneralConsolidateRecipe")).With("SlotsPrefab", SlotsPrefab()));
+				Obj("Recipe", C("GeneralConsolidateRecipe")).With("SlotsPrefab", SlotsPrefab()), Obj("Command", null, B("Cancel")));
 		}
-		static SceneObject DiscardRoom() { return Obj("Discard", C("GeneralDiscard")).With("SlotsPrefab", SlotsPrefab()); }
+		static SceneObject DiscardRoom() { return Obj("Discard", C("GeneralDiscard"), Obj("Command", null, B("Cancel"))).With("SlotsPrefab", SlotsPrefab()); }
 		static SceneObject UnitChoiceRoom() { return Obj("UnitChoice", C("GeneralUnitChoice"), Obj("Command", null, B("Decide"))).With("ListPrefab", SolidListPrefab()); }
 	}
 }
