@@ -89,6 +89,7 @@ namespace Player
 				}
 			}
 			catch (Exception e) { o.WriteLine("[Player] " + line + ": " + (e is TargetInvocationException ? e.InnerException : e).Message); }
+			PlayerLoop.DestroyDue();
 			o.Flush();
 		}
 

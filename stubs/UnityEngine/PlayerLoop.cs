@@ -101,10 +101,17 @@ namespace UnityEngine
 		static void EndFrame()
 		{
 			WWW.CompletePending();
+			DestroyDue();
+			if (s_PendingLevel != null) LoadLevelNow(s_PendingLevel);
+		}
+
+		// Objects whose Destroy is due go now: at the end of a frame, and after a touch of the player's, which Unity
+		// takes within a frame (NGUI's UICamera.Update), so what it destroys is gone before the next frame runs.
+		public static void DestroyDue()
+		{
 			foreach (KeyValuePair<Object, float> d in s_DestroyQueue.ToArray())
 				if (d.Value <= Time.time) { s_DestroyQueue.Remove(d); DestroyNow(d.Key); }
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
-			if (s_PendingLevel != null) LoadLevelNow(s_PendingLevel);
 		}
 
 		// ---- messages ----
