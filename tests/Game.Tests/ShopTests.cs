@@ -36,6 +36,18 @@ public class ShopTests
 		return game.Command("tree");
 	}
 
+	// One draw from LotteryTop's lottery n through the Lottery scene: what its first tap shows.
+	static string DrawOne(Player.Game game, int n, string buy)
+	{
+		Side(game, 4);
+		game.Command("click " + Main + "/LotteryTop(Clone)/lot" + n + " GeneralLotteryTop.OnclickLot" + n);
+		game.Frames(60);
+		game.Command("click " + Ready + "/formRight/" + buy + " GeneralLotteryReady.Click" + buy);
+		Assert.True(game.Until("Lottery"));
+		game.Frames(5);
+		return Tap(game, 400);
+	}
+
 	[Fact]
 	public void ShopListsCoinsRefusesUnpaidPurchaseAndUsesCoins()
 	{
@@ -163,13 +175,7 @@ public class ShopTests
 		Assert.Equal(0, (int)Saved["lottery_pts"]["1"]);
 
 		// A material prize is shown on the treasure's thumbnail and kept.
-		Side(game, 4);
-		game.Command("click " + Main + "/LotteryTop(Clone)/lot4 GeneralLotteryTop.OnclickLot4");
-		game.Frames(60);
-		game.Command("click " + Ready + "/formRight/NormalOneBuy GeneralLotteryReady.ClickNormalOneBuy");
-		Assert.True(game.Until("Lottery"));
-		game.Frames(5);
-		string material = Tap(game, 400);
+		string material = DrawOne(game, 4, "NormalOneBuy");
 		Assert.Contains("Label [label \"ネジ\"]", material);
 		Assert.Contains("UnitThumbnail\n", material);
 		game.Command("key Mouse0");
@@ -206,13 +212,7 @@ public class ShopTests
 		Assert.Contains("Shop(Clone)", game.Command("tree " + Main));
 
 		// One draw of a set: the whole zenmaroid is shown and its four units are kept.
-		Side(game, 4);
-		game.Command("click " + Main + "/LotteryTop(Clone)/lot0 GeneralLotteryTop.OnclickLot0");
-		game.Frames(60);
-		game.Command("click " + Ready + "/formRight/SetOneBuy GeneralLotteryReady.ClickSetOneBuy");
-		Assert.True(game.Until("Lottery"));
-		game.Frames(5);
-		string set = Tap(game, 400);
+		string set = DrawOne(game, 0, "SetOneBuy");
 		Assert.Contains("Background [texture lottery1_red]", set);
 		Assert.Contains("Label [label \"スクールボディ\"]", set);
 		Assert.Contains("No [texture rarity1]", set);
