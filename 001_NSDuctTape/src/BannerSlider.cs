@@ -9,7 +9,7 @@ public class BannerSlider : MonoBehaviour
 {
 	private FuzzyValue banners;
 
-	private float prevStopTime = Time.time;
+	private float prevStopTime;
 
 	public event Action<FuzzyValue> OnBannerClick;
 
@@ -79,6 +79,7 @@ public class BannerSlider : MonoBehaviour
 
 	private void Awake()
 	{
+		this.prevStopTime = Time.time;
 		this.transform.Find("BannerView/Grid").GetComponent<UICenterOnChild>().onFinished += delegate
 		{
 			// Every finished centring, manual or automatic, restarts the 7-second timer.
