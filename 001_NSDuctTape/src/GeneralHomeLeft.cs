@@ -114,7 +114,11 @@ public class GeneralHomeLeft : MonoBehaviour {
 			for(int j = 0; j < menuTransform.childCount; j++) {
 				// Destroy takes effect at the end of the frame, so childCount and the child
 				// indexes stay the same while this loop runs.
-				if(menuTransform.GetChild(j).name == "CountBadge") Destroy(menuTransform.GetChild(j).gameObject);
+				if(menuTransform.GetChild(j).name == "CountBadge") {
+					// Renamed so ShowCountBadge no longer counts it before it is gone.
+					menuTransform.GetChild(j).name = "CountBadgeRemoved";
+					Destroy(menuTransform.GetChild(j).gameObject);
+				}
 			}
 		}
 	}
