@@ -35,10 +35,10 @@ public class GeneralLotteryTop : GeneralRoom {
 		yield return StartCoroutine(LateResource.WaitForDownloads());
 
 		transform.Find("lot0/banner").GetComponent<UITexture>().mainTexture = res0.GetGraphic();
-		transform.Find("lot1").GetComponent<UITexture>().mainTexture = res1.GetGraphic();
-		transform.Find("lot2").GetComponent<UITexture>().mainTexture = res2.GetGraphic();
-		transform.Find("lot3").GetComponent<UITexture>().mainTexture = res3.GetGraphic();
-		transform.Find("lot4").GetComponent<UITexture>().mainTexture = res4.GetGraphic();
+		transform.Find("lot1/banner").GetComponent<UITexture>().mainTexture = res1.GetGraphic();
+		transform.Find("lot2/banner").GetComponent<UITexture>().mainTexture = res2.GetGraphic();
+		transform.Find("lot3/banner").GetComponent<UITexture>().mainTexture = res3.GetGraphic();
+		transform.Find("lot4/banner").GetComponent<UITexture>().mainTexture = res4.GetGraphic();
 		// res5 stays null when there is no event machine, so its banner is skipped.
 		if (res5 != null) {
 			transform.Find("lot99/banner").GetComponent<UITexture>().mainTexture = res5.GetGraphic();

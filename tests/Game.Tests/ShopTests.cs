@@ -135,8 +135,8 @@ public class ShopTests
 	{
 		var game = AtHome();
 		string top = Side(game, 4);
-		for (int i = 0; i < 5; i++) Assert.Contains("lot" + i, top);
-		Assert.Contains("banner [texture ", top);
+		// Each machine shows its own banner on its banner child.
+		for (int i = 0; i < 5; i++) Assert.Matches("lot" + i + "\\s+banner \\[texture ", top);
 		Assert.Contains("noEvent", top);
 		Assert.DoesNotContain("lot99", top);
 
