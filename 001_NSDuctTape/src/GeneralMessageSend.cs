@@ -33,9 +33,11 @@ public class GeneralMessageSend : GeneralRoom {
 
   private IEnumerator _sendBtClick(){
 	UIInput mesF = transform.Find("sendWindow/mesField").GetComponent<UIInput>();
-	// The post runs without being awaited, so the reload below can start before the server has
+	// Waits for the post to complete, so the reload below starts after the server has
 	// stored the new message.
-	SendMessage(mesF.value);
+	bool posting = true;
+	SendMessage(mesF.value, () => posting = false);
+	while (posting) yield return null;
 	// Cleared right after sending, so an empty-text warning leaves the field empty too.
 	mesF.value = string.Empty;
 
@@ -71,11 +73,12 @@ public class GeneralMessageSend : GeneralRoom {
 	UnityEngine.Object.Destroy(mewin);
   }
 
-	private void SendMessage(string message){
+	private void SendMessage(string message, System.Action sent){
 	// Empty text shows a warning and posts nothing; whitespace-only text is still sent.
 	if(message.Length < 1)
 	{
 		GeneralTop.Veil.PopupMessage("メッセージを入力してください。", "warning", null);
+		sent();
 		return;
 	}
 
@@ -84,6 +87,7 @@ public class GeneralMessageSend : GeneralRoom {
 	post.Add("body", message);
 
 	ApiConnector.getInstance().Post("MessageEdit", post, (ApiConnector.Response response) => {
+		sent();
 		UnityEngine.Debug.Log("通信完了");
 		});
 	}

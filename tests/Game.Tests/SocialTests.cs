@@ -92,7 +92,7 @@ public class SocialTests
 		Do(game, "type " + s + "sendWindow/mesField " + new string('x', 120));
 		Do(game, "click " + s + "sendWindow/send GeneralMessageSend.sendBtClick", 20);
 		Assert.Equal(100, ((string)Play.World.Get("messages").AsArray().Last()["body"]).Length);   // cut to message_length
-		GeneralTop.Instance.ChangeRoom(Room.MessageSend, "to", 200002);   // the list reloads with the post (a race the code tells of)
+		GeneralTop.Instance.ChangeRoom(Room.MessageSend, "to", 200002);   // entering again shows the conversation as the server holds it
 		game.Frames(10);
 		Assert.Contains("messageLabel [label \"" + new string('x', 100) + "\"]", Tree(game, s));
 	}
