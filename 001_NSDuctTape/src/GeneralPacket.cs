@@ -63,24 +63,23 @@ public class GeneralPacket : GeneralRoom {
 
 	public void ReceiveOne(int packetId)
 	{
-		// The receive post runs asynchronously, so the reload that follows may still return the
-		// packet just claimed.
-		ReceivePacket(packetId);
+		// The receive post runs asynchronously, so the reload runs only once it has completed.
+		ReceivePacket(packetId, reload_after_receive);
+	}
+
+	private void reload_after_receive()
+	{
 		packetform_all_del();
 		GeneralTop.Instance.RefreshStatus();
-		StartCoroutine(packet_init());			
+		StartCoroutine(packet_init());
 	}
 
 	public void PacketAllGetButton()
 	{
 		ManagerSFX.Play(DataSFX.content.s01_btn);
 		// -1 asks the server to receive every packet at once.
-		ReceivePacket(-1);
-		GeneralTop.Instance.RefreshStatus();
-		StartCoroutine(packet_init());
-		// The delete runs after the reload starts. This works only while packet_init has not yet
-		// made new rows, since the new rows reuse the same names.
-		packetform_all_del();
+		// Old rows are deleted before the reload, since the new rows reuse the same names.
+		ReceivePacket(-1, reload_after_receive);
 	}
 
 	private void packetform_all_del()
@@ -94,7 +93,7 @@ public class GeneralPacket : GeneralRoom {
 		}
 	}
 
-	public void ReceivePacket(int packetId)
+	public void ReceivePacket(int packetId, System.Action done)
 	{
 		var data = new Dictionary<string, object>();
 		data.Add("packet", packetId);
@@ -107,6 +106,7 @@ public class GeneralPacket : GeneralRoom {
 			} else {
 				ManagerSFX.Play(DataSFX.content.s33_getPrice);
 			}
+			done();
 		};
 		ApiConnector.getInstance().Post("PacketReceive", data, cb);
 	}

@@ -114,7 +114,7 @@ public class RoomTests
 		Assert.Contains("RLabel [label \"[ffffff]あと\n0分[-]\"]", Tree(game, Frame + "Packet(Clone)/ScrollView/Grid/packet0"));
 		Do(game, "click " + Frame + "Packet(Clone)/ScrollView/Grid/packet0 PacketEntry.PacketGetButton");
 		Assert.Equal(coin + 3, (int)Play.World.Get("player")["coin"]);
-		GeneralTop.Instance.ChangeRoom(Room.Packet);   // the box reloads with the post (a race the code tells of); entering again shows it
+		GeneralTop.Instance.ChangeRoom(Room.Packet);   // entering again shows the box as the server holds it
 		game.Frames(10);
 		string t = Tree(game, Frame + "Packet(Clone)");
 		Assert.DoesNotContain("コイン3個", t);
