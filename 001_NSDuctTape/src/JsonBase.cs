@@ -191,17 +191,17 @@ public static class JsonBaseImpl{
 			}else{
 
 				switch(fte){
-				// Each numeric case accepts either a string, parsed with the current culture and
-				// logged as slow, or a boxed value of exactly that type; a boxed long unboxed as
-				// int throws InvalidCastException.
+				// Each numeric case accepts either a string, parsed with the current culture (invariant
+				// for single and double) and logged as slow, or a boxed value of exactly that type; a
+				// boxed long unboxed as int throws InvalidCastException.
 				case JsonFieldTypeEnum.Int: if(val is string){ Util.app_warning("intが文字列で返されています!重くなるよ"); return int.Parse(val as string);} return (int)val;
 				case JsonFieldTypeEnum.UInt: if(val is string){ Util.app_warning("uintが文字列で返されています!重くなるよ"); return uint.Parse(val as string);} return (uint)val;
 				case JsonFieldTypeEnum.Long: if(val is string){ Util.app_warning("longが文字列で返されています!重くなるよ"); return long.Parse(val as string);} return (long)val;
 				case JsonFieldTypeEnum.ULong: if(val is string){ Util.app_warning("ulongが文字列で返されています!重くなるよ"); return ulong.Parse(val as string);} return (ulong)val;
 				case JsonFieldTypeEnum.Byte: if(val is string){ Util.app_warning("byteが文字列で返されています!重くなるよ"); return byte.Parse(val as string);} return (byte)val;
 				case JsonFieldTypeEnum.SByte: if(val is string){ Util.app_warning("sbyteが文字列で返されています!重くなるよ"); return sbyte.Parse(val as string);} return (sbyte)val;
-				case JsonFieldTypeEnum.Single: if(val is string){ Util.app_warning("singleが文字列で返されています!重くなるよ"); return float.Parse(val as string);} return (float)val;
-				case JsonFieldTypeEnum.Double: if(val is string){ Util.app_warning("doubleが文字列で返されています!重くなるよ"); return double.Parse(val as string);} return (double)val;
+				case JsonFieldTypeEnum.Single: if(val is string){ Util.app_warning("singleが文字列で返されています!重くなるよ"); return float.Parse(val as string, System.Globalization.CultureInfo.InvariantCulture);} return (float)val;
+				case JsonFieldTypeEnum.Double: if(val is string){ Util.app_warning("doubleが文字列で返されています!重くなるよ"); return double.Parse(val as string, System.Globalization.CultureInfo.InvariantCulture);} return (double)val;
 				case JsonFieldTypeEnum.Bool: if(val is string){ Util.app_warning("boolが文字列で返されています!重くなるよ"); return bool.Parse(val as string);} return (bool)val;
 				case JsonFieldTypeEnum.Short: if(val is string){ Util.app_warning("shortが文字列で返されています!重くなるよ"); return short.Parse(val as string);} return (short)val;
 				case JsonFieldTypeEnum.UShort: if(val is string){ Util.app_warning("ushortが文字列で返されています!重くなるよ"); return ushort.Parse(val as string);} return (ushort)val;
