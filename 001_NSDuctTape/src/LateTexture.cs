@@ -41,8 +41,11 @@ public class LateTexture : MonoBehaviour {
 	}
 	
 	IEnumerator _ChangeTexture() {
-		LateResource resource = new LateResource( path );
+		string requested = path;
+		LateResource resource = new LateResource( requested );
 		yield return StartCoroutine(resource);
+		// A load for a path that has since been replaced is discarded.
+		if( requested != path ) yield break;
 		// An incomplete load leaves the previous texture in place.
 		if(!resource.Complete) yield break;
 		
