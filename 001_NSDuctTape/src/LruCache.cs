@@ -144,10 +144,7 @@ internal class LruCache<K, V> : IDictionary<K, V>
 		int index = 0;
 		foreach (K key in list)
 		{
-			if (start <= index)
-			{
-				to[index - start] = new KeyValuePair<K, V>(key, store[key]);
-			}
+			to[start + index] = new KeyValuePair<K, V>(key, store[key]);
 			index++;
 		}
 	}
