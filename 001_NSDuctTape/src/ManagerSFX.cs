@@ -65,7 +65,7 @@ public class ManagerSFX : MonoBehaviour {
 				{
 					// The first idle instance is reused, and a new one is created when all are
 					// busy, so the pool grows with overlapping sounds.
-					if(!sReady.audioSource.isPlaying){ sound = sReady; break; }
+					if(!sReady.audioSource.isPlaying){ sound = sReady; sound.audioSource.loop = loop; break; }
 				}
 			}
 			else
