@@ -66,10 +66,13 @@ public class ManagerSound : MonoBehaviour
 		
 		AudioClip clip = null;
 		// The file is always decoded as MPEG, matching the .mp3 name GetPath builds.
-		clip = www.GetAudioClip(false, false, AudioType.MPEG);
+		if(string.IsNullOrEmpty(www.error))
+		{
+			clip = www.GetAudioClip(false, false, AudioType.MPEG);
+		}
 		// Waits over frames until the clip can be played, so the callback never receives an
 		// unready clip.
-		while(!clip.isReadyToPlay)
+		while(clip != null && !clip.isReadyToPlay)
 		{ 
 			yield return null; 
 		}

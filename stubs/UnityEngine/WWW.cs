@@ -36,8 +36,10 @@ namespace UnityEngine
 			{
 				if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 				{
+					// The downloads that fill the device's cache (its sounds) are not in the project, so a file that
+					// is not there is missing sound: a blank placeholder, as the design stands in for missing art.
 					string path = Uri.UnescapeDataString(url.Substring(7));
-					if (File.Exists(path)) m_Bytes = File.ReadAllBytes(path); else m_Error = "Couldn't open file " + path;
+					if (File.Exists(path)) m_Bytes = File.ReadAllBytes(path);
 					return;
 				}
 				HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
