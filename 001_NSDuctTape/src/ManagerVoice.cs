@@ -111,8 +111,7 @@ public class ManagerVoice : MonoBehaviour
 				sound.audioSource = sound.go.AddComponent <AudioSource>();
 				sound.audioSource.clip = library[key].audioSource.clip;
 				sound.audioSource.volume = volume*VOLUME_PERCENT;
-				// loop is set only when a player is created, so a reused player keeps its first
-				// loop setting.
+				// loop is set here for a new player and again below on every Play.
 				sound.audioSource.loop = loop;
 				all[key].Add(sound);
 			}
@@ -120,6 +119,7 @@ public class ManagerVoice : MonoBehaviour
 			sound.go.name = prefix+"_"+key.ToString();
 			sound.go.transform.parent = allParents[key];
 			
+			sound.audioSource.loop = loop;
 			sound.audioSource.Play();
 
 		}else{
