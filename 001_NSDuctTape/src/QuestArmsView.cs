@@ -40,12 +40,13 @@ public class QuestArmsView : MonoBehaviour
 				arm.goBulletNum.SetActive(	true );
 				arm.goInfinite.SetActive(	false );
 			}else{
+				arm.goArmBase.SetActive(	true );
 				arm.goBulletNum.SetActive(	false );
 				arm.goInfinite.SetActive(	true );
 			}
 		}else{
-			// An empty slot hides the whole base. The other branches only turn the base on for
-			// finite ammo, so the infinite case relies on it already being active.
+			// An empty slot hides the whole base. The other branches turn the base back on for
+			// both finite and unlimited ammo.
 			arm.goArmBase.SetActive(	false );
 		}
 	}
