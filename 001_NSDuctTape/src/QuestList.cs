@@ -39,10 +39,13 @@ public class QuestList : UnityEngine.MonoBehaviour
                     newEntry.Find("Name").GetComponent<UILabel>().color = UnityEngine.Color.yellow;
                     newEntry.Find("NewMarker").gameObject.SetActive(false);
                     newEntry.Find("Expire").gameObject.SetActive(false);
-                    newEntry.Find("ExpireEvent").gameObject.SetActive(true);
+                    newEntry.Find("ExpireEvent").gameObject.SetActive(entry.Expire != System.DateTime.MinValue);
                     // Subtracting one second shows the last day the event still runs. An expiry at
                     // 00:00 on 4/1 displays as "3/31".
-                    newEntry.Find("ExpireEvent/Value").GetComponent<UILabel>().text = entry.Expire.AddSeconds(-1).ToString("M/d");
+                    if (entry.Expire != System.DateTime.MinValue)
+                    {
+                        newEntry.Find("ExpireEvent/Value").GetComponent<UILabel>().text = entry.Expire.AddSeconds(-1).ToString("M/d");
+                    }
                 }
             }
             else

@@ -93,6 +93,16 @@ public class QuestPickTests
 		Assert.Matches("Name \\[label \"工場地帯\"\\]\\s+Stamina", tree);
 		Assert.Contains("Stamp [texture StampS]", tree);
 		Assert.Matches("Assessment0\\s+Value\\s+Label \\[label \"5\"\\]", tree);
+
+		// An event group with no expiry is listed whole, with no end date.
+		var list = UnityEngine.GameObject.Find(q + "Right/QuestList").GetComponent<QuestList>();
+		list.Entries.Clear();
+		list.Entries.Add(new QuestList.Entry { Name = "常設イベント", EventLook = true });
+		list.Entries.Add(new QuestList.Entry { Name = "特訓" });
+		list.RefreshList("Group");
+		game.Frames(1);
+		tree = game.Command("tree " + q + Rows);
+		Assert.Matches("Entry0\\s+Name \\[label \"常設イベント\"\\]\\s+EventMarker\\s+Entry1\\s+Name \\[label \"特訓\"\\]", tree);
 	}
 
 	static object QuestBag(string group, string id)
