@@ -730,7 +730,7 @@ Debug.Log("REMOVE_ENEMY_CONDITION");
                         eRet = QuestTutorial.Do();
                         if ( eRet == Q_GAME_STATE_RET.NEXT )
                         {
-                            ChangeGameState(Q_GAME_STATE.SWITCH_REGULAR_INIT);
+                            ChangeGameState(Q_GAME_STATE.SHOW_BATTLE_ENEMY_END);
                         }
                         break;
 
