@@ -847,9 +847,9 @@ public class QuestSelectArm
 			Q_STAGE.AIMING_STRATEGY aiming_strategy = QuestData.stages[QuestCommon.m_iStage].aiming_strategy;
 			switch (aiming_strategy)
 			{
-				// The leader strategy returns index 0 without checking whether that unit is alive.
+				// The leader strategy returns index 0 while that unit is alive, else the first alive unit.
 				case Q_STAGE.AIMING_STRATEGY.leader:
-					return 0;
+					return iZenmaroidList.Contains(0) ? 0 : iZenmaroidList[0];
 				
 				// Picks among the units with the lowest current durability. Ties build up in the
 				// list and one is chosen at random.
