@@ -423,11 +423,11 @@ public class QuestShowBattle
 					Q_GAME_STATE_RET eSubRet = QuestShowCommonAttack.Do();
 
 					if (eSubRet == Q_GAME_STATE_RET.NEXT) {
-						// A target the supporter kills goes straight to the after-death skill,
-						// with the death marked as shown. The die animation is not replayed.
+						// A target the supporter kills is shown dying, then goes on to the
+						// after-death skill.
 						if (QuestCommon.IsAlive((int)QuestCommon.m_iAttackSide ^ 1, QuestCommon.m_iTargetZenmaroidIdx[(int)QuestCommon.m_iAttackSide ^ 1]) == false) {
-							m_bShowDieDone = true;
-							ChangeState(STATE.SHOW_LEADER_SKILL_AFTER_DEAD_INIT);
+							m_bShowDieDone = false;
+							ChangeState(STATE.SHOW_DIE_INIT);
 						} else {
 							eRet = Q_GAME_STATE_RET.NEXT;
 						}
