@@ -71,6 +71,10 @@ public class QuestShowTeaming
                     m_fEndSec = fAppearStart + 3.75f;
                     fAppearStart = m_fEndSec;
                 }
+                else
+                {
+                    UpdateStatus(iSide);
+                }
             }
             Start(m_iSide);
             ret = Q_GAME_STATE_RET.CONTINUE;
