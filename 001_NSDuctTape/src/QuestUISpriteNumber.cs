@@ -89,8 +89,7 @@ public class QuestUISpriteNumber : MonoBehaviour
 		public static void Init( GameObject goUISpriteNumber, int iMaxDigit, float fMargin, Vector2 vec2ForceScale, JUSTIFY justify, string strAtlas, string strSpriteHead, int iDepth )
 		{
 			QuestUISpriteNumber cThis = goUISpriteNumber.GetComponent<QuestUISpriteNumber>();
-			UIAtlas atlas = new UIAtlas();
-			atlas.name = strAtlas;
+			UIAtlas atlas = Resources.Load( strAtlas, typeof( UIAtlas ) ) as UIAtlas;
 
 			cThis._maxDigit = iMaxDigit;
 			cThis._margin = fMargin;
