@@ -8,17 +8,19 @@ public sealed class SymbolizedParam : MonoBehaviour {
     {
         get
         {
+            if (label == null) label = GetComponentInChildren<UILabel>();
             return label.text;
         }
         set
         {
+            if (label == null) label = GetComponentInChildren<UILabel>();
             label.text = value;
         }
     }
 
     public void Start()
     {
-        // The label is found in Start, so Value can be used only after Start has run.
+        // The label is found in Start, or on first use of Value if that comes earlier.
         label = GetComponentInChildren<UILabel>();
     }
 }
