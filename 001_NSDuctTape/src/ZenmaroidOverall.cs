@@ -131,11 +131,18 @@ public sealed class ZenmaroidOverall : MonoBehaviour
 	/// </summary>
 	private IEnumerator startReplace(ZenmaroidPart part, string path)
 	{
-		ActiveCounter loadingCounter = base.transform.Find("Container/LoadingIndicator").GetComponent<ActiveCounter>();
-		loadingCounter.ActiveCount++;
+		Transform indicator = base.transform.Find("Container/LoadingIndicator");
+		ActiveCounter loadingCounter = (indicator != null) ? indicator.GetComponent<ActiveCounter>() : null;
+		if (loadingCounter != null)
+		{
+			loadingCounter.ActiveCount++;
+		}
 		LateResource resource = new LateResource(path);
 		yield return base.StartCoroutine(resource);
-		loadingCounter.ActiveCount--;
+		if (loadingCounter != null)
+		{
+			loadingCounter.ActiveCount--;
+		}
 		if (!resource.Complete)
 		{
 			// A failed download shows a fixed placeholder image at the top depth.
