@@ -283,7 +283,7 @@ class oCommon
 	{
 		// Right-aligns in a field of keta characters padded with spaces, e.g. number 7, keta 3
 		// gives "  7"; a longer number is never cut.
-		return string.Format( "{0: " + keta + "}" , number );
+		return string.Format( "{0," + keta + "}" , number );
 	}
 
 	/// <summary>
