@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public partial struct FuzzyValue
     : IConvertible,
@@ -209,7 +210,7 @@ public partial struct FuzzyValue
         if( Value == null ) { return 0; }
         if( Value is string ) {
 	        double ret;
-	        return double.TryParse( Value as string, out ret ) ? ret : 0;
+	        return double.TryParse( Value as string, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out ret ) ? ret : 0;
         } else {
             return Convert.ToDouble( Value );
         }
