@@ -133,9 +133,8 @@ public class ManagerBGM : MonoBehaviour {
 		sound.go.transform.parent	= allParents[key];
 		
 		// Play BGM
+		sound.audioSource.loop		= loop;
 		sound.audioSource.Play();
-		// Looping is set only when an instance is first created; a reused one keeps its earlier
-		// loop setting.
 		return sound;
 	}
 	//------------------------------------------------------------
