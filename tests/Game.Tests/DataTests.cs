@@ -1,6 +1,6 @@
 using Xunit;
 
-// Server data classes (issue 7): the helper rules that the unit rooms rest on, and the cache life.
+// Server data classes: the helper rules that the unit rooms rest on, and the cache life.
 public class DataTests
 {
 	static T Fetch<T>(Player.Game game, T data) where T : ServerData

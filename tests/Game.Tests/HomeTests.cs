@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Xunit;
 
-// Issue 13 (the GameMain frame, the Home room, the debug panel) and the sound path of issue 8.
+// The GameMain frame, the Home room, the debug panel, and the sound path.
 public class HomeTests
 {
 	const string Root = "UI Root (2D)/";

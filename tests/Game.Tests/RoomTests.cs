@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Issue 20: album, missions, achievements, help, information, review, voucher, packets, options.
+// Album, missions, achievements, help, information, review, voucher, packets, options.
 public class RoomTests
 {
 	public const string Frame = "UI Root (2D)/Main/MainFrame/";

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using static RoomTests;
 
-// Issue 19: profile, friends, messages, ranking, invitation, linkage, handover; issue 7's helper rules of their data.
+// Profile, friends, messages, ranking, invitation, linkage, handover; the helper rules of their data.
 public class SocialTests
 {
 	static bool Has(string list, int id) { return Play.World.Get(list).AsArray().Any(i => (int)i == id); }
@@ -131,7 +131,7 @@ public class SocialTests
 		Assert.Contains("Label [label \"1234-5678-9012\"]", Tree(Open(Room.Handover), Frame + "Handover(Clone)"));
 	}
 
-	// Issue 7's helper rules: unread counts (messages, announces), accomplished missions, friendship.
+	// The helper rules: unread counts (messages, announces), accomplished missions, friendship.
 	[Fact]
 	public void HelperRulesOfSocialData()
 	{

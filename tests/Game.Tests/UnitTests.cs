@@ -1,7 +1,7 @@
 using System.Text.Json.Nodes;
 using Xunit;
 
-// Units and decks (issue 14): each job from the Home room through the side menu, as a user goes.
+// Units and decks: each job from the Home room through the side menu, as a user goes.
 public class UnitTests
 {
 	const string Room = "UI Root (2D)/Main/MainFrame/";
