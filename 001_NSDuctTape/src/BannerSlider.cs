@@ -28,18 +28,18 @@ public class BannerSlider : MonoBehaviour
 			{
 				return;
 			}
-			Transform transform = this.transform.Find("BannerView/Grid");
+			Transform grid = this.transform.Find("BannerView/Grid");
 			// Entries are appended to the grid each time this is set; existing children are not
 			// removed.
-			foreach (KeyValuePair<string, FuzzyValue> current in value)
+			foreach (KeyValuePair<string, FuzzyValue> banner in value)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(this.transform.Find("BannerEntry").gameObject) as GameObject;
-				gameObject.transform.SetParentEx(transform, false);
-				gameObject.SetActive(true);
-				gameObject.GetComponent<LateTexture>().Path = (string)current.Value["graph_banner"];
+				GameObject entry = UnityEngine.Object.Instantiate(this.transform.Find("BannerEntry").gameObject) as GameObject;
+				entry.transform.SetParentEx(grid, false);
+				entry.SetActive(true);
+				entry.GetComponent<LateTexture>().Path = (string)banner.Value["graph_banner"];
 			}
-			transform.GetComponent<UIGrid>().Reposition();
-			transform.GetComponent<UICenterOnChild>().Recenter();
+			grid.GetComponent<UIGrid>().Reposition();
+			grid.GetComponent<UICenterOnChild>().Recenter();
 			// Picks a random start one frame later, after the grid and centring have settled.
 			DelayedCaller.CallDelayed(this.gameObject, new Action(this.Random), 1);
 		}
@@ -49,27 +49,25 @@ public class BannerSlider : MonoBehaviour
 	{
 		get
 		{
-			Transform transform = this.transform.Find("BannerView/Grid");
-			return transform.GetChildIndex(transform.GetComponent<UICenterOnChild>().centeredObject);
+			Transform grid = this.transform.Find("BannerView/Grid");
+			return grid.GetChildIndex(grid.GetComponent<UICenterOnChild>().centeredObject);
 		}
 		set
 		{
-			Transform transform = this.transform.Find("BannerView/Grid");
-			transform.GetComponent<UICenterOnChild>().CenterOn(transform.GetChild(value));
+			Transform grid = this.transform.Find("BannerView/Grid");
+			grid.GetComponent<UICenterOnChild>().CenterOn(grid.GetChild(value));
 		}
 	}
 
 	public void Next()
 	{
-		int num = this.FocusedIndex;
-		int num2 = num + 1;
-		num = num2;
+		int next = this.FocusedIndex + 1;
 		// Wraps from the last banner back to the first.
-		if (num2 == this.Banners.Count)
+		if (next == this.Banners.Count)
 		{
-			num = 0;
+			next = 0;
 		}
-		this.FocusedIndex = num;
+		this.FocusedIndex = next;
 	}
 
 	public void Random()
@@ -106,17 +104,16 @@ public class BannerSlider : MonoBehaviour
 
 	public void OnSliderClick()
 	{
-		Transform transform = this.transform.Find("BannerView/Grid");
-		int num = (!(UIButton.current.name == "SlideLeft")) ? 1 : -1;
-		int num2 = this.FocusedIndex + num;
+		Transform grid = this.transform.Find("BannerView/Grid");
+		int step = (!(UIButton.current.name == "SlideLeft")) ? 1 : -1;
+		int index = this.FocusedIndex + step;
 		// At either end the view is nudged 20 units toward the missing side and the focus stays
 		// put, giving a bounce instead of a wrap.
-		if (num2 < 0 || transform.childCount <= num2)
+		if (index < 0 || grid.childCount <= index)
 		{
-			Vector3 vector = new Vector3((float)(-(float)num * 20), 0f, 0f);
-			this.transform.Find("BannerView").GetComponent<UIScrollView>().MoveRelative(vector);
-			num2 = this.FocusedIndex;
+			this.transform.Find("BannerView").GetComponent<UIScrollView>().MoveRelative(new Vector3(-step * 20, 0f, 0f));
+			index = this.FocusedIndex;
 		}
-		this.FocusedIndex = num2;
+		this.FocusedIndex = index;
 	}
 }
