@@ -68,22 +68,22 @@ public class DeckDisplayer : MonoBehaviour
 	{
 		for (int i = 0; i < 6; i++)
 		{
-			Transform transform = (UnityEngine.Object.Instantiate(this.ZenmaroidPrefab) as GameObject).transform;
-			transform.SetParentEx(this.transform, false);
-			transform.name = "Roid" + i;
-			transform.GetComponent<UIPanel>().depth = 19;
-			transform.GetComponent<UIPanel>().clipping = UIDrawCall.Clipping.SoftClip;
-			transform.GetComponent<UIPanel>().clipSoftness = Vector2.zero;
-			GameObject gameObject = transform.Find("Container").gameObject;
-			gameObject.AddComponent<BoxCollider>();
-			gameObject.GetComponent<UIWidget>().ResizeCollider();
-			gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(new EventDelegate.Callback(this.OnZenmaroidClick)));
+			Transform roid = (UnityEngine.Object.Instantiate(this.ZenmaroidPrefab) as GameObject).transform;
+			roid.SetParentEx(this.transform, false);
+			roid.name = "Roid" + i;
+			roid.GetComponent<UIPanel>().depth = 19;
+			roid.GetComponent<UIPanel>().clipping = UIDrawCall.Clipping.SoftClip;
+			roid.GetComponent<UIPanel>().clipSoftness = Vector2.zero;
+			GameObject container = roid.Find("Container").gameObject;
+			container.AddComponent<BoxCollider>();
+			container.GetComponent<UIWidget>().ResizeCollider();
+			container.AddComponent<UIButton>().onClick.Add(new EventDelegate(new EventDelegate.Callback(this.OnZenmaroidClick)));
 			// Back-row robots are drawn at 80% size.
 			if (i >= 3)
 			{
-				transform.Find("Container").localScale = new Vector3(0.8f, 0.8f, 0.8f);
+				roid.Find("Container").localScale = new Vector3(0.8f, 0.8f, 0.8f);
 			}
-			this.roids[i] = transform;
+			this.roids[i] = roid;
 		}
 		this.roids[0].localPosition = new Vector3(-141f, 8f, 0f);
 		// Each robot's clip region limits how much of the 600x480 image shows in its frame.
@@ -153,35 +153,35 @@ public class DeckDisplayer : MonoBehaviour
 		ManagerSFX.Play(DataSFX.content.s01_btn);
 		// Only the position 0 robot's body skill is shown.
 		FuzzyValue zenmaroid = this.decks.GetZenmaroid(this.DeckNo, 0);
-		GameObject gameObject = GeneralTop.Veil.PopupWindow(this.SkillPrefab, true, null);
-		gameObject.GetComponent<SkillDisplayer>().Show(zenmaroid["body"]["skill"]);
+		GameObject popup = GeneralTop.Veil.PopupWindow(this.SkillPrefab, true, null);
+		popup.GetComponent<SkillDisplayer>().Show(zenmaroid["body"]["skill"]);
 	}
 
 	public void OnArmsClick()
 	{
 		ManagerSFX.Play(DataSFX.content.s01_btn);
-		QuestArmsView component = GeneralTop.Veil.PopupWindow(this.ArmsPrefab, true, null).GetComponent<QuestArmsView>();
-		component.gameObject.SetLayerRecursive(0);
+		QuestArmsView armsView = GeneralTop.Veil.PopupWindow(this.ArmsPrefab, true, null).GetComponent<QuestArmsView>();
+		armsView.gameObject.SetLayerRecursive(0);
 		for (int i = 0; i < 3; i++)
 		{
 			FuzzyValue zenmaroid = this.decks.GetZenmaroid(this.DeckNo, i);
 			if (zenmaroid)
 			{
-				component.SetFace(i, this.roids[i].Find("Container/Body").GetComponent<UITexture>().mainTexture);
+				armsView.SetFace(i, this.roids[i].Find("Container/Body").GetComponent<UITexture>().mainTexture);
 				for (int j = 0; j < 3; j++)
 				{
-					FuzzyValue fuzzyValue = zenmaroid["arm" + (j + 1)];
-					if (fuzzyValue)
+					FuzzyValue arm = zenmaroid["arm" + (j + 1)];
+					if (arm)
 					{
-						string value = (string)fuzzyValue["serve_type"];
+						string serveType = (string)arm["serve_type"];
 						// Enum.Parse throws if serve_type or color_code is not a member name.
-						Q_WEAPON_TYPE weaponType = (Q_WEAPON_TYPE)Enum.Parse(typeof(Q_WEAPON_TYPE), value);
-						Q_COLOR_CODE colorCode = (Q_COLOR_CODE)Enum.Parse(typeof(Q_COLOR_CODE), (string)fuzzyValue["color_code"]);
-						component.SetArmBtn(i, j, weaponType, colorCode, (int)fuzzyValue["bullets"]);
+						Q_WEAPON_TYPE weaponType = (Q_WEAPON_TYPE)Enum.Parse(typeof(Q_WEAPON_TYPE), serveType);
+						Q_COLOR_CODE colorCode = (Q_COLOR_CODE)Enum.Parse(typeof(Q_COLOR_CODE), (string)arm["color_code"]);
+						armsView.SetArmBtn(i, j, weaponType, colorCode, (int)arm["bullets"]);
 					}
 					else
 					{
-						component.SetArmBtn(i, j, Q_WEAPON_TYPE.none, Q_COLOR_CODE.none, 0);
+						armsView.SetArmBtn(i, j, Q_WEAPON_TYPE.none, Q_COLOR_CODE.none, 0);
 					}
 				}
 			}

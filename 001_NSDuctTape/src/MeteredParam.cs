@@ -21,24 +21,24 @@ public class MeteredParam : MonoBehaviour
 			text = value + "/" + max;
 		}
 		this.transform.Find("Value").gameObject.GetComponent<UILabel>().text = text;
-		BarMeter component = this.transform.Find("BarMeter").GetComponent<BarMeter>();
-		component.Max = max;
-		component.Current = value;
+		BarMeter meter = this.transform.Find("BarMeter").GetComponent<BarMeter>();
+		meter.Max = max;
+		meter.Current = value;
 	}
 
 	private void Awake()
 	{
-		Transform transform = (UnityEngine.Object.Instantiate(this.MeterPrefab) as GameObject).transform;
-		transform.name = "BarMeter";
-		transform.SetParentEx(this.transform, false);
-		UIRect component = transform.GetComponent<UIRect>();
+		Transform meter = (UnityEngine.Object.Instantiate(this.MeterPrefab) as GameObject).transform;
+		meter.name = "BarMeter";
+		meter.SetParentEx(this.transform, false);
+		UIRect rect = meter.GetComponent<UIRect>();
 		// Insets the bar 5 units from the left and right edges and sets it 5–15 units above the
 		// bottom.
-		component.leftAnchor.Set(0f, 5f);
-		component.bottomAnchor.Set(0f, 5f);
-		component.rightAnchor.Set(1f, -5f);
-		component.topAnchor.Set(0f, 15f);
-		component.SetAnchor(base.gameObject);
-		transform.GetComponent<BarMeter>().Type = this.MeterType;
+		rect.leftAnchor.Set(0f, 5f);
+		rect.bottomAnchor.Set(0f, 5f);
+		rect.rightAnchor.Set(1f, -5f);
+		rect.topAnchor.Set(0f, 15f);
+		rect.SetAnchor(base.gameObject);
+		meter.GetComponent<BarMeter>().Type = this.MeterType;
 	}
 }
