@@ -44,7 +44,7 @@ public class BarMeter : MonoBehaviour
 			this.current = value;
 			// Fill is value/Max, e.g. 30 of 120 gives 0.25; with Max zero the bar is drawn full.
 			// Set Max before Current so the ratio uses the new max.
-			this.bar.fillAmount = ((this.Max != 0) ? ((float)value / (float)this.Max) : 1f);
+			this.bar.fillAmount = ((this.Max != 0) ? ((float)value / this.Max) : 1f);
 			if (this.Display == "current")
 			{
 				this.ShowValue(value.ToString());

@@ -34,17 +34,17 @@ public class ListSwitch : MonoBehaviour
 		}
 		set
 		{
-			int num = 0;
+			int index = 0;
 			// An unknown key leaves Index and the label unchanged.
-			foreach (string current in this.Entries.Keys)
+			foreach (string key in this.Entries.Keys)
 			{
-				if (current == value)
+				if (key == value)
 				{
-					this.Index = num;
+					this.Index = index;
 					this.RefreshLabel();
 					return;
 				}
-				num++;
+				index++;
 			}
 		}
 	}
@@ -78,9 +78,8 @@ public class ListSwitch : MonoBehaviour
 		}
 		else
 		{
-			int num = this.Index + 1;
-			this.Index = num;
-			if (num >= this.Entries.Count)
+			this.Index++;
+			if (this.Index >= this.Entries.Count)
 			{
 				this.Index = 0;
 			}
@@ -100,12 +99,12 @@ public class ListSwitch : MonoBehaviour
 
 	private void RefreshLabel()
 	{
-		string value = this.Entries.ElementAt(this.Index).Value;
-		string text = string.Empty;
+		string label = this.Entries.ElementAt(this.Index).Value;
+		string order = string.Empty;
 		if (this.Reversable)
 		{
-			text = ((!this.Reverse) ? "順" : "逆順");
+			order = ((!this.Reverse) ? "順" : "逆順");
 		}
-		this.transform.Find("Label").GetComponent<UILabel>().text = value + text;
+		this.transform.Find("Label").GetComponent<UILabel>().text = label + order;
 	}
 }

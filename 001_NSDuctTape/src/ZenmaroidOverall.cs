@@ -56,11 +56,11 @@ public sealed class ZenmaroidOverall : MonoBehaviour
 			for (int i = 0; i < values.Length; i++)
 			{
 				ZenmaroidPart part = values[i];
-				UITexture component = base.transform.Find("Container/" + part.ToString()).GetComponent<UITexture>();
-				component.shader = ((!value) ? this.NormalShader : this.SilhouetteShader);
+				UITexture texture = base.transform.Find("Container/" + part.ToString()).GetComponent<UITexture>();
+				texture.shader = ((!value) ? this.NormalShader : this.SilhouetteShader);
 				// Black tint with the silhouette shader gives a solid outline; leaving silhouette
 				// mode reapplies the spotlight tints to undo the black.
-				component.color = Color.black;
+				texture.color = Color.black;
 			}
 			if (!value)
 			{
@@ -72,11 +72,11 @@ public sealed class ZenmaroidOverall : MonoBehaviour
 	{
 		if (this.LoadingPrefab != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.LoadingPrefab) as GameObject;
-			gameObject.SetParentEx(base.transform.Find("Container").gameObject, false);
-			gameObject.transform.name = "LoadingIndicator";
-			gameObject.SetLayerRecursive(9);
-			gameObject.AddComponent<ActiveCounter>();
+			GameObject indicator = UnityEngine.Object.Instantiate(this.LoadingPrefab) as GameObject;
+			indicator.SetParentEx(base.transform.Find("Container").gameObject, false);
+			indicator.transform.name = "LoadingIndicator";
+			indicator.SetLayerRecursive(9);
+			indicator.AddComponent<ActiveCounter>();
 		}
 		// Starts with every part empty; a null composition makes each part lookup falsy, so each
 		// texture is cleared.
@@ -156,11 +156,11 @@ public sealed class ZenmaroidOverall : MonoBehaviour
 	}
 	private void setPartTexture(ZenmaroidPart part, Texture2D tex, ZenmaroidOverall.Arm3Depth layer = ZenmaroidOverall.Arm3Depth.Upp)
 	{
-		UITexture component = base.transform.Find("Container/" + part.ToString()).GetComponent<UITexture>();
-		component.mainTexture = tex;
+		UITexture texture = base.transform.Find("Container/" + part.ToString()).GetComponent<UITexture>();
+		texture.mainTexture = tex;
 		if (part == ZenmaroidPart.Arm3)
 		{
-			component.depth = (int)layer;
+			texture.depth = (int)layer;
 		}
 	}
 	/// <summary>
@@ -169,22 +169,14 @@ public sealed class ZenmaroidOverall : MonoBehaviour
 	/// </summary>
 	private ZenmaroidOverall.Arm3Depth GetLayer(string path)
 	{
-		string path2 = Path.GetFileName(path);
-		string[] array = path2.Split(new char[]
+		string layer = Path.GetFileName(path).Split('.')[2];
+		if (layer == "low")
 		{
-			'.'
-		});
-		string text = array[2];
-		if (text != null)
+			return ZenmaroidOverall.Arm3Depth.Low;
+		}
+		if (layer == "mid")
 		{
-			if (text == "low")
-			{
-				return ZenmaroidOverall.Arm3Depth.Low;
-			}
-			if (text == "mid")
-			{
-				return ZenmaroidOverall.Arm3Depth.Mid;
-			}
+			return ZenmaroidOverall.Arm3Depth.Mid;
 		}
 		return ZenmaroidOverall.Arm3Depth.Upp;
 	}
