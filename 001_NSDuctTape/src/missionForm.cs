@@ -133,11 +133,8 @@ public class missionForm : UnityEngine.MonoBehaviour {
 	//遊びSE
 	ManagerSFX.Play(DataSFX.content.s33_getPrice);
 
-	  // The claim post and the list refresh run at the same time, so the reloaded list may still
-	  // show this mission as unclaimed.
+	  // The list refreshes once the claim post is done, so it shows this mission as claimed.
 	  TakeReward(missionID);
-
-	controller.refreshList();
 
   }
 
@@ -148,6 +145,7 @@ public class missionForm : UnityEngine.MonoBehaviour {
 	ApiConnector.getInstance().Post("MissionHonor", post, (ApiConnector.Response response) => {
 	//ヘッダーの再読み
 	GeneralTop.Instance.RefreshStatus();
+	controller.refreshList();
 	});
   }
 }

@@ -54,7 +54,7 @@ public class RoomTests
 		Do(game, "click " + Frame + "Mission(Clone)/DailyList/ScrollView/form0/getBt missionForm.getOnClick");
 		Assert.Equal(2, (int)Play.World.Get("missions")["daily"][0]["state"]);
 		Assert.Contains(Play.World.Get("packets").AsArray(), p => (string)p["reason_text"] == "クエストに出撃");
-		// The list reloads with the post (the comment in missionForm tells of the race); entering again shows the new state.
+		// Entering again shows the new state as the server holds it.
 		GeneralTop.Instance.ChangeRoom(Room.Mission);
 		game.Frames(10);
 		string after = Tree(game, Frame + "Mission(Clone)");
