@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Issue 20: album, missions, achievements, help, information, review, voucher, packets, options.
+// Album, missions, achievements, help, information, review, voucher, packets, options.
 public class RoomTests
 {
 	public const string Frame = "UI Root (2D)/Main/MainFrame/";
@@ -54,7 +54,7 @@ public class RoomTests
 		Do(game, "click " + Frame + "Mission(Clone)/DailyList/ScrollView/form0/getBt missionForm.getOnClick");
 		Assert.Equal(2, (int)Play.World.Get("missions")["daily"][0]["state"]);
 		Assert.Contains(Play.World.Get("packets").AsArray(), p => (string)p["reason_text"] == "クエストに出撃");
-		// The list reloads with the post (the comment in missionForm tells of the race); entering again shows the new state.
+		// Entering again shows the new state as the server holds it.
 		GeneralTop.Instance.ChangeRoom(Room.Mission);
 		game.Frames(10);
 		string after = Tree(game, Frame + "Mission(Clone)");
@@ -114,7 +114,7 @@ public class RoomTests
 		Assert.Contains("RLabel [label \"[ffffff]あと\n0分[-]\"]", Tree(game, Frame + "Packet(Clone)/ScrollView/Grid/packet0"));
 		Do(game, "click " + Frame + "Packet(Clone)/ScrollView/Grid/packet0 PacketEntry.PacketGetButton");
 		Assert.Equal(coin + 3, (int)Play.World.Get("player")["coin"]);
-		GeneralTop.Instance.ChangeRoom(Room.Packet);   // the box reloads with the post (a race the code tells of); entering again shows it
+		GeneralTop.Instance.ChangeRoom(Room.Packet);   // entering again shows the box as the server holds it
 		game.Frames(10);
 		string t = Tree(game, Frame + "Packet(Clone)");
 		Assert.DoesNotContain("コイン3個", t);

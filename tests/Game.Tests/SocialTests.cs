@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using static RoomTests;
 
-// Issue 19: profile, friends, messages, ranking, invitation, linkage, handover; issue 7's helper rules of their data.
+// Profile, friends, messages, ranking, invitation, linkage, handover; the helper rules of their data.
 public class SocialTests
 {
 	static bool Has(string list, int id) { return Play.World.Get(list).AsArray().Any(i => (int)i == id); }
@@ -92,7 +92,7 @@ public class SocialTests
 		Do(game, "type " + s + "sendWindow/mesField " + new string('x', 120));
 		Do(game, "click " + s + "sendWindow/send GeneralMessageSend.sendBtClick", 20);
 		Assert.Equal(100, ((string)Play.World.Get("messages").AsArray().Last()["body"]).Length);   // cut to message_length
-		GeneralTop.Instance.ChangeRoom(Room.MessageSend, "to", 200002);   // the list reloads with the post (a race the code tells of)
+		GeneralTop.Instance.ChangeRoom(Room.MessageSend, "to", 200002);   // entering again shows the conversation as the server holds it
 		game.Frames(10);
 		Assert.Contains("messageLabel [label \"" + new string('x', 100) + "\"]", Tree(game, s));
 	}
@@ -131,7 +131,7 @@ public class SocialTests
 		Assert.Contains("Label [label \"1234-5678-9012\"]", Tree(Open(Room.Handover), Frame + "Handover(Clone)"));
 	}
 
-	// Issue 7's helper rules: unread counts (messages, announces), accomplished missions, friendship.
+	// The helper rules: unread counts (messages, announces), accomplished missions, friendship.
 	[Fact]
 	public void HelperRulesOfSocialData()
 	{
