@@ -117,7 +117,6 @@ public class ManagerBGM : MonoBehaviour {
 			sound.audioSource			= sound.go.AddComponent<AudioSource>();
 			sound.audioSource.clip		= library[key].audioSource.clip;
 			sound.audioSource.volume	= volume * VOLUME_PERCENT;
-			sound.audioSource.loop		= loop;
 
 			
 			// add

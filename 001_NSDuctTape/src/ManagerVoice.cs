@@ -111,8 +111,6 @@ public class ManagerVoice : MonoBehaviour
 				sound.audioSource = sound.go.AddComponent <AudioSource>();
 				sound.audioSource.clip = library[key].audioSource.clip;
 				sound.audioSource.volume = volume*VOLUME_PERCENT;
-				// loop is set here for a new player and again below on every Play.
-				sound.audioSource.loop = loop;
 				all[key].Add(sound);
 			}
 			

@@ -426,7 +426,6 @@ public class QuestShowBattle
 						// A target the supporter kills is shown dying, then goes on to the
 						// after-death skill.
 						if (QuestCommon.IsAlive((int)QuestCommon.m_iAttackSide ^ 1, QuestCommon.m_iTargetZenmaroidIdx[(int)QuestCommon.m_iAttackSide ^ 1]) == false) {
-							m_bShowDieDone = false;
 							ChangeState(STATE.SHOW_DIE_INIT);
 						} else {
 							eRet = Q_GAME_STATE_RET.NEXT;
