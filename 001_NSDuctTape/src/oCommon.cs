@@ -704,9 +704,9 @@ class oCommon
 	/// </summary>
 	public static Vector2 GetPos( Vector3 posStart , Vector3 dir , float fLength )
 	{
-		// MoveTowards stops at posStart + dir, so the move is at most dir's length even when
-		// fLength is larger; the Vector3 is cut to x and y on return.
-		Vector3 pos = Vector3.MoveTowards( posStart , posStart + dir , fLength );
+		// The direction is normalized, so the move is fLength whatever dir's length; the Vector3 is
+		// cut to x and y on return.
+		Vector3 pos = posStart + dir.normalized * fLength;
 
 		return pos;
 	}
