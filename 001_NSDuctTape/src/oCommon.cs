@@ -704,8 +704,7 @@ class oCommon
 	/// </summary>
 	public static Vector2 GetPos( Vector3 posStart , Vector3 dir , float fLength )
 	{
-		// The direction is normalized, so the move is fLength whatever dir's length; the Vector3 is
-		// cut to x and y on return.
+		// The Vector3 is cut to x and y on return.
 		Vector3 pos = posStart + dir.normalized * fLength;
 
 		return pos;
